@@ -210,9 +210,12 @@ namespace DocumentViewer
 
       int pimgTemp = 0;
 
-      // Each page is rendered at 200 into a new image. The first image creates the file and is
-      // kept as its handle, while later pages are appended and released at once. With zero pages
-      // no file is written.
+      // Each page of every loaded file is rendered at 200 into a new image. The first image
+      // creates the file and is kept as its handle, while later pages are appended and released at
+      // once. With zero pages no file is written.
+      foreach (string strPageFile in m_FileArray)
+      {
+      LoadFile(strPageFile);
       for (int nCurPage = 1; nCurPage <= PictureViewer.PageCount; nCurPage++)
       {
         int imgNewPage = PictureViewer.PdfRenderPageToGdPictureImage(200, nCurPage);
@@ -226,6 +229,7 @@ namespace DocumentViewer
           m_Gdp.TiffAddToMultiPageFile(pimgTemp, imgNewPage);
           PictureViewer.ReleaseGdPictureImage(imgNewPage);
         }
+      }
       }
 
       // The first image must stay alive until the file is closed, so it is released last.
