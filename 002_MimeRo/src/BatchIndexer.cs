@@ -429,7 +429,7 @@ namespace MimeRo
                     DocIndexer di = (DocIndexer)_mDocumentList[doc];
                     // Any document that fails to save makes the whole batch a warning, but the
                     // remaining documents are still saved.
-                    if (di.SaveIndexData() != DocSaveStatus.SAVE_SUCCESS)
+                    if (di.SaveIndexData() != BatchSaveStatus.SAVE_SUCCESS)
                     {
                         status = BatchSaveStatus.SAVE_WARNING;
                     }

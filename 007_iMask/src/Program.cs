@@ -15,7 +15,7 @@ namespace iMask
             // Run.
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            Application.Run(new iMaskMainForm());
+            iMaskMainForm mainForm = new iMaskMainForm(); if (!mainForm.IsDisposed) Application.Run(mainForm); // closed in its ctor when the configuration fails
         }
     }
 }

@@ -567,7 +567,7 @@ namespace DocScan
                     // The flag is inverted: a validated save (bValidate true) passes false to the
                     // indexer.
                     BatchSaveStatus svStatus = batchIndexer.SaveIndexData(!bValidate);
-					if(svStatus == BatchSaveStatus.BSS_Success)
+					if(svStatus == BatchSaveStatus.SAVE_SUCCESS)
 					{
 						ShowStatusText("Index data saved successfully");
                         return true;

@@ -1,0 +1,25 @@
+using System;
+using System.Windows.Forms;
+
+namespace DocScan
+{
+    static class Program
+    {
+        /// <summary>
+        /// The main entry point for the application.
+        /// </summary>
+        [STAThread]
+        static void Main()
+        {
+            // log4net reads its settings from the <log4net> section of Productiviti.Lite.exe.config.
+            log4net.Config.XmlConfigurator.Configure();
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+            // The main window closes itself in its constructor when the configuration cannot be
+            // loaded or another instance runs, and then there is nothing to run.
+            ScanMainForm mainForm = new ScanMainForm();
+            if (!mainForm.IsDisposed)
+                Application.Run(mainForm);
+        }
+    }
+}

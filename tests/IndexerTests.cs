@@ -1,0 +1,56 @@
+using System;
+using System.Collections;
+using System.Windows.Forms;
+using MimeRo;
+using ZalveTor;
+using Xunit;
+
+namespace Tests
+{
+    public class IndexerTests
+    {
+        private static int Id(DataAccess db, string sql)
+        {
+            return Convert.ToInt32(db.FillList("x", sql)[0][0]);
+        }
+
+        [Fact]
+        public void IndexerBuildsTheControlsOfADocumentTypeAndRefusesAMissingRequiredValue()
+        {
+            DataAccess db = TestDb.Db;
+            string n = TestDb.Unique("Idx");
+            db.AddObjectType(n, false);
+            int docType = db.GetObjectTypeIDFromName(n);
+            db.AddProperty(n + "R", "", "STRING", 10, 0);
+            db.AddProperty(n + "L", "", "STRING", 10, 0);
+            db.AddProperty(n + "C", "", "BOOLEAN", 0, 0);
+            db.InsertLookup("Red," + n, "LIST", "");
+            int lookup = Id(db, "SELECT ID FROM Lookup WHERE LookupStr = 'Red," + n + "'");
+            Id(db, "INSERT INTO UIDesign (ID, ControlType) VALUES ('" + n + "', 'Check Box') RETURNING 1");
+            db.AddDocumentClassDetail(docType, Id(db, "SELECT ID FROM Property WHERE PropertyName = '" + n + "R'"), true, false, 10, 0, 0);
+            db.AddDocumentClassDetail(docType, Id(db, "SELECT ID FROM Property WHERE PropertyName = '" + n + "L'"), false, false, 10, 0, lookup);
+            db.AddDocumentClassDetail(docType, Id(db, "SELECT ID FROM Property WHERE PropertyName = '" + n + "C'"), false, false, 0, 0, 0);
+            Id(db, "UPDATE DocumentClassDetail SET UIDesignId = '" + n + "' WHERE DocTypeId = " + docType
+                + " AND PropertyId = (SELECT ID FROM Property WHERE PropertyName = '" + n + "C') RETURNING 1");
+
+            DocIndexer di = new DocIndexer(0, docType, "Doc", false, null);
+            Panel panel = new Panel();
+            di.CreateControls(panel, null, null);
+
+            ArrayList props = di.GetPropertyList();
+            Control text = ((IndexProperty)props[0]).GetPropertyControl();
+            Assert.IsType<TextBox>(text);
+            ComboBox list = Assert.IsType<ComboBox>(((IndexProperty)props[1]).GetPropertyControl());
+            Assert.Equal(new object[] { "", "Red", n }, new ArrayList(list.Items).ToArray());
+            Assert.IsType<icCheckBox>(((IndexProperty)props[2]).GetPropertyControl());
+            Assert.Equal(7, panel.Controls.Count); // the title, and a label and a control for each property
+
+            string msg = "";
+            Assert.Equal(1, di.ValidateIndexData(ref msg, "Doc"));
+            Assert.Contains(n + "R is required", msg);
+            text.Text = "A1";
+            msg = "";
+            Assert.Equal(0, di.ValidateIndexData(ref msg, "Doc"));
+        }
+    }
+}
