@@ -221,7 +221,7 @@ namespace MimeRo
         /// <summary>Releases every lock held by the session.</summary>
         public void UnLockBatches(string strSession)
         {
-            ;
+            Execute("DELETE FROM BATCHLOCK WHERE SessionID = {0}", strSession);
         }
 
         #endregion
@@ -272,7 +272,7 @@ namespace MimeRo
             List<string> files = new List<string>();
             foreach (DataRow dr in Select("BatchDetail", "SELECT FileName FROM BatchDetail WHERE BatchID = {0} AND DocumentId = {1} "
                 + "ORDER BY DocPage, ID", iBatchID, iDocID).Rows)
-                files.Add(dr[0].ToString());
+                ;
             return files;
         }
 

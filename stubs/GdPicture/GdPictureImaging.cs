@@ -420,9 +420,11 @@ namespace GdPicture
             try
             {
                 string tmp = filePath + ".tmp" + Guid.NewGuid().ToString("N");
+                // Saved through a managed stream, so that MONO_IOMAP maps the backslash paths.
+                using (FileStream fs = File.Create(tmp))
                 if (format.Guid == ImageFormat.Png.Guid)
                 {
-                    img.Page.Save(tmp, ImageFormat.Png);
+                    img.Page.Save(fs, ImageFormat.Png);
                 }
                 else
                 {
@@ -437,11 +439,11 @@ namespace GdPicture
                             using (EncoderParameters ep = new EncoderParameters(1))
                             {
                                 ep.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.Quality, (long)quality);
-                                if (codec != null) rgb.Save(tmp, codec, ep);
-                                else rgb.Save(tmp, ImageFormat.Jpeg);
+                                if (codec != null) rgb.Save(fs, codec, ep);
+                                else rgb.Save(fs, ImageFormat.Jpeg);
                             }
                         }
-                        else rgb.Save(tmp, format);
+                        else rgb.Save(fs, format);
                     }
                 }
                 ReplaceFile(tmp, filePath);
