@@ -47,6 +47,8 @@ namespace Tests
                 foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
                     if (queue.Count > 0 && f.Visible && queue.Peek()(f))
                         queue.Dequeue();
+                if (queue.Count == 0)
+                    Application.Idle -= answering;
             };
             Application.Idle += answering;
         }
@@ -314,6 +316,7 @@ namespace Tests
             using (ScanMainForm form = Open())
             {
                 int p1 = AddPage(id, "p1.png"), p2 = AddPage(id, "p2.png"), p3 = AddPage(id, "p3.png"), p4 = AddPage(id, "p4.png");
+                int q1 = AddPage(other, "q1.png");
                 TreeNode uncat = Node(Select(form, n), "Uncategorized");
                 TreeView tree = Field<TreeView>(form, "DocTreeView");
 
@@ -335,7 +338,7 @@ namespace Tests
                 int doc = Convert.ToInt32(db.GetDocumentsForBatch(id).Rows[0]["ID"]);
                 Assert.Equal(new[] { p1 + " " + doc + " 1", p2 + " " + doc + " 2" },
                     Rows("SELECT ID, DocumentId, DocPage FROM BatchDetail WHERE BatchID = " + id + " ORDER BY ID"));
-                Assert.Equal(new[] { p3.ToString() }, Rows("SELECT ID FROM BatchDetail WHERE BatchID = " + other));
+                Assert.Equal(new[] { q1 + " 1", p3 + " 2" }, Rows("SELECT ID, PageNo FROM BatchDetail WHERE BatchID = " + other + " ORDER BY PageNo"));
                 Assert.True(File.Exists(batchFolder + other + "/p3.png"));
                 Assert.False(File.Exists(batchFolder + id + "/p4.png"));
             }

@@ -61,7 +61,8 @@ namespace MimeRo
         /// The batch list of DocScan: [0] ID, [1] name, [2] type name, [3] created on, [4] type ID.
         /// nSortColumn is the list column clicked (0 name, 1 type name, 2 created on). Batches
         /// locked by another session are left out, so the list shows only batches this session
-        /// can work on. At most nMaxBatches rows are returned; 0 or less means no limit.
+        /// can work on. Only the nMaxBatches newest batches are listed (0 or less means all), so a
+        /// batch just created is always in the list.
         /// </summary>
         public DataTable SelectBatchesAtStep(int iStep, int nMaxBatches, int nSortColumn, bool bAscending, string strSessionID)
         {
@@ -69,19 +70,19 @@ namespace MimeRo
             switch (nSortColumn)
             {
                 case 1: strOrder = "TypeName"; break;
-                case 2: strOrder = "b.CreatedOn"; break;
-                default: strOrder = "b.Name"; break;
+                case 2: strOrder = "CreatedOn"; break;
+                default: strOrder = "Name"; break;
             }
             strOrder += bAscending ? " ASC" : " DESC";
 
             string sql = "SELECT b.ID, b.Name, COALESCE(o.Name, '') AS TypeName, b.CreatedOn, b.BatchTypeId "
                 + "FROM Batch b LEFT JOIN ObjectTypes o ON o.ID = b.BatchTypeId "
                 + "WHERE b.StepId = {0} AND NOT EXISTS "
-                + "(SELECT 1 FROM BATCHLOCK l WHERE l.BatchID = b.ID AND l.SessionID <> {1}) "
-                + "ORDER BY " + strOrder + ", b.ID";
+                + "(SELECT 1 FROM BATCHLOCK l WHERE l.BatchID = b.ID AND l.SessionID <> {1}) ORDER BY b.ID DESC";
             if (nMaxBatches > 0)
                 sql += " LIMIT {2}";
-            return Select("Batch", sql, iStep, strSessionID ?? "", nMaxBatches);
+            return Select("Batch", "SELECT * FROM (" + sql + ") n ORDER BY " + strOrder + ", ID",
+                iStep, strSessionID ?? "", nMaxBatches);
         }
 
         public string GetBatchNameFromID(int iBatchID)
@@ -272,7 +273,7 @@ namespace MimeRo
             List<string> files = new List<string>();
             foreach (DataRow dr in Select("BatchDetail", "SELECT FileName FROM BatchDetail WHERE BatchID = {0} AND DocumentId = {1} "
                 + "ORDER BY DocPage, ID", iBatchID, iDocID).Rows)
-                ;
+                files.Add(dr[0].ToString());
             return files;
         }
 

@@ -228,6 +228,7 @@ namespace MimeRo
                 + "SELECT {0}, {1}, COALESCE(MAX(PropertyOrder), 0) + 1, {2}, {3}, {4}, {5}, {6} "
                 + "FROM BatchClassDetail WHERE BatchTypeId = {0}",
                 nBatchType, nPropertyID, bRequired, bPreIndex, nLength, nZoneID, nLookupID);
+            icIndexer.RemovePropertyListFromCache(nBatchType);
         }
 
         /// <summary>The property is added after the type's last one.</summary>
@@ -237,6 +238,7 @@ namespace MimeRo
                 + "SELECT {0}, {1}, COALESCE(MAX(PropertyOrder), 0) + 1, {2}, {3}, {4}, {5}, {6} "
                 + "FROM DocumentClassDetail WHERE DocTypeId = {0}",
                 nDocType, nPropertyID, bRequired, bBatchProperty, nLength, nZoneID, nLookupID);
+            icIndexer.RemovePropertyListFromCache(nDocType);
         }
 
         /// <summary>Adds the property at the given place in the document type.</summary>
@@ -246,12 +248,14 @@ namespace MimeRo
             Execute("INSERT INTO DocumentClassDetail (DocTypeId, PropertyId, PropertyOrder, IsPreIndex, IsRequired, ZoneId, "
                 + "Length, LookupId, IsBatchProperty) VALUES ({0}, {1}, {2}, {3}, {4}, {5}, {6}, {7}, {8})",
                 nDocType, nPropertyID, nOrder, bPreIndex, bRequired, nZoneID, nLength, nLookupID, bBatchProperty);
+            icIndexer.RemovePropertyListFromCache(nDocType);
         }
 
         public void UpdateDocumentPropertyIsBatch(int nDocType, int nPropertyID, bool bBatchProperty)
         {
             Execute("UPDATE DocumentClassDetail SET IsBatchProperty = {2} WHERE DocTypeId = {0} AND PropertyId = {1}",
                 nDocType, nPropertyID, bBatchProperty);
+            icIndexer.RemovePropertyListFromCache(nDocType);
         }
 
         #endregion

@@ -143,6 +143,12 @@ namespace MimeRo
             _mPropertyListCache[nTypeID] = cachedList;
         }
 
+        /// <summary>Forgets the type's list once its class details change.</summary>
+        internal static void RemovePropertyListFromCache(int nTypeID)
+        {
+            _mPropertyListCache.Remove(nTypeID);
+        }
+
         public ArrayList GetPropertyList()
         {
             return _mPropertyList;
