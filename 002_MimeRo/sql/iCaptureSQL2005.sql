@@ -257,8 +257,8 @@ INSERT INTO Steps (ID, StepName, StepOrder, IsActive) VALUES
 
 -- The keys that IConfigurator.LoadDBConfig reads; $appdir\ is the program's folder.
 INSERT INTO Configuration (ConfigName, ConfigValue) VALUES
-    ('Batch Folder', '$appdir\Batches'),
-    ('Document Folder', '$appdir\Documents'),
+    ('Batch Folder', '$appdir\ICBatches'),
+    ('Document Folder', '$appdir\ICDocuments'),
     ('Samples Folder', '$appdir\Samples'),
     ('Templates Folder', '$appdir\Templates'),
     ('Temp Folder', '$appdir\Temp'),

@@ -806,7 +806,8 @@ namespace MimeRo
         /// <returns></returns>
         private static string GetTempFolder()
         {
-            string strTemp = Environment.GetEnvironmentVariable("TEMP");
+            // Outside Windows TEMP is usually unset; the system temp folder stands for it there.
+            string strTemp = Environment.GetEnvironmentVariable("TEMP") ?? Path.GetTempPath();
             // Falls back to TMP when TEMP is not an existing folder.
             if (ValidateFolder(strTemp) == false)
                 strTemp = Environment.GetEnvironmentVariable("TMP");
