@@ -1,0 +1,285 @@
+using System;
+using System.Data;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using DocScan;
+using MimeRo;
+using Xunit;
+
+namespace Tests
+{
+    // DocScan's capture jobs on the test database: the scanner stand-in takes its pages from the
+    // Feeder folder of tests/App.config, which each test fills; pages carry words the OCR reads.
+    public class CaptureTests
+    {
+        const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
+        static readonly DataAccess db = TestDb.Db;
+        static readonly string feeder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Feeder");
+        static string batchFolder;
+
+        static object Call(object o, string method, params object[] args)
+        {
+            return o.GetType().GetMethod(method, Private).Invoke(o, args);
+        }
+
+        static T Field<T>(object o, string name)
+        {
+            return (T)o.GetType().GetField(name, Private).GetValue(o);
+        }
+
+        // A word of capitals that no other test uses, which the OCR reads back.
+        static string Word()
+        {
+            return new string(Guid.NewGuid().ToString("N").Substring(0, 8).Select(c => "ABCDEFGHKMNPRTWX"[Convert.ToInt32(c.ToString(), 16)]).ToArray());
+        }
+
+        // A white page with the word written large; no word gives a blank page.
+        static void SavePage(string path, string word, int width = 900, int height = 300)
+        {
+            using (Bitmap b = new Bitmap(width, height))
+            {
+                using (Graphics g = Graphics.FromImage(b))
+                using (Font f = new Font("DejaVu Sans", 40, FontStyle.Bold, GraphicsUnit.Pixel))
+                {
+                    g.Clear(Color.White);
+                    if (word != null)
+                        g.DrawString(word, f, Brushes.Black, 40, 40);
+                }
+                b.Save(path, ImageFormat.Png);
+            }
+        }
+
+        static void Feed(params string[] words)
+        {
+            if (Directory.Exists(feeder))
+                Directory.Delete(feeder, true);
+            Directory.CreateDirectory(feeder);
+            for (int i = 0; i < words.Length; i++)
+                SavePage(Path.Combine(feeder, i + ".png"), words[i]);
+        }
+
+        static ScanMainForm Open()
+        {
+            batchFolder = Path.Combine(Path.GetTempPath(), TestDb.Unique("capture")) + "/";
+            ScanMainForm form = new ScanMainForm();
+            typeof(ScanMainForm).GetField("_iBatchesToDisplay", Private).SetValue(form, 0);
+            typeof(ScanMainForm).GetField("_strBatchRootFolder", Private).SetValue(form, batchFolder);
+            form.Show();
+            return form;
+        }
+
+        static int NewBatch(string name, int type)
+        {
+            db.AddBatch(name, type);
+            return (int)db.SelectBatchByName(name).Rows[0]["Id"];
+        }
+
+        // Selects the batch in the list, which opens its tree; returns the Uncategorized node.
+        static TreeNode Select(ScanMainForm form, string name)
+        {
+            ListView list = Field<ListView>(form, "BatchListView");
+            list.SelectedItems.Clear();
+            list.Items.Cast<ListViewItem>().First(i => i.Text == name).Selected = true;
+            Application.DoEvents();
+            return Field<TreeView>(form, "DocTreeView").Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text == "Uncategorized");
+        }
+
+        // A committed batch type (identified by batchWord) with a document type n + "D" (identified
+        // by docWord, whose page is discarded); returns the batch type.
+        static int TypeWithRules(string n, string batchWord, string docWord)
+        {
+            db.AddObjectType(n, 0, true);
+            int bt = db.GetObjectTypeIDFromName(n);
+            db.CommitObjectType(bt, true);
+            db.AddObjectType(n + "D", bt, false);
+            int dt = db.GetObjectTypeIDFromName(n + "D");
+            db.InsertIdentification("B", "TEXT", batchWord, bt, false, 0);
+            db.InsertIdentification("D", "TEXT", docWord, Convert.ToInt32(db.FillList("r", "SELECT ID FROM ObjectRelation WHERE ChildObjectId = " + dt)[0][0]), true, 0);
+            return bt;
+        }
+
+        static void ShowPage(ScanMainForm form, TreeNode page)
+        {
+            Field<TreeView>(form, "DocTreeView").SelectedNode = page;
+            Application.DoEvents();
+        }
+
+        static string[] Rows(string sql)
+        {
+            return db.FillList("r", sql).Cast<DataRow>().Select(r => string.Join(" ", r.ItemArray)).ToArray();
+        }
+
+        static Size SizeOf(string file)
+        {
+            using (Image i = Image.FromStream(new MemoryStream(File.ReadAllBytes(file))))
+                return i.Size;
+        }
+
+        [Fact]
+        public void ScanningAddsTheFeederPagesAndDropsTheBlankOne()
+        {
+            string n = TestDb.Unique("Scan");
+            int id = NewBatch(n, 0);
+            Feed("ONE", null, "THREE");
+            using (ScanMainForm form = Open())
+            {
+                Select(form, n);
+                Field<CheckBox>(form, "UseADFCheck").Checked = true;
+                Field<CheckBox>(form, "BPRemoveCheck").Checked = true;
+                Field<ComboBox>(form, "FormatList").Text = "TIF";
+                Call(form, "ScanTB_Click", null, EventArgs.Empty);
+
+                string[] files = Rows("SELECT FileName FROM BatchDetail WHERE BatchID = " + id + " AND Format = 'TIF' ORDER BY PageNo");
+                Assert.Equal(2, files.Length);
+                Assert.All(files, f => Assert.True(File.Exists(batchFolder + id + "/" + f)));
+                Assert.Equal(2, Select(form, n).Nodes.Count);
+            }
+        }
+
+        [Fact]
+        public void ARescanReplacesThePageFileAndKeepsItsPlace()
+        {
+            string n = TestDb.Unique("Rescan");
+            int id = NewBatch(n, 0);
+            Feed("ONE", "TWO");
+            using (ScanMainForm form = Open())
+            {
+                Field<CheckBox>(form, "UseADFCheck").Checked = true;
+                Select(form, n);
+                Call(form, "ScanTB_Click", null, EventArgs.Empty);
+                string[] before = Rows("SELECT ID, PageNo, FileName FROM BatchDetail WHERE BatchID = " + id + " ORDER BY PageNo");
+                ShowPage(form, Select(form, n).Nodes[0]);
+
+                Feed("NEW");
+                SavePage(Path.Combine(feeder, "0.png"), "NEW", 300, 900);
+                Call(form, "ReScan_Click", null, EventArgs.Empty);
+                Assert.Equal(before, Rows("SELECT ID, PageNo, FileName FROM BatchDetail WHERE BatchID = " + id + " ORDER BY PageNo"));
+                Assert.Equal(new Size(300, 900), SizeOf(batchFolder + id + "/" + before[0].Split(' ')[2]));
+            }
+        }
+
+        [Fact]
+        public void ImportingAThreePageTiffAddsThreePages()
+        {
+            int id = NewBatch(TestDb.Unique("Import"), 0);
+            string dir = Path.Combine(Path.GetTempPath(), TestDb.Unique("tiff"));
+            Directory.CreateDirectory(dir);
+            System.Collections.ArrayList pages = new System.Collections.ArrayList();
+            for (int i = 0; i < 3; i++)
+            {
+                pages.Add(Path.Combine(dir, i + ".png"));
+                SavePage((string)pages[i], "P" + i, 600, 200 + 100 * i);
+            }
+            GDUtil.CreateMultiPageTiff(Path.Combine(dir, "three.tif"), pages);
+            batchFolder = dir + "/";
+
+            GDUtil.ImportImage(Path.Combine(dir, "three.tif"), batchFolder, id, 0, null);
+            string[] files = Rows("SELECT FileName FROM BatchDetail WHERE BatchID = " + id + " ORDER BY PageNo");
+            Assert.Equal(new[] { 200, 300, 400 }, files.Select(f => SizeOf(batchFolder + id + "/" + f).Height));
+        }
+
+        [Fact]
+        public void SeparationStartsADocumentAtAMatchingPageAndDropsItWhenDiscardIsSet()
+        {
+            string n = TestDb.Unique("Sep"), batchWord = Word(), docWord = Word();
+            int bt = TypeWithRules(n, batchWord, docWord), dt = db.GetObjectTypeIDFromName(n + "D");
+            int id = NewBatch(n, 0);
+            using (ScanMainForm form = Open())
+            {
+                Directory.CreateDirectory(batchFolder + id);
+                foreach (string word in new[] { Word(), docWord, batchWord })
+                {
+                    SavePage(batchFolder + id + "/" + word + ".png", word);
+                    db.AddNewBatchDetail(id, "PNG", word + ".png");
+                }
+                Select(form, n);
+                Call(form, "DocSepTB_Click", null, EventArgs.Empty);
+            }
+            Assert.Equal(bt, db.GetBatchType(id));
+            int doc = Convert.ToInt32(db.GetDocumentsForBatch(id).Rows.Cast<DataRow>().Single(r => Convert.ToInt32(r["DocTypeId"]) == dt)["ID"]);
+            Assert.Equal(new[] { "0 0 A", "0 0 D", doc + " 1 A" }, Rows("SELECT DocumentId, DocPage, Status FROM BatchDetail WHERE BatchID = " + id + " ORDER BY PageNo"));
+        }
+
+        [Fact]
+        public void BatchImportMakesABatchOfTheDefaultTypeAndOneAtEachBatchMatch()
+        {
+            string n = TestDb.Unique("Bimp"), batchWord = Word(), docWord = Word();
+            int bt = TypeWithRules(n, batchWord, docWord);
+            string dir = Path.Combine(Path.GetTempPath(), TestDb.Unique("bimp"));
+            Directory.CreateDirectory(dir);
+            System.Collections.ArrayList pages = new System.Collections.ArrayList();
+            foreach (string word in new[] { Word(), batchWord, docWord, Word() })
+            {
+                pages.Add(Path.Combine(dir, word + ".png"));
+                SavePage(dir + "/" + word + ".png", word);
+            }
+            GDUtil.CreateMultiPageTiff(dir + "/all.tif", pages);
+            ObjectTypeList types = new ObjectTypeList();
+            types.ReadAllObjectTypes();
+            IDDefinitionList rules = new IDDefinitionList();
+            rules.ReadAllDefinitions();
+
+            System.Collections.ArrayList ids = new System.Collections.ArrayList();
+            db.IdentifyBatches(GDUtil.BatchImportImage(dir + "/all.tif", dir + "/temp"), types, rules, dir + "/", dir + "/", dir + "/", null, 0, n, 0, ref ids);
+            Assert.Equal(new[] { 0, bt }, ids.Cast<int>().Select(db.GetBatchType));
+            Assert.Single(Rows("SELECT ID FROM BatchDetail WHERE BatchID = " + ids[0]));
+            int doc = Convert.ToInt32(db.GetDocumentsForBatch((int)ids[1]).Rows[0]["ID"]);
+            Assert.Equal(new[] { "0 A", "0 D", doc + " A" }, Rows("SELECT DocumentId, Status FROM BatchDetail WHERE BatchID = " + ids[1] + " ORDER BY PageNo"));
+            Assert.Equal(3, Directory.GetFiles(dir + "/" + ids[1]).Length);
+        }
+
+        [Fact]
+        public void ARegionCroppedOnTheScanTabBecomesANewPage()
+        {
+            string n = TestDb.Unique("Crop");
+            int id = NewBatch(n, 0);
+            Feed("CROP");
+            using (ScanMainForm form = Open())
+            {
+                Select(form, n);
+                Call(form, "ScanTB_Click", null, EventArgs.Empty);
+                ShowPage(form, Select(form, n).Nodes[0]);
+                Call(form, "CutImage_Click", null, EventArgs.Empty);
+                Control viewer = Field<Control>(form, "GDPictureViewer");
+                Point c = new Point(viewer.ClientSize.Width / 2, viewer.ClientSize.Height / 2);
+                MethodInfo down = viewer.GetType().GetMethod("OnMouseDown", Private), up = viewer.GetType().GetMethod("OnMouseUp", Private);
+                down.Invoke(viewer, new object[] { new MouseEventArgs(MouseButtons.Left, 1, c.X - 40, c.Y - 20, 0) });
+                EventHandler addNew = delegate
+                {
+                    Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is CroppedImage && f.Visible);
+                    if (dialog != null)
+                        ((Button)dialog.Controls["AddToBatch"]).PerformClick();
+                };
+                Application.Idle += addNew;
+                up.Invoke(viewer, new object[] { new MouseEventArgs(MouseButtons.Left, 1, c.X + 40, c.Y + 20, 0) });
+                Application.Idle -= addNew;
+
+                string[] files = Rows("SELECT FileName FROM BatchDetail WHERE BatchID = " + id + " ORDER BY PageNo");
+                Assert.Equal(2, files.Length);
+                Size page = SizeOf(batchFolder + id + "/" + files[0]), crop = SizeOf(batchFolder + id + "/" + files[1]);
+                Assert.True(crop.Width < page.Width && crop.Height < page.Height);
+            }
+        }
+
+        [Fact]
+        public void ARotatedPageIsSavedTurned()
+        {
+            string n = TestDb.Unique("Rotate");
+            int id = NewBatch(n, 0);
+            Feed("TURN");
+            using (ScanMainForm form = Open())
+            {
+                Select(form, n);
+                Call(form, "ScanTB_Click", null, EventArgs.Empty);
+                ShowPage(form, Select(form, n).Nodes[0]);
+                Call(form, "RotateRight_Click", null, EventArgs.Empty);
+                Call(form, "SaveImage_Click", null, EventArgs.Empty);
+                Assert.Equal(new Size(300, 900), SizeOf(batchFolder + id + "/" + Rows("SELECT FileName FROM BatchDetail WHERE BatchID = " + id)[0]));
+            }
+        }
+    }
+}
