@@ -517,9 +517,17 @@ namespace MimeRo
                 return DBNull.Value;
             switch (ip.GetDataType().ToUpper())
             {
-                case "INTEGER": return ICUtil.StringToInteger(strValue);
-                case "DOUBLE": return HashUtil.StringToDouble(strValue.Replace(',', '.'));
-                case "DATE": return ICUtil.StringToDate(strValue);
+                // A value that does not read as its type is stored as NULL, not as 0.
+                case "INTEGER":
+                    int n;
+                    return int.TryParse(strValue, out n) ? (object)n : DBNull.Value;
+                case "DOUBLE":
+                    double d;
+                    return double.TryParse(strValue.Replace(',', '.'), System.Globalization.NumberStyles.Float,
+                        System.Globalization.CultureInfo.InvariantCulture, out d) ? (object)d : DBNull.Value;
+                case "DATE":
+                    DateTime dt = ICUtil.StringToDate(strValue);
+                    return dt == DateTime.MinValue ? (object)DBNull.Value : dt;
                 case "BOOLEAN": return ICUtil.StringToBoolean(strValue);
                 default: return ip.GetIndexValue();
             }

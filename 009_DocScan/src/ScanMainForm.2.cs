@@ -905,7 +905,9 @@ namespace DocScan
                         GDPictureViewer.ClearRect();
                         GDPictureViewer.MouseMode = GdPicture.ViewerMouseMode.MouseModePan;
 
-                        int nCurImageID = this._currentViewer.GetLoadedImageID();
+                        // A copy is scaled and read, so the shown page keeps the size that the next
+                        // selection's coordinates refer to.
+                        int nCurImageID = this.oGdImaging.CreateClonedGdPictureImage(this._currentViewer.GetLoadedImageID());
 
                         // The image is scaled to 150 percent before OCR, so the selection
                         // rectangle is multiplied by 1.5 to match. For example, left 100 and width
@@ -914,6 +916,7 @@ namespace DocScan
                         this.oGdImaging.SetROI((int)(nLeft * 1.5), (int)(nTop * 1.5), (int)(nWidth * 1.5), (int)(nHeight * 1.5));
 
                         string strOut = oGdImaging.OCRTesseractDoOCR(nCurImageID, GDUtil.GetConfiguredDictionary(), GDUtil.GetDictionaryPath(), "");
+                        oGdImaging.ReleaseGdPictureImage(nCurImageID);
                         ICUtil.AssignXferText(strOut);
                         // This flags that the indexer's value came from an OCR selection and not
                         // from typing.

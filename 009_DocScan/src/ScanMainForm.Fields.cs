@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Data;
 using System.Drawing;
 using System.Reflection;
 using System.Threading;
@@ -198,6 +199,7 @@ namespace DocScan
             try
             {
                 InitializeComponent();
+                ShowTextForMissingImages(this);
 
                 // One window per machine. A second start finds the mutex held and closes.
                 _singleInstanceMutex = new Mutex(false, "Productiviti.Lite");
@@ -371,6 +373,31 @@ namespace DocScan
             _currentBatch = selBatch;
             FillDocumentTree(_currentBatch);
             ManageIndexTabDisplay();
+            // At the Index step a chosen batch opens on the Index tab; a tab already showing is
+            // built again for the new batch.
+            if (iCaptureTabs.TabPages.Contains(IndexPage))
+            {
+                if (iCaptureTabs.SelectedTab == IndexPage)
+                    IndexClicked();
+                else if (_iCurrentStep == 5)
+                    iCaptureTabs.SelectedTab = IndexPage;
+            }
+        }
+
+        /// <summary>
+        /// The resources hold no button images: such buttons show their text or tooltip instead.
+        /// </summary>
+        private void ShowTextForMissingImages(Control parent)
+        {
+            foreach (ToolStripItem item in MainToolBar.Items)
+                if ((item is ToolStripButton) && (item.Image == null))
+                    item.DisplayStyle = ToolStripItemDisplayStyle.Text;
+            foreach (Control c in parent.Controls)
+            {
+                if ((c is Button) && (c.Text.Length == 0) && (((Button)c).Image == null))
+                    c.Text = ICTooltip.GetToolTip(c);
+                ShowTextForMissingImages(c);
+            }
         }
 
         private void createNewBatchToolStripMenuItem_Click(object sender, EventArgs e)
@@ -442,12 +469,14 @@ namespace DocScan
         {
             _iCurrentRotation = (_iCurrentRotation + 270) % 360;
             _currentViewer.ViewPage(-1, -4, _iCurrentRotation);
+            SaveImage.Enabled = true;
         }
 
         private void RotateRight_Click(object sender, EventArgs e)
         {
             _iCurrentRotation = (_iCurrentRotation + 90) % 360;
             _currentViewer.ViewPage(-1, -4, _iCurrentRotation);
+            SaveImage.Enabled = true;
         }
 
         private void FullSize_Click(object sender, EventArgs e)
@@ -493,7 +522,10 @@ namespace DocScan
             ScanProfile sp = new ScanProfile();
             AssignProfile(ref sp);
             sp.SaveProfile();
-            _curScanProfile = sp;
+            // SaveProfile leaves a new row's ID at 0: the row is read back so that Save updates it.
+            int iID = GetProfileID(sp.GetProfileName());
+            if (iID > 0 && sp.ReadProfile(iID))
+                _curScanProfile = sp;
         }
 
         private void SaveProfile_Click(object sender, EventArgs e)
@@ -503,18 +535,68 @@ namespace DocScan
         }
 
         /// <summary>
-        /// Loads the configured current profile ("Current Profile") into the screen again.
+        /// Lists the saved profiles; the one picked is loaded into the screen.
         /// </summary>
         private void SelectProfile_Click(object sender, EventArgs e)
         {
-            ScanProfile sp = new ScanProfile();
-            if (sp.ReadProfile(baseObjConfiguration.DefaultProfile))
+            try
             {
-                _curScanProfile = sp;
-                LoadProfile(_curScanProfile);
+                DataRowCollection rows = SelectScanProfiles();
+                if (rows.Count == 0)
+                {
+                    ICUtil.InformationMessageBox("There are no saved scan profiles.");
+                    return;
+                }
+                using (Form chooser = new Form())
+                {
+                    ListBox profileList = new ListBox();
+                    profileList.Dock = DockStyle.Fill;
+                    foreach (DataRow dr in rows)
+                        profileList.Items.Add(dr["Name"].ToString());
+                    profileList.SelectedIndex = 0;
+                    profileList.DoubleClick += delegate { chooser.DialogResult = DialogResult.OK; };
+                    Button select = new Button();
+                    select.Text = "Select";
+                    select.Dock = DockStyle.Bottom;
+                    select.DialogResult = DialogResult.OK;
+                    chooser.Controls.Add(profileList);
+                    chooser.Controls.Add(select);
+                    chooser.AcceptButton = select;
+                    chooser.Text = "Select Profile";
+                    chooser.Size = new Size(260, 300);
+                    chooser.StartPosition = FormStartPosition.CenterParent;
+                    if (chooser.ShowDialog(this) != DialogResult.OK)
+                        return;
+
+                    ScanProfile sp = new ScanProfile();
+                    if (sp.ReadProfile(ICUtil.StringToInteger(rows[profileList.SelectedIndex]["ID"].ToString())))
+                    {
+                        _curScanProfile = sp;
+                        LoadProfile(_curScanProfile);
+                    }
+                }
             }
-            else
-                ICUtil.WarningMessageBox("The configured scan profile could not be read.");
+            catch (Exception ex)
+            {
+                logManager.Error("Exception in ScanMainForm.SelectProfile_Click(). Message: " + ex.Message + ex.StackTrace);
+                ICUtil.ErrorMessageBox("Error selecting the scan profile.");
+            }
+        }
+
+        /// <summary>
+        /// The saved (active) profiles by name: ID, Name.
+        /// </summary>
+        private DataRowCollection SelectScanProfiles()
+        {
+            return dbManager.FillList("ScanProfiles", "SELECT ID, Name FROM ScanProfiles WHERE Status = 'A' ORDER BY Name");
+        }
+
+        private int GetProfileID(string strName)
+        {
+            foreach (DataRow dr in SelectScanProfiles())
+                if (dr["Name"].ToString() == strName)
+                    return ICUtil.StringToInteger(dr["ID"].ToString());
+            return 0;
         }
         #endregion
     }
