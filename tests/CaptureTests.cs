@@ -10,26 +10,17 @@ using DocScan;
 using MimeRo;
 using Xunit;
 
+using static Tests.TestDb;
+
 namespace Tests
 {
     // DocScan's capture jobs on the test database: the scanner stand-in takes its pages from the
     // Feeder folder of tests/App.config, which each test fills; pages carry words the OCR reads.
     public class CaptureTests
     {
-        const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
         static readonly DataAccess db = TestDb.Db;
         static readonly string feeder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Feeder");
         static string batchFolder;
-
-        static object Call(object o, string method, params object[] args)
-        {
-            return o.GetType().GetMethod(method, Private).Invoke(o, args);
-        }
-
-        static T Field<T>(object o, string name)
-        {
-            return (T)o.GetType().GetField(name, Private).GetValue(o);
-        }
 
         // A word of capitals that no other test uses, which the OCR reads back.
         static string Word()
@@ -66,16 +57,10 @@ namespace Tests
         {
             batchFolder = Path.Combine(Path.GetTempPath(), TestDb.Unique("capture")) + "/";
             ScanMainForm form = new ScanMainForm();
-            typeof(ScanMainForm).GetField("_iBatchesToDisplay", Private).SetValue(form, 0);
-            typeof(ScanMainForm).GetField("_strBatchRootFolder", Private).SetValue(form, batchFolder);
+            SetField(form, "_iBatchesToDisplay", 0);
+            SetField(form, "_strBatchRootFolder", batchFolder);
             form.Show();
             return form;
-        }
-
-        static int NewBatch(string name, int type)
-        {
-            db.AddBatch(name, type);
-            return (int)db.SelectBatchByName(name).Rows[0]["Id"];
         }
 
         // Selects the batch in the list, which opens its tree; returns the Uncategorized node.
@@ -106,11 +91,6 @@ namespace Tests
         {
             Field<TreeView>(form, "DocTreeView").SelectedNode = page;
             Application.DoEvents();
-        }
-
-        static string[] Rows(string sql)
-        {
-            return db.FillList("r", sql).Cast<DataRow>().Select(r => string.Join(" ", r.ItemArray)).ToArray();
         }
 
         static Size SizeOf(string file)

@@ -11,30 +11,16 @@ using DocScan;
 using MimeRo;
 using Xunit;
 
+using static Tests.TestDb;
+
 namespace Tests
 {
     // DocScan's main window on the test database, with a batch folder each test makes; its private
     // methods are the menu and key actions a user takes.
     public class DocScanTests
     {
-        const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
         static readonly DataAccess db = TestDb.Db;
         static EventHandler answering;
-
-        static object Call(object o, string method, params object[] args)
-        {
-            return o.GetType().GetMethod(method, Private).Invoke(o, args);
-        }
-
-        static T Field<T>(object o, string name)
-        {
-            return (T)o.GetType().GetField(name, Private).GetValue(o);
-        }
-
-        static void SetField(object o, string name, object value)
-        {
-            o.GetType().GetField(name, Private).SetValue(o, value);
-        }
 
         // Answers the dialogs the next actions open, in order, as a user would: each step gets every
         // open window at idle time and says whether it was the one it answers.
@@ -78,12 +64,6 @@ namespace Tests
             return form;
         }
 
-        static int NewBatch(string name, int type)
-        {
-            db.AddBatch(name, type);
-            return (int)db.SelectBatchByName(name).Rows[0]["Id"];
-        }
-
         // A committed batch type with one document type; returns {batch type, document type}.
         static int[] NewType(string name)
         {
@@ -102,11 +82,6 @@ namespace Tests
                 b.Save(batchFolder + batch + "/" + file, ImageFormat.Png);
             db.AddNewBatchDetail(batch, "PNG", file);
             return Convert.ToInt32(db.FillList("p", "SELECT MAX(ID) FROM BatchDetail WHERE BatchID = " + batch)[0][0]);
-        }
-
-        static string[] Rows(string sql)
-        {
-            return db.FillList("r", sql).Cast<DataRow>().Select(r => string.Join(" ", r.ItemArray)).ToArray();
         }
 
         static int Row(ScanMainForm form, string name)

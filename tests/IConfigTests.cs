@@ -8,11 +8,12 @@ using IConfig;
 using MimeRo;
 using Xunit;
 
+using static Tests.TestDb;
+
 namespace Tests
 {
     public class IConfigTests
     {
-        const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
 
         static int AddProperty(DataAccess db, string name)
         {
@@ -24,16 +25,6 @@ namespace Tests
         {
             db.AddObjectType(name, batchType);
             return db.GetObjectTypeIDFromName(name);
-        }
-
-        static T Field<T>(object o, string name)
-        {
-            return (T)o.GetType().GetField(name, Private).GetValue(o);
-        }
-
-        static void Call(object o, string name, params object[] args)
-        {
-            o.GetType().GetMethod(name, Private).Invoke(o, args);
         }
 
         static ListView List(Form form)

@@ -6,26 +6,12 @@ using System.Windows.Forms;
 using MimeRo;
 using Xunit;
 
+using static Tests.TestDb;
+
 namespace Tests
 {
     public class IEximTests
     {
-        const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
-
-        static int Id(DataAccess db, string sql)
-        {
-            return Convert.ToInt32(db.FillList("x", sql)[0][0]);
-        }
-
-        static T Field<T>(object o, string name)
-        {
-            return (T)o.GetType().GetField(name, Private).GetValue(o);
-        }
-
-        static void Click(object form, string handler)
-        {
-            form.GetType().GetMethod(handler, Private).Invoke(form, new object[] { null, EventArgs.Empty });
-        }
 
         static void Import(string file)
         {
@@ -79,15 +65,15 @@ namespace Tests
             db.AddProperty(n + "3", "Supplier", "STRING", 40, 0);
             db.InsertZone(n + "Z", 100, 200, 400, 240, dt, 1, "O", 2, 8);
             db.InsertLookup("ACME," + n, "LIST", "");
-            int zone = Id(db, "SELECT ID FROM Zones WHERE Name = '" + n + "Z'");
-            int lookup = Id(db, "SELECT ID FROM Lookup WHERE LookupStr = 'ACME," + n + "'");
-            Func<string, int> prop = s => Id(db, "SELECT ID FROM Property WHERE PropertyName = '" + n + s + "'");
+            int zone = Id("SELECT ID FROM Zones WHERE Name = '" + n + "Z'");
+            int lookup = Id("SELECT ID FROM Lookup WHERE LookupStr = 'ACME," + n + "'");
+            Func<string, int> prop = s => Id("SELECT ID FROM Property WHERE PropertyName = '" + n + s + "'");
             db.AddBatchClassDetail(bt, prop("1"), true, true, 20, 0, 0);
             db.AddDocumentClassDetail(dt, prop("1"), true, true, 20, 0, 0);
             db.AddDocumentClassDetail(dt, prop("2"), true, false, 12, zone, 0);
             db.AddDocumentClassDetail(dt, prop("3"), false, false, 40, 0, lookup);
             db.InsertIdentification("B", "BARCODE", n, bt, false, 0);
-            db.InsertIdentification("D", "TEXT", n + "D", Id(db, "SELECT ID FROM ObjectRelation WHERE ChildObjectId = " + dt), true, 0);
+            db.InsertIdentification("D", "TEXT", n + "D", Id("SELECT ID FROM ObjectRelation WHERE ChildObjectId = " + dt), true, 0);
             db.CommitObjectType(dt, true);
             db.CommitObjectType(bt, true);
             Assert.True(new BatchValidator(bt).UpdateBatchTypeTable());

@@ -9,16 +9,12 @@ using iMask;
 using MimeRo;
 using Xunit;
 
+using static Tests.TestDb;
+
 namespace Tests
 {
     public class IMaskTests
     {
-        static DataAccess Db()
-        {
-            ControlManager.Instance.LoadConfiguration();
-            return ControlManager.Instance.GetDBManager();
-        }
-
         // A document type with one property tied to a new zone (10,10)-(110,50); returns the zone's ID.
         static int AddTypeWithZone(DataAccess db, string name)
         {
@@ -52,7 +48,7 @@ namespace Tests
         [Fact]
         public void MainWindowOffersOnlyTheZonesOfTheChosenDocumentType()
         {
-            DataAccess db = Db();
+            DataAccess db = TestDb.Db;
             string name = "imask" + Guid.NewGuid().ToString("N");
             AddTypeWithZone(db, name + "a");
             AddTypeWithZone(db, name + "b");
@@ -73,7 +69,7 @@ namespace Tests
         [Fact]
         public void ZoneTunerSaveInsertsNewBoxesUpdatesSavedOnesAndDeleteRemovesTheRow()
         {
-            DataAccess db = Db();
+            DataAccess db = TestDb.Db;
             int zoneId = AddTypeWithZone(db, "imask" + Guid.NewGuid().ToString("N"));
             db.InsertCharacterZone(zoneId, 5, 1, 1, 9, 9, "Any", true);
             string sql = "SELECT ID, CharNo FROM CharacterZone WHERE ZoneId = " + zoneId + " ORDER BY CharNo";

@@ -5,15 +5,12 @@ using MimeRo;
 using ZalveTor;
 using Xunit;
 
+using static Tests.TestDb;
+
 namespace Tests
 {
     public class IndexerTests
     {
-        private static int Id(DataAccess db, string sql)
-        {
-            return Convert.ToInt32(db.FillList("x", sql)[0][0]);
-        }
-
         [Fact]
         public void IndexerBuildsTheControlsOfADocumentTypeAndRefusesAMissingRequiredValue()
         {
@@ -25,12 +22,12 @@ namespace Tests
             db.AddProperty(n + "L", "", "STRING", 10, 0);
             db.AddProperty(n + "C", "", "BOOLEAN", 0, 0);
             db.InsertLookup("Red," + n, "LIST", "");
-            int lookup = Id(db, "SELECT ID FROM Lookup WHERE LookupStr = 'Red," + n + "'");
-            Id(db, "INSERT INTO UIDesign (ID, ControlType) VALUES ('" + n + "', 'Check Box') RETURNING 1");
-            db.AddDocumentClassDetail(docType, Id(db, "SELECT ID FROM Property WHERE PropertyName = '" + n + "R'"), true, false, 10, 0, 0);
-            db.AddDocumentClassDetail(docType, Id(db, "SELECT ID FROM Property WHERE PropertyName = '" + n + "L'"), false, false, 10, 0, lookup);
-            db.AddDocumentClassDetail(docType, Id(db, "SELECT ID FROM Property WHERE PropertyName = '" + n + "C'"), false, false, 0, 0, 0);
-            Id(db, "UPDATE DocumentClassDetail SET UIDesignId = '" + n + "' WHERE DocTypeId = " + docType
+            int lookup = Id("SELECT ID FROM Lookup WHERE LookupStr = 'Red," + n + "'");
+            Id("INSERT INTO UIDesign (ID, ControlType) VALUES ('" + n + "', 'Check Box') RETURNING 1");
+            db.AddDocumentClassDetail(docType, Id("SELECT ID FROM Property WHERE PropertyName = '" + n + "R'"), true, false, 10, 0, 0);
+            db.AddDocumentClassDetail(docType, Id("SELECT ID FROM Property WHERE PropertyName = '" + n + "L'"), false, false, 10, 0, lookup);
+            db.AddDocumentClassDetail(docType, Id("SELECT ID FROM Property WHERE PropertyName = '" + n + "C'"), false, false, 0, 0, 0);
+            Id("UPDATE DocumentClassDetail SET UIDesignId = '" + n + "' WHERE DocTypeId = " + docType
                 + " AND PropertyId = (SELECT ID FROM Property WHERE PropertyName = '" + n + "C') RETURNING 1");
 
             DocIndexer di = new DocIndexer(0, docType, "Doc", false, null);

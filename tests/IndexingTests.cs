@@ -9,6 +9,8 @@ using DocScan;
 using MimeRo;
 using Xunit;
 
+using static Tests.TestDb;
+
 namespace Tests
 {
     // Indexing in DocScan on the test database: a batch type with a batch property and a
@@ -16,24 +18,8 @@ namespace Tests
     // a batch of two documents, one 300 dpi page each with printed text.
     public class IndexingTests
     {
-        const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
         static readonly DataAccess db = TestDb.Db;
         static readonly string folder = Path.Combine(Path.GetTempPath(), TestDb.Unique("idx")) + "/";
-
-        static int Id(string sql)
-        {
-            return Convert.ToInt32(db.FillList("x", sql)[0][0]);
-        }
-
-        static object Field(object o, string name)
-        {
-            return o.GetType().GetField(name, Private).GetValue(o);
-        }
-
-        static void Call(object o, string method)
-        {
-            o.GetType().GetMethod(method, Private).Invoke(o, new object[] { null, EventArgs.Empty });
-        }
 
         // Returns {batch, batch type, document type, document 1, document 2}.
         static int[] NewBatch(string n)
@@ -85,11 +71,11 @@ namespace Tests
         static ScanMainForm Open(string n)
         {
             ScanMainForm form = new ScanMainForm();
-            form.GetType().GetField("_strBatchRootFolder", Private).SetValue(form, folder);
-            form.GetType().GetField("_iBatchesToDisplay", Private).SetValue(form, 0);
+            SetField(form, "_strBatchRootFolder", folder);
+            SetField(form, "_iBatchesToDisplay", 0);
             form.Show();
-            ((ToolStripComboBox)Field(form, "clientAction")).SelectedItem = "Index";
-            ListView list = (ListView)Field(form, "BatchListView");
+            (Field<ToolStripComboBox>(form, "clientAction")).SelectedItem = "Index";
+            ListView list = Field<ListView>(form, "BatchListView");
             list.SelectedItems.Clear();
             list.Items.Cast<ListViewItem>().First(i => i.Text == n).Selected = true;
             Application.DoEvents();
@@ -128,29 +114,29 @@ namespace Tests
             int[] ids = NewBatch(n);
             using (ScanMainForm form = Open(n))
             {
-                ((TabControl)Field(form, "iCaptureTabs")).SelectedIndex = 1;
-                Panel panel = (Panel)Field(form, "IndexerPanel");
-                BatchIndexer bi = ((icBatch)Field(form, "_currentBatch")).GetBatchIndexer();
+                (Field<TabControl>(form, "iCaptureTabs")).SelectedIndex = 1;
+                Panel panel = Field<Panel>(form, "IndexerPanel");
+                BatchIndexer bi = (Field<icBatch>(form, "_currentBatch")).GetBatchIndexer();
                 Assert.Equal(new[] { "All Documents", "Doc1", "Doc2" }, panel.Controls.OfType<Label>().Where(l => l.Font.Bold).Select(l => l.Text));
                 ComboBox colour = Assert.IsType<ComboBox>(Prop(DocProps(bi, 1), "Colour").GetPropertyControl());
                 Assert.Equal(new object[] { "", "Red", "Blue" }, colour.Items.Cast<object>());
 
                 // the second document's field shows its page
                 colour.Focus();
-                Assert.EndsWith("p2.tif", ((icImageViewer)Field(form, "_currentViewer")).GetCurrentImage().GetImageFile());
+                Assert.EndsWith("p2.tif", (Field<icImageViewer>(form, "_currentViewer")).GetCurrentImage().GetImageFile());
 
                 Prop(bi.GetPropertyList(), "Ref").GetPropertyControl().Text = "R1";
                 Prop(DocProps(bi, 0), "Amount").GetPropertyControl().Text = "12";
                 colour.SelectedItem = "Blue";
                 Answer(DialogResult.OK);
-                Call(form, "SaveComplete_Click");
-                Assert.Equal("Index data saved but there are errors", ((ToolStripItem)Field(form, "TBLabel")).Text);
+                Click(form, "SaveComplete_Click");
+                Assert.Equal("Index data saved but there are errors", (Field<ToolStripItem>(form, "TBLabel")).Text);
                 Assert.Equal(5, db.GetBatchStep(ids[0]));
                 Assert.Equal("R1", db.FillList("b", "SELECT COLUMN_" + Prop(bi.GetPropertyList(), "Ref").GetPropertyID() + " FROM BATCHTABLE_" + ids[1] + " WHERE BatchID = " + ids[0])[0][0]);
 
                 Prop(DocProps(bi, 1), "Amount").GetPropertyControl().Text = "34";
                 Answer(DialogResult.Yes);
-                Call(form, "SaveComplete_Click");
+                Click(form, "SaveComplete_Click");
                 Assert.Equal(98, db.GetBatchStep(ids[0]));
                 string sql = "SELECT COLUMN_" + Prop(DocProps(bi, 0), "Amount").GetPropertyID() + " || ' ' || COALESCE(COLUMN_" + Prop(DocProps(bi, 0), "Colour").GetPropertyID()
                     + ", '') FROM DOCTABLE_" + ids[2] + " WHERE DocID IN (" + ids[3] + ", " + ids[4] + ") ORDER BY DocID";
@@ -171,21 +157,21 @@ namespace Tests
             NewBatch(n);
             using (ScanMainForm form = Open(n))
             {
-                ((TabControl)Field(form, "iCaptureTabs")).SelectedIndex = 1;
-                Call(form, "IndexTB_Click");
-                BatchIndexer bi = ((icBatch)Field(form, "_currentBatch")).GetBatchIndexer();
+                (Field<TabControl>(form, "iCaptureTabs")).SelectedIndex = 1;
+                Click(form, "IndexTB_Click");
+                BatchIndexer bi = (Field<icBatch>(form, "_currentBatch")).GetBatchIndexer();
                 Assert.Equal("INV 14711", Prop(DocProps(bi, 0), "Number").GetPropertyControl().Text);
                 Control number = Prop(DocProps(bi, 1), "Number").GetPropertyControl();
                 Assert.Equal("INV 24711", number.Text);
 
                 number.Focus();
-                GdPicture.GdViewer viewer = (GdPicture.GdViewer)Field(form, "GDPictureViewer");
+                GdPicture.GdViewer viewer = Field<GdPicture.GdViewer>(form, "GDPictureViewer");
                 for (int i = 0; i < 2; i++) // a second rectangle on the page reads as the first
                 {
                     number.Text = "";
-                    viewer.GetType().GetField("_rect", Private).SetValue(viewer, new RectangleF(80, 60, 700, 150));
-                    viewer.GetType().GetField("_hasRect", Private).SetValue(viewer, true);
-                    form.GetType().GetMethod("GDPictureViewer_MouseUp", Private).Invoke(form, new object[] { viewer, null });
+                    SetField(viewer, "_rect", new RectangleF(80, 60, 700, 150));
+                    SetField(viewer, "_hasRect", true);
+                    Call(form, "GDPictureViewer_MouseUp", viewer, null);
                     Assert.Equal("INV 24711", number.Text);
                 }
             }

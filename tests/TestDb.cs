@@ -1,4 +1,7 @@
 using System;
+using System.Data;
+using System.Linq;
+using System.Reflection;
 using MimeRo;
 
 namespace Tests
@@ -39,6 +42,48 @@ namespace Tests
         public static string Unique(string prefix)
         {
             return prefix + Guid.NewGuid().ToString("N").Substring(0, 10);
+        }
+
+        public const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
+
+        public static object Call(object o, string method, params object[] args)
+        {
+            return o.GetType().GetMethod(method, Private).Invoke(o, args);
+        }
+
+        /// <summary>Runs an event handler as its control would.</summary>
+        public static void Click(object o, string handler)
+        {
+            Call(o, handler, null, EventArgs.Empty);
+        }
+
+        public static T Field<T>(object o, string name)
+        {
+            return (T)o.GetType().GetField(name, Private).GetValue(o);
+        }
+
+        public static void SetField(object o, string name, object value)
+        {
+            o.GetType().GetField(name, Private).SetValue(o, value);
+        }
+
+        /// <summary>The first column of the first row.</summary>
+        public static int Id(string sql)
+        {
+            return Convert.ToInt32(Db.FillList("x", sql)[0][0]);
+        }
+
+        /// <summary>Each row as its values joined by spaces.</summary>
+        public static string[] Rows(string sql)
+        {
+            return Db.FillList("r", sql).Cast<DataRow>().Select(r => string.Join(" ", r.ItemArray)).ToArray();
+        }
+
+        /// <summary>A new batch of the type at the first step; returns its ID.</summary>
+        public static int NewBatch(string name, int type)
+        {
+            Db.AddBatch(name, type);
+            return (int)Db.SelectBatchByName(name).Rows[0]["Id"];
         }
     }
 }

@@ -9,26 +9,17 @@ using MimeRo;
 using MimeRo.Reporting;
 using Xunit;
 
+using static Tests.TestDb;
+
 namespace Tests
 {
     // DocScan's workflow, roles, scan profiles, reports and the configuration/licence/help/about/exit
     // actions, through the main window's own handlers on the test database.
     public class WorkflowTests
     {
-        const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
         static readonly DataAccess db = TestDb.Db;
         static EventHandler answering;
         static readonly List<string> said = new List<string>();
-
-        static object Call(object o, string method, params object[] args)
-        {
-            return o.GetType().GetMethod(method, Private).Invoke(o, args);
-        }
-
-        static T Field<T>(object o, string name)
-        {
-            return (T)o.GetType().GetField(name, Private).GetValue(o);
-        }
 
         // Answers each dialog that opens: message boxes with reply (their texts go to said), any other
         // window through other, which says whether it answered it.
@@ -44,7 +35,7 @@ namespace Tests
                         continue;
                     if (f.GetType().Name == "MessageBoxForm")
                     {
-                        said.Add((string)f.GetType().GetField("msgbox_text", Private).GetValue(f));
+                        said.Add(Field<string>(f, "msgbox_text"));
                         f.DialogResult = reply;
                     }
                     else if (other != null && other(f))
@@ -58,7 +49,7 @@ namespace Tests
         {
             Application.Idle -= answering;
             ScanMainForm form = new ScanMainForm();
-            form.GetType().GetField("_iBatchesToDisplay", Private).SetValue(form, 0);
+            SetField(form, "_iBatchesToDisplay", 0);
             form.Show();
             Field<ToolStripComboBox>(form, "clientAction").SelectedItem = role;
             return form;
@@ -67,8 +58,7 @@ namespace Tests
         // A batch at the step with n pages (rows only); returns its ID.
         static int NewBatch(string name, int step, int pages, int type = 0)
         {
-            db.AddBatch(name, type);
-            int id = (int)db.SelectBatchByName(name).Rows[0]["Id"];
+            int id = TestDb.NewBatch(name, type);
             for (int i = 1; i <= pages; i++)
                 db.AddNewBatchDetail(id, "PNG", "p" + i + ".png");
             if (step != 1)
@@ -88,11 +78,6 @@ namespace Tests
         static bool Listed(ScanMainForm form, string name)
         {
             return Field<ListView>(form, "BatchListView").Items.Cast<ListViewItem>().Any(i => i.Text == name);
-        }
-
-        static string[] Rows(string sql)
-        {
-            return db.FillList("r", sql).Cast<DataRow>().Select(r => string.Join(" ", r.ItemArray)).ToArray();
         }
 
         [Fact]
@@ -273,7 +258,7 @@ namespace Tests
             ScanMainForm form = Open("Scan");
             try
             {
-                form.GetType().GetField("_strAppFolder", Private).SetValue(form, System.IO.Path.GetTempPath() + TestDb.Unique("app"));
+                SetField(form, "_strAppFolder", System.IO.Path.GetTempPath() + TestDb.Unique("app"));
                 System.IO.Directory.CreateDirectory(Field<string>(form, "_strAppFolder"));
                 List<string> opened = new List<string>();
                 Func<Form, bool> close = f => { opened.Add(f.GetType().Name + ": " + f.Text); f.DialogResult = DialogResult.Cancel; return true; };

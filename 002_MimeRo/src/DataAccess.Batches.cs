@@ -1,8 +1,6 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Data;
-using System.Windows.Forms;
 
 namespace MimeRo
 {
@@ -10,10 +8,10 @@ namespace MimeRo
     {
         #region Batches
 
-        /// <summary>A new batch starts at the first workflow step (the column default).</summary>
-        public void AddBatch(string strBatchName, int iBatchType)
+        /// <summary>A new batch starts at the first workflow step (the column default). Returns its ID.</summary>
+        public int AddBatch(string strBatchName, int iBatchType)
         {
-            Execute("INSERT INTO Batch (Name, BatchTypeId) VALUES ({0}, {1})", strBatchName, iBatchType);
+            return ScalarInt("INSERT INTO Batch (Name, BatchTypeId) VALUES ({0}, {1}) RETURNING ID", strBatchName, iBatchType);
         }
 
         /// <summary>The newest batch of that name comes first.</summary>
@@ -93,15 +91,19 @@ namespace MimeRo
         /// <summary>The creation date as dd-MMM-yyyy, the form of the index date; "" when there is no such batch.</summary>
         public string GetBatchDateFromID(int iBatchID)
         {
-            object o = Scalar("SELECT CreatedOn FROM Batch WHERE ID = {0}", iBatchID);
-            return o == null ? "" : Convert.ToDateTime(o).ToString("dd-MMM-yyyy");
+            return GetBatchDate(iBatchID, "dd-MMM-yyyy");
         }
 
         /// <summary>The creation date as yyyyMMdd; "" when there is no such batch.</summary>
         public string GetFormattedBatchDateFromID(int iBatchID)
         {
+            return GetBatchDate(iBatchID, "yyyyMMdd");
+        }
+
+        private string GetBatchDate(int iBatchID, string strFormat)
+        {
             object o = Scalar("SELECT CreatedOn FROM Batch WHERE ID = {0}", iBatchID);
-            return o == null ? "" : Convert.ToDateTime(o).ToString("yyyyMMdd");
+            return o == null ? "" : Convert.ToDateTime(o).ToString(strFormat);
         }
 
         public int GetBatchType(int iBatchID)

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
-using System.Windows.Forms;
 
 namespace MimeRo
 {
@@ -374,6 +373,12 @@ namespace MimeRo
         public int AlterDocTypeTable(string strTableName, DataTable dtSchema)
         {
             return AlterIndexTable(strTableName, dtSchema);
+        }
+
+        /// <summary>The row of the index table keyed by nKey (none when it has not been saved).</summary>
+        public DataRowCollection SelectIndexData(string strTableName, string strKeyColumn, int nKey)
+        {
+            return Select(strTableName, "SELECT * FROM " + strTableName + " WHERE " + strKeyColumn + " = {0}", nKey).Rows;
         }
 
         /// <summary>

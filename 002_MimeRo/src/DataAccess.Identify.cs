@@ -124,7 +124,7 @@ namespace MimeRo
                     if (nBatchType <= 0)
                         nBatchType = iDefaultBatchType;
                     string strName = ResolveBatchName(strBatchPrefix, iStationID) + "." + (GetMaxBatchNumber() + 1);
-                    nBatchID = ScalarInt("INSERT INTO Batch (Name, BatchTypeId) VALUES ({0}, {1}) RETURNING ID", strName, nBatchType);
+                    nBatchID = AddBatch(strName, nBatchType);
                     batches.Add(nBatchID);
                     batchTypes.Add(nBatchType);
                     logManager.Debug("New batch " + strName + ", Type - " + nBatchType);

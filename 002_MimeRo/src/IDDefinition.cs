@@ -8,30 +8,20 @@ namespace MimeRo
     /// </summary>
     public class IDDefinition
     {
-        private int _iID = 0;
         private string _strIDType = "";
         private string _strMethod = "";
         private string _strValue = "";
-        private int _iParentObjectID = 0;
         private bool _bDiscard = false;
-        private int _iOrder = 0;
         // The batch type ("B") or the document type ("D") the rule belongs to.
         private int _iObjectTypeID = 0;
 
-        public IDDefinition()
-        {
-            
-        }
-
+        /// <summary>The row's ID, parent and order are taken as callers pass them; nothing reads them back.</summary>
         public IDDefinition(int iID, string strIDType, string strMethod, string strValue, int iParentObjectID, bool bDiscard, int iOrder, int iObjectTypeID)
         {
-            _iID = iID;
             _strIDType = strIDType;
             _strMethod = strMethod;
             _strValue = strValue;
-            _iParentObjectID = iParentObjectID;
             _bDiscard = bDiscard;
-            _iOrder = iOrder;
             _iObjectTypeID = iObjectTypeID;
         }
 

@@ -215,7 +215,7 @@ namespace MimeRo
                 if (dbManager.DoesTableExist(strTable))
                 {
                     columns = dbManager.GetColumnList(strTable);
-                    DataRowCollection drc = dbManager.FillList(strTable, "SELECT * FROM " + strTable + " WHERE " + strKeyColumn + " = " + nKey);
+                    DataRowCollection drc = dbManager.SelectIndexData(strTable, strKeyColumn, nKey);
                     if (drc.Count > 0)
                         row = drc[0];
                 }
@@ -696,22 +696,20 @@ namespace MimeRo
 
         /// <summary>
         /// The shape that DataAccess.Create/Alter{Batch,Doc}TypeTable read: one row per property,
-        /// with the columns ColumnName (string, "COLUMN_&lt;property id&gt;"), DataType (string,
-        /// the property type: STRING, INTEGER, DOUBLE, DATE or BOOLEAN) and Length (int, the
-        /// property's length, 0 when none).
+        /// with the columns ColumnName (string, "COLUMN_&lt;property id&gt;") and DataType (string,
+        /// the property type: STRING, INTEGER, DOUBLE, DATE or BOOLEAN).
         /// </summary>
         protected DataTable GetSchemaTable()
         {
             DataTable dt = new DataTable("Schema");
             dt.Columns.Add("ColumnName", typeof(string));
             dt.Columns.Add("DataType", typeof(string));
-            dt.Columns.Add("Length", typeof(int));
 
             foreach (IndexProperty prop in _mPropertyList)
             {
                 if (prop == null)
                     continue;
-                dt.Rows.Add("COLUMN_" + prop.GetPropertyID(), prop.GetDataType(), prop.GetPropertyLength());
+                dt.Rows.Add("COLUMN_" + prop.GetPropertyID(), prop.GetDataType());
             }
             return dt;
         }

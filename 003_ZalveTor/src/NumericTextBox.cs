@@ -66,7 +66,7 @@ namespace ZalveTor
 		/// True when every character is allowed by the settings. Unfinished input such as "", "-"
 		/// or "1." is valid, so it can be typed one key at a time.
 		/// </summary>
-		public bool IsValidText(string strText)
+		private bool IsValidText(string strText)
 		{
 			if(strText == null)
 				return true;

@@ -31,11 +31,7 @@ namespace GdPicture
     {
         /// <summary>LZW for colour and grey pages, CCITT group 4 for black-and-white pages.</summary>
         CompressionAUTO = 0,
-        CompressionNONE = 1,
         CompressionLZW = 2,
-        CompressionPACKBITS = 3,
-        /// <summary>Pages are made black and white (threshold 128) before writing.</summary>
-        CompressionCCITT4 = 4,
     }
 
     /// <summary>Interpolation the viewer uses to draw a zoomed page.</summary>

@@ -6,7 +6,6 @@
 // Debian's `tesseract` command.
 
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Drawing2D;
@@ -18,15 +17,11 @@ namespace GdPicture
 {
     public class GdPictureImaging
     {
-        private string _licenseNumber = "";
         private Rectangle _roi = Rectangle.Empty;
 
-        public GdPictureImaging() { }
-
-        /// <summary>Kept, never checked.</summary>
+        /// <summary>The stand-in needs no licence: the number is not used.</summary>
         public void SetLicenseNumber(string licenseNumber)
         {
-            _licenseNumber = licenseNumber ?? "";
         }
 
         #region Creating and releasing
@@ -87,18 +82,6 @@ namespace GdPicture
         {
             GdImage img = ImageStore.Get(imageId);
             return img == null ? DocumentFormat.DocumentFormatUNKNOWN : img.Format;
-        }
-
-        public int GetWidth(int imageId)
-        {
-            GdImage img = ImageStore.Get(imageId);
-            return img == null ? 0 : img.Page.Width;
-        }
-
-        public int GetHeight(int imageId)
-        {
-            GdImage img = ImageStore.Get(imageId);
-            return img == null ? 0 : img.Page.Height;
         }
 
         /// <summary>Dots per inch of the selected page (96 when the file gave none).</summary>
@@ -465,15 +448,11 @@ namespace GdPicture
 
         #region OCR
 
-        private static List<string> _installedLanguages;
-        private static readonly object _langLock = new object();
-
         /// <summary>
         /// Reads the text of the selected page (or of the region set by SetROI) with Debian's
         /// `tesseract` command and returns it trimmed, "" on any failure. dictionary names the
-        /// language ("eng", "English", "fra", "French.dic" ...); a language tesseract does not
-        /// have becomes "eng". dictionaryPath is used as tessdata folder when it holds
-        /// that language's .traineddata. charWhitelist, when not empty, limits the characters.
+        /// tesseract language ("eng"); dictionaryPath is used as tessdata folder when it holds
+        /// that language's .traineddata. charWhitelist is not used (the callers pass "").
         /// </summary>
         public string OCRTesseractDoOCR(int imageId, string dictionary, string dictionaryPath, string charWhitelist)
         {
@@ -501,8 +480,10 @@ namespace GdPicture
                     region.Save(png, ImageFormat.Png);
                 }
 
-                string tessdataDir;
-                string lang = ResolveLanguage(dictionary, dictionaryPath, out tessdataDir);
+                string lang = dictionary;
+                string tessdataDir = null;
+                if (!string.IsNullOrEmpty(dictionaryPath) && File.Exists(Path.Combine(dictionaryPath, lang + ".traineddata")))
+                    tessdataDir = dictionaryPath;
                 int dpi = (int)Math.Round(page.HorizontalResolution);
                 if (dpi < 70) dpi = 70;
                 if (dpi > 2400) dpi = 2400;
@@ -510,8 +491,6 @@ namespace GdPicture
                 StringBuilder args = new StringBuilder();
                 args.Append(Quote(png)).Append(" stdout -l ").Append(lang).Append(" --dpi ").Append(dpi);
                 if (tessdataDir != null) args.Append(" --tessdata-dir ").Append(Quote(tessdataDir));
-                if (!string.IsNullOrEmpty(charWhitelist))
-                    args.Append(" -c ").Append(Quote("tessedit_char_whitelist=" + charWhitelist));
 
                 string output;
                 if (Run("tesseract", args.ToString(), 120000, out output) != 0) return "";
@@ -530,66 +509,6 @@ namespace GdPicture
         private static string Quote(string s)
         {
             return "\"" + s.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
-        }
-
-        private static readonly Dictionary<string, string> _languageNames = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
-        {
-            { "english", "eng" }, { "en", "eng" }, { "french", "fra" }, { "fr", "fra" },
-            { "german", "deu" }, { "de", "deu" }, { "spanish", "spa" }, { "es", "spa" },
-            { "italian", "ita" }, { "it", "ita" }, { "dutch", "nld" }, { "nl", "nld" },
-            { "portuguese", "por" }, { "pt", "por" },
-        };
-
-        private static string ResolveLanguage(string dictionary, string dictionaryPath, out string tessdataDir)
-        {
-            tessdataDir = null;
-            string name = (dictionary ?? "").Trim();
-            if (name.Length > 0)
-            {
-                name = Path.GetFileNameWithoutExtension(name);
-                string code;
-                if (_languageNames.TryGetValue(name, out code)) name = code;
-                name = name.ToLowerInvariant();
-            }
-            if (name.Length == 0) name = "eng";
-
-            if (!string.IsNullOrEmpty(dictionaryPath))
-            {
-                try
-                {
-                    if (File.Exists(Path.Combine(dictionaryPath, name + ".traineddata")))
-                    {
-                        tessdataDir = dictionaryPath;
-                        return name;
-                    }
-                }
-                catch (Exception) { }
-            }
-            return InstalledLanguages().Contains(name) ? name : "eng";
-        }
-
-        private static List<string> InstalledLanguages()
-        {
-            lock (_langLock)
-            {
-                if (_installedLanguages != null) return _installedLanguages;
-                List<string> langs = new List<string>();
-                string output;
-                try
-                {
-                    if (Run("tesseract", "--list-langs", 30000, out output) == 0)
-                    {
-                        foreach (string line in output.Split('\n'))
-                        {
-                            string l = line.Trim();
-                            if (l.Length > 0 && l.IndexOf(' ') < 0 && !l.EndsWith(":")) langs.Add(l);
-                        }
-                    }
-                }
-                catch (Exception) { }
-                _installedLanguages = langs;
-                return langs;
-            }
         }
 
         /// <summary>Runs a command, returns its exit code (-1 if it could not run or timed out) and its standard output.</summary>

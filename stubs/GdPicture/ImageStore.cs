@@ -404,9 +404,6 @@ namespace GdPicture
             Compression comp;
             switch (compression)
             {
-                case TiffCompression.CompressionNONE: comp = Compression.NONE; break;
-                case TiffCompression.CompressionPACKBITS: comp = Compression.PACKBITS; break;
-                case TiffCompression.CompressionCCITT4: comp = Compression.CCITTFAX4; kind = Kind.BlackWhite; break;
                 case TiffCompression.CompressionLZW: comp = Compression.LZW; break;
                 default: comp = bw ? Compression.CCITTFAX4 : Compression.LZW; break;
             }

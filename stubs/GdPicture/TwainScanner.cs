@@ -2,7 +2,7 @@
 // Its "feeder" is a folder of image files; each acquisition takes the next file.
 //
 // API
-//   TwainScanner scanner = new TwainScanner(feederFolder);   // or new TwainScanner() + FeederFolder = ...
+//   TwainScanner scanner = new TwainScanner(feederFolder);
 //   while (scanner.HasMorePages)
 //   {
 //       int id = scanner.AcquireNextPage();   // new image id in the GdPictureImaging store, 0 when none
@@ -10,13 +10,13 @@
 //       ... imaging.SaveAsTIFF(id, path, TiffCompression.CompressionAUTO); imaging.ReleaseGdPictureImage(id);
 //   }
 //
-// - Pages are the image files (.tif .tiff .png .jpg .jpeg .bmp .gif) directly in FeederFolder,
+// - Pages are the image files (.tif .tiff .png .jpg .jpeg .bmp .gif) directly in the feeder folder,
 //   taken in order of file name (ordinal, case-insensitive).
 // - Each file is taken once: after it is loaded it is moved into the "taken" subfolder
-//   (TakenFolder), so a restart goes on with the next one. A file that cannot be read is moved
+//   ("taken"), so a restart goes on with the next one. A file that cannot be read is moved
 //   into the "failed" subfolder and skipped. To "reload the feeder", move files back.
 // - A multi-page TIFF is one acquisition: the image keeps all its pages (TiffSelectPage).
-// - LastAcquiredFile is where the last taken file now lies (inside TakenFolder).
+// - LastAcquiredFile is where the last taken file now lies (inside "taken").
 // - The caller owns the image and releases it with ReleaseGdPictureImage.
 
 using System;
@@ -29,30 +29,15 @@ namespace GdPicture
     {
         private static readonly string[] Extensions = { ".tif", ".tiff", ".png", ".jpg", ".jpeg", ".bmp", ".gif" };
 
-        public TwainScanner() : this("") { }
+        private readonly string _feederFolder;
 
         public TwainScanner(string feederFolder)
         {
-            FeederFolder = feederFolder ?? "";
+            _feederFolder = feederFolder ?? "";
             LastAcquiredFile = "";
         }
 
-        /// <summary>Folder whose image files are the pages waiting in the feeder.</summary>
-        public string FeederFolder { get; set; }
-
-        /// <summary>Subfolder of FeederFolder that taken files are moved into.</summary>
-        public string TakenFolder
-        {
-            get { return FeederFolder.Length == 0 ? "" : Path.Combine(FeederFolder, "taken"); }
-        }
-
-        /// <summary>Subfolder of FeederFolder that unreadable files are moved into.</summary>
-        public string FailedFolder
-        {
-            get { return FeederFolder.Length == 0 ? "" : Path.Combine(FeederFolder, "failed"); }
-        }
-
-        /// <summary>Full path, inside TakenFolder, of the file the last AcquireNextPage took ("" if none).</summary>
+        /// <summary>Full path, inside the "taken" subfolder, of the file the last AcquireNextPage took ("" if none).</summary>
         public string LastAcquiredFile { get; private set; }
 
         /// <summary>True while the feeder folder holds an image file not yet taken.</summary>
@@ -61,20 +46,14 @@ namespace GdPicture
             get { return PendingFiles().Count > 0; }
         }
 
-        /// <summary>Number of image files waiting in the feeder.</summary>
-        public int PendingPageCount
-        {
-            get { return PendingFiles().Count; }
-        }
-
         /// <summary>Image files waiting in the feeder, in the order they will be taken.</summary>
-        public List<string> PendingFiles()
+        private List<string> PendingFiles()
         {
             List<string> files = new List<string>();
             try
             {
-                if (FeederFolder.Length == 0 || !Directory.Exists(FeederFolder)) return files;
-                foreach (string f in Directory.GetFiles(FeederFolder))
+                if (_feederFolder.Length == 0 || !Directory.Exists(_feederFolder)) return files;
+                foreach (string f in Directory.GetFiles(_feederFolder))
                 {
                     string ext = Path.GetExtension(f).ToLowerInvariant();
                     if (Array.IndexOf(Extensions, ext) >= 0) files.Add(f);
@@ -104,10 +83,10 @@ namespace GdPicture
                 }
                 if (image == null)
                 {
-                    MoveInto(file, FailedFolder);
+                    MoveInto(file, Path.Combine(_feederFolder, "failed"));
                     continue;
                 }
-                string moved = MoveInto(file, TakenFolder);
+                string moved = MoveInto(file, Path.Combine(_feederFolder, "taken"));
                 if (moved == null)
                 {
                     // It could not be marked as taken; give it back rather than hand it out twice.

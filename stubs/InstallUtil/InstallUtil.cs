@@ -3,8 +3,8 @@
 // InstallContext(log, args) keeps the leading "/" in each key and turns "1" into "true".
 // This runner does what Windows' InstallUtil does for an install: each "/NAME=VALUE" or
 // "-NAME=VALUE" becomes Context.Parameters[NAME] = VALUE ("/NAME" alone gives "true"),
-// "assemblypath" is the full path of the assembly, and each public [RunInstaller(true)]
-// Installer in it gets Install and then Commit with one saved-state dictionary.
+// "assemblypath" is the full path of the assembly, and each [RunInstaller(true)] Installer
+// in it gets Install and then Commit with one saved-state dictionary.
 using System;
 using System.Collections;
 using System.ComponentModel;

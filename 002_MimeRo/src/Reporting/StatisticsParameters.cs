@@ -1,6 +1,8 @@
 using System;
 using System.Data;
+using System.Reflection;
 using System.Windows.Forms;
+using log4net;
 
 namespace MimeRo.Reporting
 {
@@ -10,6 +12,8 @@ namespace MimeRo.Reporting
     /// </summary>
     public class StatisticsParameters : Form
     {
+        private static readonly ILog logManager = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
+
         public const int REPORT_ICAPTURE_BATCH = 1;
         public const int REPORT_ICAPTURE_PRODUCTIVITY = 2;
         public const int REPORT_ICAPTURE_SCAN = 3;
@@ -67,6 +71,7 @@ namespace MimeRo.Reporting
             }
             catch (Exception ex)
             {
+                logManager.Error("Exception in StatisticsParameters.ShowReport(). Message: " + ex.Message + ex.StackTrace);
                 ICUtil.ErrorMessageBox("Cannot read the report: " + ex.Message);
             }
         }
