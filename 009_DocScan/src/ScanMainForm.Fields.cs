@@ -385,13 +385,12 @@ namespace DocScan
         }
 
         /// <summary>
-        /// The resources hold no button images: such buttons show their text or tooltip instead.
+        /// The resources hold no button images: such buttons show their tooltip as text instead.
+        /// The toolbar keeps its blank buttons (their text is shown on hover), so that the role
+        /// list still fits on it.
         /// </summary>
         private void ShowTextForMissingImages(Control parent)
         {
-            foreach (ToolStripItem item in MainToolBar.Items)
-                if ((item is ToolStripButton) && (item.Image == null))
-                    item.DisplayStyle = ToolStripItemDisplayStyle.Text;
             foreach (Control c in parent.Controls)
             {
                 if ((c is Button) && (c.Text.Length == 0) && (((Button)c).Image == null))
