@@ -42,28 +42,9 @@ namespace IConfig
 				// The dialogs take their database from ControlManager.Instance. On a configuration
 				// error the configuration form is shown and this form closes (Main then does not
 				// run it), as in iExim.
-				try
+				controlManager = ControlManager.Instance;
+				if (!frmConfiguration.LoadConfigurationOrEdit(this))
 				{
-					controlManager = ControlManager.Instance;
-					controlManager.LoadConfiguration();
-				}
-				catch (IspFramework.Exceptions.BaseDataException)
-				{
-					MessageBox.Show("Error loading database configuration.");
-					frmConfiguration configForm = new frmConfiguration();
-					configForm.appPath = ICUtil.GetApplicationPath();
-					configForm.dbConnected = false;
-					configForm.ShowDialog(this);
-					this.Close();
-					return;
-				}
-				catch (Exception)
-				{
-					MessageBox.Show("Error loading configuration.");
-					frmConfiguration configForm = new frmConfiguration();
-					configForm.appPath = ICUtil.GetApplicationPath();
-					configForm.dbConnected = true;
-					configForm.ShowDialog(this);
 					this.Close();
 					return;
 				}

@@ -213,27 +213,8 @@ namespace DocScan
                 }
 
                 ControlManager controlManager = ControlManager.Instance;
-                try
+                if (!frmConfiguration.LoadConfigurationOrEdit(this))
                 {
-                    controlManager.LoadConfiguration();
-                }
-                catch (IspFramework.Exceptions.BaseDataException)
-                {
-                    MessageBox.Show("Error loading database configuration.");
-                    frmConfiguration configForm = new frmConfiguration();
-                    configForm.appPath = ICUtil.GetApplicationPath();
-                    configForm.dbConnected = false;
-                    configForm.ShowDialog(this);
-                    this.Close();
-                    return;
-                }
-                catch (Exception)
-                {
-                    MessageBox.Show("Error loading configuration.");
-                    frmConfiguration configForm = new frmConfiguration();
-                    configForm.appPath = ICUtil.GetApplicationPath();
-                    configForm.dbConnected = true;
-                    configForm.ShowDialog(this);
                     this.Close();
                     return;
                 }
