@@ -67,16 +67,25 @@ namespace Tests
             o.GetType().GetField(name, Private).SetValue(o, value);
         }
 
-        /// <summary>The first column of the first row.</summary>
-        public static int Id(string sql)
+        /// <summary>
+        /// The rows of a query whose {0}, {1}… placeholders become parameters holding the values,
+        /// through DataAccess's own command builder.
+        /// </summary>
+        public static DataRowCollection Query(string sql, params object[] args)
         {
-            return Convert.ToInt32(Db.FillList("x", sql)[0][0]);
+            return ((DataTable)typeof(DataAccess).GetMethod("Select", Private).Invoke(Db, new object[] { "q", sql, args })).Rows;
+        }
+
+        /// <summary>The first column of the first row.</summary>
+        public static int Id(string sql, params object[] args)
+        {
+            return Convert.ToInt32(Query(sql, args)[0][0]);
         }
 
         /// <summary>Each row as its values joined by spaces.</summary>
-        public static string[] Rows(string sql)
+        public static string[] Rows(string sql, params object[] args)
         {
-            return Db.FillList("r", sql).Cast<DataRow>().Select(r => string.Join(" ", r.ItemArray)).ToArray();
+            return Query(sql, args).Cast<DataRow>().Select(r => string.Join(" ", r.ItemArray)).ToArray();
         }
 
         /// <summary>A new batch of the type at the first step; returns its ID.</summary>
