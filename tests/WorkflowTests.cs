@@ -266,7 +266,7 @@ namespace Tests
                 Call(form, "Configuration_Click", null, EventArgs.Empty);
                 Answer(DialogResult.OK, close);
                 Call(form, "aboutInstaCaptureToolStripMenuItem_Click", null, EventArgs.Empty);
-                Assert.Equal(new[] { "frmConfiguration: Configuration", "About: About Productiviti.Lite" }, opened);
+                Assert.Equal(new[] { "frmConfiguration: Configuration", "About: About " + form.Text }, opened);
 
                 Answer(DialogResult.OK);
                 Call(form, "licenseInformationToolStripMenuItem_Click", null, EventArgs.Empty);
@@ -280,6 +280,33 @@ namespace Tests
             {
                 if (!form.IsDisposed)
                     form.Dispose();
+            }
+        }
+
+        // The start evaluates the configured key as Program.Main does; a key in the licence format
+        // that decodes to nothing is refused there and called invalid by the licence display.
+        [Fact]
+        public void TheStartRefusesNoKeyAndAMalformedOneWhichTheLicenceDisplayCallsInvalid()
+        {
+            const string malformed = "ABCDE-FGHIJ-KLMNO-PQRST-UVWXY-ZABCD-EFGHI";
+            foreach (string key in new[] { "", malformed })
+            {
+                string k = key, message = "";
+                Assert.True(icLicense.EvaluateLicense((int)ICConstants.PRODTYPE_ENUM.PRODUCTIVITILITE, ref k, ref message) <= 0);
+                Assert.Equal(key == "" ? "No license key found" : "Invalid license key", message);
+            }
+
+            TestDb.Load();
+            ControlManager.Instance.GetBaseConfigurationObj.LicenseKey = malformed;
+            try
+            {
+                Answer(DialogResult.OK);
+                ICUtil.ShowLicenseDialog((int)LicenseDialogMode.LIC_DISPLAY);
+                Assert.Equal(new[] { "License key: " + malformed + "\nStatus: Invalid license key" }, said);
+            }
+            finally
+            {
+                ControlManager.Instance.GetBaseConfigurationObj.LicenseKey = "";
             }
         }
     }

@@ -122,7 +122,7 @@ namespace MimeRo
 
         /// <summary>
         /// LIC_DISPLAY shows what icLicense reads from the configured licence key, or that there is
-        /// none. Nothing is written back.
+        /// none, and whether the key is valid for this program's product. Nothing is written back.
         /// </summary>
         public static void ShowLicenseDialog(int nMode)
         {
@@ -163,7 +163,7 @@ namespace MimeRo
                     // The evaluation works on a copy; the configured key is left as it is.
                     string strKeyCopy = strKey;
                     string strMessage = "";
-                    int nResult = icLicense.EvaluateLicense(prodType, ref strKeyCopy, ref strMessage);
+                    int nResult = icLicense.EvaluateLicense((int)ICConstants.PRODTYPE_ENUM.PRODUCTIVITILITE, ref strKeyCopy, ref strMessage);
                     strText += "\nStatus: " + (nResult > 0 ? "Valid" : strMessage);
                 }
                 InformationMessageBox(strText);
@@ -219,7 +219,11 @@ namespace MimeRo
                     if (files.Length > 0)
                     {
                         Array.Sort(files);
-                        Process.Start(files[0]);
+                        // Mono does not hand a document to the desktop; its opener does.
+                        if (Environment.OSVersion.Platform == PlatformID.Unix)
+                            Process.Start("xdg-open", "\"" + files[0] + "\"");
+                        else
+                            Process.Start(files[0]);
                         return;
                     }
                 }

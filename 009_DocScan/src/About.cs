@@ -1,11 +1,10 @@
 using System;
-using System.Reflection;
 using System.Windows.Forms;
 
 namespace DocScan
 {
     /// <summary>
-    /// Shows the product name and version of this program's assembly.
+    /// Shows the program's name as the title of the window that opens it shows it.
     /// </summary>
     public class About : System.Windows.Forms.Form
     {
@@ -15,13 +14,16 @@ namespace DocScan
         public About()
         {
             InitializeComponent();
-            Assembly assembly = typeof(About).Assembly;
-            string strProduct = assembly.GetName().Name;
-            object[] attributes = assembly.GetCustomAttributes(typeof(AssemblyProductAttribute), false);
-            if (attributes.Length > 0)
-                strProduct = ((AssemblyProductAttribute)attributes[0]).Product;
-            ProductLabel.Text = strProduct + "\nVersion " + assembly.GetName().Version.ToString();
-            this.Text = "About " + strProduct;
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            if (Owner != null)
+            {
+                ProductLabel.Text = Owner.Text;
+                this.Text = "About " + Owner.Text;
+            }
         }
 
         private void InitializeComponent()
