@@ -219,9 +219,10 @@ namespace MimeRo
                     if (files.Length > 0)
                     {
                         Array.Sort(files);
-                        // Mono does not hand a document to the desktop; its opener does.
+                        // Mono does not hand a document to the desktop; its opener does, given the
+                        // path with the folder's backslash as a slash.
                         if (Environment.OSVersion.Platform == PlatformID.Unix)
-                            Process.Start("xdg-open", "\"" + files[0] + "\"");
+                            Process.Start("xdg-open", "\"" + files[0].Replace('\\', '/') + "\"");
                         else
                             Process.Start(files[0]);
                         return;
