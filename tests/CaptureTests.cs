@@ -83,7 +83,7 @@ namespace Tests
             db.AddObjectType(n + "D", bt, false);
             int dt = db.GetObjectTypeIDFromName(n + "D");
             db.InsertIdentification("B", "TEXT", batchWord, bt, false, 0);
-            db.InsertIdentification("D", "TEXT", docWord, Convert.ToInt32(db.FillList("r", "SELECT ID FROM ObjectRelation WHERE ChildObjectId = " + dt)[0][0]), true, 0);
+            db.InsertIdentification("D", "TEXT", docWord, Id("SELECT ID FROM ObjectRelation WHERE ChildObjectId = {0}", dt), true, 0);
             return bt;
         }
 
@@ -113,7 +113,7 @@ namespace Tests
                 Field<ComboBox>(form, "FormatList").Text = "TIF";
                 Call(form, "ScanTB_Click", null, EventArgs.Empty);
 
-                string[] files = Rows("SELECT FileName FROM BatchDetail WHERE BatchID = " + id + " AND Format = 'TIF' ORDER BY PageNo");
+                string[] files = Rows("SELECT FileName FROM BatchDetail WHERE BatchID = {0} AND Format = 'TIF' ORDER BY PageNo", id);
                 Assert.Equal(2, files.Length);
                 Assert.All(files, f => Assert.True(File.Exists(batchFolder + id + "/" + f)));
                 Assert.Equal(2, Select(form, n).Nodes.Count);
@@ -131,13 +131,13 @@ namespace Tests
                 Field<CheckBox>(form, "UseADFCheck").Checked = true;
                 Select(form, n);
                 Call(form, "ScanTB_Click", null, EventArgs.Empty);
-                string[] before = Rows("SELECT ID, PageNo, FileName FROM BatchDetail WHERE BatchID = " + id + " ORDER BY PageNo");
+                string[] before = Rows("SELECT ID, PageNo, FileName FROM BatchDetail WHERE BatchID = {0} ORDER BY PageNo", id);
                 ShowPage(form, Select(form, n).Nodes[0]);
 
                 Feed("NEW");
                 SavePage(Path.Combine(feeder, "0.png"), "NEW", 300, 900);
                 Call(form, "ReScan_Click", null, EventArgs.Empty);
-                Assert.Equal(before, Rows("SELECT ID, PageNo, FileName FROM BatchDetail WHERE BatchID = " + id + " ORDER BY PageNo"));
+                Assert.Equal(before, Rows("SELECT ID, PageNo, FileName FROM BatchDetail WHERE BatchID = {0} ORDER BY PageNo", id));
                 Assert.Equal(new Size(300, 900), SizeOf(batchFolder + id + "/" + before[0].Split(' ')[2]));
             }
         }
@@ -158,7 +158,7 @@ namespace Tests
             batchFolder = dir + "/";
 
             GDUtil.ImportImage(Path.Combine(dir, "three.tif"), batchFolder, id, 0, null);
-            string[] files = Rows("SELECT FileName FROM BatchDetail WHERE BatchID = " + id + " ORDER BY PageNo");
+            string[] files = Rows("SELECT FileName FROM BatchDetail WHERE BatchID = {0} ORDER BY PageNo", id);
             Assert.Equal(new[] { 200, 300, 400 }, files.Select(f => SizeOf(batchFolder + id + "/" + f).Height));
         }
 
@@ -181,7 +181,7 @@ namespace Tests
             }
             Assert.Equal(bt, db.GetBatchType(id));
             int doc = Convert.ToInt32(db.GetDocumentsForBatch(id).Rows.Cast<DataRow>().Single(r => Convert.ToInt32(r["DocTypeId"]) == dt)["ID"]);
-            Assert.Equal(new[] { "0 0 A", "0 0 D", doc + " 1 A" }, Rows("SELECT DocumentId, DocPage, Status FROM BatchDetail WHERE BatchID = " + id + " ORDER BY PageNo"));
+            Assert.Equal(new[] { "0 0 A", "0 0 D", doc + " 1 A" }, Rows("SELECT DocumentId, DocPage, Status FROM BatchDetail WHERE BatchID = {0} ORDER BY PageNo", id));
         }
 
         [Fact]
@@ -206,9 +206,9 @@ namespace Tests
             System.Collections.ArrayList ids = new System.Collections.ArrayList();
             db.IdentifyBatches(GDUtil.BatchImportImage(dir + "/all.tif", dir + "/temp"), types, rules, dir + "/", dir + "/", dir + "/", null, 0, n, 0, ref ids);
             Assert.Equal(new[] { 0, bt }, ids.Cast<int>().Select(db.GetBatchType));
-            Assert.Single(Rows("SELECT ID FROM BatchDetail WHERE BatchID = " + ids[0]));
+            Assert.Single(Rows("SELECT ID FROM BatchDetail WHERE BatchID = {0}", ids[0]));
             int doc = Convert.ToInt32(db.GetDocumentsForBatch((int)ids[1]).Rows[0]["ID"]);
-            Assert.Equal(new[] { "0 A", "0 D", doc + " A" }, Rows("SELECT DocumentId, Status FROM BatchDetail WHERE BatchID = " + ids[1] + " ORDER BY PageNo"));
+            Assert.Equal(new[] { "0 A", "0 D", doc + " A" }, Rows("SELECT DocumentId, Status FROM BatchDetail WHERE BatchID = {0} ORDER BY PageNo", ids[1]));
             Assert.Equal(3, Directory.GetFiles(dir + "/" + ids[1]).Length);
         }
 
@@ -238,7 +238,7 @@ namespace Tests
                 up.Invoke(viewer, new object[] { new MouseEventArgs(MouseButtons.Left, 1, c.X + 40, c.Y + 20, 0) });
                 Application.Idle -= addNew;
 
-                string[] files = Rows("SELECT FileName FROM BatchDetail WHERE BatchID = " + id + " ORDER BY PageNo");
+                string[] files = Rows("SELECT FileName FROM BatchDetail WHERE BatchID = {0} ORDER BY PageNo", id);
                 Assert.Equal(2, files.Length);
                 Size page = SizeOf(batchFolder + id + "/" + files[0]), crop = SizeOf(batchFolder + id + "/" + files[1]);
                 Assert.True(crop.Width < page.Width && crop.Height < page.Height);
@@ -258,7 +258,7 @@ namespace Tests
                 ShowPage(form, Select(form, n).Nodes[0]);
                 Call(form, "RotateRight_Click", null, EventArgs.Empty);
                 Call(form, "SaveImage_Click", null, EventArgs.Empty);
-                Assert.Equal(new Size(300, 900), SizeOf(batchFolder + id + "/" + Rows("SELECT FileName FROM BatchDetail WHERE BatchID = " + id)[0]));
+                Assert.Equal(new Size(300, 900), SizeOf(batchFolder + id + "/" + Rows("SELECT FileName FROM BatchDetail WHERE BatchID = {0}", id)[0]));
             }
         }
     }

@@ -81,7 +81,7 @@ namespace Tests
             using (Bitmap b = new Bitmap(40, 20))
                 b.Save(batchFolder + batch + "/" + file, ImageFormat.Png);
             db.AddNewBatchDetail(batch, "PNG", file);
-            return Convert.ToInt32(db.FillList("p", "SELECT MAX(ID) FROM BatchDetail WHERE BatchID = " + batch)[0][0]);
+            return Id("SELECT MAX(ID) FROM BatchDetail WHERE BatchID = {0}", batch);
         }
 
         static int Row(ScanMainForm form, string name)
@@ -206,7 +206,7 @@ namespace Tests
                 Call(form, "EditSelectedBatch");
                 Assert.Equal(type2[0], db.GetBatchType(id));
                 Assert.Empty(db.GetDocumentsForBatch(id).Rows);
-                Assert.Equal(new[] { page + " 0" }, Rows("SELECT ID, DocumentId FROM BatchDetail WHERE BatchID = " + id));
+                Assert.Equal(new[] { page + " 0" }, Rows("SELECT ID, DocumentId FROM BatchDetail WHERE BatchID = {0}", id));
             }
         }
 
@@ -222,7 +222,7 @@ namespace Tests
                 Answer(Reply(DialogResult.Yes));
                 Call(form, "DeleteBatch");
                 Assert.Empty(db.SelectBatchByName(n).Rows);
-                Assert.Empty(Rows("SELECT ID FROM BatchDetail WHERE BatchID = " + id));
+                Assert.Empty(Rows("SELECT ID FROM BatchDetail WHERE BatchID = {0}", id));
                 Assert.False(Directory.Exists(batchFolder + id));
                 Assert.Equal(-1, Row(form, n));
             }
@@ -312,8 +312,8 @@ namespace Tests
 
                 int doc = Convert.ToInt32(db.GetDocumentsForBatch(id).Rows[0]["ID"]);
                 Assert.Equal(new[] { p1 + " " + doc + " 1", p2 + " " + doc + " 2" },
-                    Rows("SELECT ID, DocumentId, DocPage FROM BatchDetail WHERE BatchID = " + id + " ORDER BY ID"));
-                Assert.Equal(new[] { q1 + " 1", p3 + " 2" }, Rows("SELECT ID, PageNo FROM BatchDetail WHERE BatchID = " + other + " ORDER BY PageNo"));
+                    Rows("SELECT ID, DocumentId, DocPage FROM BatchDetail WHERE BatchID = {0} ORDER BY ID", id));
+                Assert.Equal(new[] { q1 + " 1", p3 + " 2" }, Rows("SELECT ID, PageNo FROM BatchDetail WHERE BatchID = {0} ORDER BY PageNo", other));
                 Assert.True(File.Exists(batchFolder + other + "/p3.png"));
                 Assert.False(File.Exists(batchFolder + id + "/p4.png"));
             }

@@ -18,7 +18,7 @@ namespace Tests
         static int AddProperty(DataAccess db, string name)
         {
             db.AddProperty(name, "", "STRING", 10, 0);
-            return Convert.ToInt32(db.FillList("Property", "SELECT ID FROM Property WHERE PropertyName = '" + name + "'")[0]["ID"]);
+            return Id("SELECT ID FROM Property WHERE PropertyName = {0}", name);
         }
 
         static int AddType(DataAccess db, string name, bool batchType)
@@ -45,8 +45,7 @@ namespace Tests
 
         static bool IsBatchProperty(DataAccess db, int docType, int prop)
         {
-            return (bool)db.FillList("DocumentClassDetail", "SELECT IsBatchProperty FROM DocumentClassDetail WHERE DocTypeId = "
-                + docType + " AND PropertyId = " + prop)[0][0];
+            return (bool)Query("SELECT IsBatchProperty FROM DocumentClassDetail WHERE DocTypeId = {0} AND PropertyId = {1}", docType, prop)[0][0];
         }
 
         [Fact]
@@ -111,7 +110,7 @@ namespace Tests
                 Field<NumericUpDown>(form, "LengthBox").Value = 12;
                 Field<Button>(form, "OKButton").PerformClick();
             }
-            DataRow row = db.FillList("Property", "SELECT PropertyType, PropertyLength, Scope FROM Property WHERE PropertyName = '" + name + "'")[0];
+            DataRow row = Query("SELECT PropertyType, PropertyLength, Scope FROM Property WHERE PropertyName = {0}", name)[0];
             Assert.Equal(new object[] { "INTEGER", 12, 0 }, row.ItemArray);
         }
 
@@ -137,8 +136,7 @@ namespace Tests
                 add.Show();
                 Pick(add, docType, "btnAddDoc");
             }
-            Assert.Equal(1, db.FillList("ObjectRelation", "SELECT ID FROM ObjectRelation WHERE ParentObjectId = " + batchType
-                + " AND ChildObjectId = " + docType).Count);
+            Assert.Equal(1, Query("SELECT ID FROM ObjectRelation WHERE ParentObjectId = {0} AND ChildObjectId = {1}", batchType, docType).Count);
             // A property the document type lacked is added; the one it had is marked as a batch property.
             Assert.True(IsBatchProperty(db, docType, newProp));
             Assert.True(IsBatchProperty(db, docType, sharedProp));

@@ -28,9 +28,9 @@ namespace Tests
         // property, zone and lookup, their identifications and the columns of their index tables.
         static string[] Definitions(DataAccess db, string n)
         {
-            string sql = "WITH t AS (SELECT ID, Name, 'batchtable_' AS tbl FROM ObjectTypes WHERE Name = '" + n + "' AND Type = 'B' "
+            string sql = "WITH t AS (SELECT ID, Name, 'batchtable_' AS tbl FROM ObjectTypes WHERE Name = {0} AND Type = 'B' "
                 + "UNION ALL SELECT o.ID, o.Name, 'doctable_' FROM ObjectTypes o JOIN ObjectRelation r ON r.ChildObjectId = o.ID "
-                + "JOIN ObjectTypes b ON b.ID = r.ParentObjectId WHERE b.Name = '" + n + "') "
+                + "JOIN ObjectTypes b ON b.ID = r.ParentObjectId WHERE b.Name = {0}) "
                 + "SELECT 'type ' || o.Name || ' ' || o.Type || ' ' || o.IsCommitted FROM t JOIN ObjectTypes o ON o.ID = t.ID "
                 + "UNION ALL SELECT 'prop ' || t.Name || ' ' || p.PropertyName || ' ' || p.PropertyDesc || ' ' || p.PropertyType || ' ' "
                 + "|| p.PropertyLength || ' ' || d.PropertyOrder || ' ' || d.IsRequired || ' ' || d.IsPreIndex || ' ' || d.Length "
@@ -48,7 +48,7 @@ namespace Tests
                 + "UNION ALL SELECT 'col ' || t.tbl || t.Name || ' ' || COALESCE(p.PropertyName, c.column_name) || ' ' || c.data_type "
                 + "FROM t JOIN information_schema.columns c ON c.table_name = t.tbl || t.ID LEFT JOIN Property p ON c.column_name = 'column_' || p.ID "
                 + "ORDER BY 1";
-            return db.FillList("Definitions", sql).Cast<System.Data.DataRow>().Select(r => r[0].ToString()).ToArray();
+            return Query(sql, n).Cast<System.Data.DataRow>().Select(r => r[0].ToString()).ToArray();
         }
 
         [Fact]
@@ -65,15 +65,15 @@ namespace Tests
             db.AddProperty(n + "3", "Supplier", "STRING", 40, 0);
             db.InsertZone(n + "Z", 100, 200, 400, 240, dt, 1, "O", 2, 8);
             db.InsertLookup("ACME," + n, "LIST", "");
-            int zone = Id("SELECT ID FROM Zones WHERE Name = '" + n + "Z'");
-            int lookup = Id("SELECT ID FROM Lookup WHERE LookupStr = 'ACME," + n + "'");
-            Func<string, int> prop = s => Id("SELECT ID FROM Property WHERE PropertyName = '" + n + s + "'");
+            int zone = Id("SELECT ID FROM Zones WHERE Name = {0}", n + "Z");
+            int lookup = Id("SELECT ID FROM Lookup WHERE LookupStr = {0}", "ACME," + n);
+            Func<string, int> prop = s => Id("SELECT ID FROM Property WHERE PropertyName = {0}", n + s);
             db.AddBatchClassDetail(bt, prop("1"), true, true, 20, 0, 0);
             db.AddDocumentClassDetail(dt, prop("1"), true, true, 20, 0, 0);
             db.AddDocumentClassDetail(dt, prop("2"), true, false, 12, zone, 0);
             db.AddDocumentClassDetail(dt, prop("3"), false, false, 40, 0, lookup);
             db.InsertIdentification("B", "BARCODE", n, bt, false, 0);
-            db.InsertIdentification("D", "TEXT", n + "D", Id("SELECT ID FROM ObjectRelation WHERE ChildObjectId = " + dt), true, 0);
+            db.InsertIdentification("D", "TEXT", n + "D", Id("SELECT ID FROM ObjectRelation WHERE ChildObjectId = {0}", dt), true, 0);
             db.CommitObjectType(dt, true);
             db.CommitObjectType(bt, true);
             Assert.True(new BatchValidator(bt).UpdateBatchTypeTable());
@@ -92,8 +92,8 @@ namespace Tests
 
             db.DeleteObjectType(dt, false, "", "");
             db.DeleteObjectType(bt, true, "", "");
-            db.FillList("x", "DROP TABLE BATCHTABLE_" + bt + "; DROP TABLE DOCTABLE_" + dt + "; "
-                + "DELETE FROM Property WHERE PropertyName LIKE '" + n + "_'; DELETE FROM Lookup WHERE ID = " + lookup);
+            Query("DROP TABLE BATCHTABLE_" + bt + "; DROP TABLE DOCTABLE_" + dt + "; "
+                + "DELETE FROM Property WHERE PropertyName LIKE {0}; DELETE FROM Lookup WHERE ID = {1}", n + "_", lookup);
             Assert.Empty(Definitions(db, n));
 
             Import(file);

@@ -22,8 +22,8 @@ namespace Tests
             int docType = db.GetObjectTypeIDFromName(name);
             db.InsertZone(name, 10, 10, 110, 50, docType, 0, "O", 0, 0);
             db.AddProperty(name, "", "STRING", 10, 0);
-            int zone = Convert.ToInt32(db.FillList("Zones", "SELECT ID FROM Zones WHERE Name = '" + name + "'")[0]["ID"]);
-            int prop = Convert.ToInt32(db.FillList("Property", "SELECT ID FROM Property WHERE PropertyName = '" + name + "'")[0]["ID"]);
+            int zone = Id("SELECT ID FROM Zones WHERE Name = {0}", name);
+            int prop = Id("SELECT ID FROM Property WHERE PropertyName = {0}", name);
             db.AddDocumentClassDetail(docType, prop, false, false, 10, zone, 0);
             return zone;
         }
@@ -72,8 +72,8 @@ namespace Tests
             DataAccess db = TestDb.Db;
             int zoneId = AddTypeWithZone(db, "imask" + Guid.NewGuid().ToString("N"));
             db.InsertCharacterZone(zoneId, 5, 1, 1, 9, 9, "Any", true);
-            string sql = "SELECT ID, CharNo FROM CharacterZone WHERE ZoneId = " + zoneId + " ORDER BY CharNo";
-            int savedId = Convert.ToInt32(db.FillList("CharacterZone", sql)[0]["ID"]);
+            string sql = "SELECT ID, CharNo FROM CharacterZone WHERE ZoneId = {0} ORDER BY CharNo";
+            int savedId = Convert.ToInt32(Query(sql, zoneId)[0]["ID"]);
 
             string image = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".png");
             using (Bitmap page = new Bitmap(200, 100))
@@ -90,14 +90,14 @@ namespace Tests
                 Find<Button>(tuner, "CloseButton").PerformClick();
 
                 // The saved box keeps its row and is renumbered first; both new boxes are inserted.
-                DataRowCollection rows = db.FillList("CharacterZone", sql);
+                DataRowCollection rows = Query(sql, zoneId);
                 Assert.Equal(3, rows.Count);
                 Assert.Equal(savedId, Convert.ToInt32(rows[0]["ID"]));
                 Assert.Equal(1, Convert.ToInt32(rows[0]["CharNo"]));
 
                 // Saving reloads the list with the first box selected; Delete removes its row at once.
                 Find<Button>(tuner, "DeleteZone").PerformClick();
-                rows = db.FillList("CharacterZone", sql);
+                rows = Query(sql, zoneId);
                 Assert.Equal(2, rows.Count);
                 Assert.NotEqual(savedId, Convert.ToInt32(rows[0]["ID"]));
             }

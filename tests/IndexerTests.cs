@@ -22,13 +22,13 @@ namespace Tests
             db.AddProperty(n + "L", "", "STRING", 10, 0);
             db.AddProperty(n + "C", "", "BOOLEAN", 0, 0);
             db.InsertLookup("Red," + n, "LIST", "");
-            int lookup = Id("SELECT ID FROM Lookup WHERE LookupStr = 'Red," + n + "'");
-            Id("INSERT INTO UIDesign (ID, ControlType) VALUES ('" + n + "', 'Check Box') RETURNING 1");
-            db.AddDocumentClassDetail(docType, Id("SELECT ID FROM Property WHERE PropertyName = '" + n + "R'"), true, false, 10, 0, 0);
-            db.AddDocumentClassDetail(docType, Id("SELECT ID FROM Property WHERE PropertyName = '" + n + "L'"), false, false, 10, 0, lookup);
-            db.AddDocumentClassDetail(docType, Id("SELECT ID FROM Property WHERE PropertyName = '" + n + "C'"), false, false, 0, 0, 0);
-            Id("UPDATE DocumentClassDetail SET UIDesignId = '" + n + "' WHERE DocTypeId = " + docType
-                + " AND PropertyId = (SELECT ID FROM Property WHERE PropertyName = '" + n + "C') RETURNING 1");
+            int lookup = Id("SELECT ID FROM Lookup WHERE LookupStr = {0}", "Red," + n);
+            Id("INSERT INTO UIDesign (ID, ControlType) VALUES ({0}, 'Check Box') RETURNING 1", n);
+            db.AddDocumentClassDetail(docType, Id("SELECT ID FROM Property WHERE PropertyName = {0}", n + "R"), true, false, 10, 0, 0);
+            db.AddDocumentClassDetail(docType, Id("SELECT ID FROM Property WHERE PropertyName = {0}", n + "L"), false, false, 10, 0, lookup);
+            db.AddDocumentClassDetail(docType, Id("SELECT ID FROM Property WHERE PropertyName = {0}", n + "C"), false, false, 0, 0, 0);
+            Id("UPDATE DocumentClassDetail SET UIDesignId = {0} WHERE DocTypeId = {1}"
+                + " AND PropertyId = (SELECT ID FROM Property WHERE PropertyName = {2}) RETURNING 1", n, docType, n + "C");
 
             DocIndexer di = new DocIndexer(0, docType, "Doc", false, null);
             Panel panel = new Panel();

@@ -32,9 +32,9 @@ namespace Tests
             db.InsertLookup("Red,Blue", "LIST", "");
             foreach (string p in new[] { "Ref,STRING", "Number,STRING", "Amount,INTEGER", "Colour,STRING" })
                 db.AddProperty(n + p.Split(',')[0], p.Split(',')[0], p.Split(',')[1], 20, 0);
-            Func<string, int> prop = s => Id("SELECT ID FROM Property WHERE PropertyName = '" + n + s + "'");
+            Func<string, int> prop = s => Id("SELECT ID FROM Property WHERE PropertyName = {0}", n + s);
             db.AddBatchClassDetail(bt, prop("Ref"), false, false, 20, 0, 0);
-            db.AddDocumentClassDetail(dt, prop("Number"), false, false, 20, Id("SELECT ID FROM Zones WHERE Name = '" + n + "'"), 0);
+            db.AddDocumentClassDetail(dt, prop("Number"), false, false, 20, Id("SELECT ID FROM Zones WHERE Name = {0}", n), 0);
             db.AddDocumentClassDetail(dt, prop("Amount"), true, false, 0, 0, 0);
             db.AddDocumentClassDetail(dt, prop("Colour"), false, false, 20, 0, Id("SELECT MAX(ID) FROM Lookup WHERE LookupStr = 'Red,Blue'"));
             Assert.True(new BatchValidator(bt).UpdateBatchTypeTable());
@@ -61,7 +61,7 @@ namespace Tests
                 }
                 db.AddNewBatchDetail(batch, "TIF", "p" + i + ".tif");
                 ids[2 + i] = db.CreateNewDocument(batch, dt, "Doc" + i);
-                db.UpdateDocumentDetail(Id("SELECT MAX(ID) FROM BatchDetail WHERE BatchID = " + batch), ids[2 + i], 1);
+                db.UpdateDocumentDetail(Id("SELECT MAX(ID) FROM BatchDetail WHERE BatchID = {0}", batch), ids[2 + i], 1);
             }
             db.MoveBatchToStep(batch, 5, 1, "");
             return ids;
@@ -132,15 +132,15 @@ namespace Tests
                 Click(form, "SaveComplete_Click");
                 Assert.Equal("Index data saved but there are errors", (Field<ToolStripItem>(form, "TBLabel")).Text);
                 Assert.Equal(5, db.GetBatchStep(ids[0]));
-                Assert.Equal("R1", db.FillList("b", "SELECT COLUMN_" + Prop(bi.GetPropertyList(), "Ref").GetPropertyID() + " FROM BATCHTABLE_" + ids[1] + " WHERE BatchID = " + ids[0])[0][0]);
+                Assert.Equal("R1", Query("SELECT COLUMN_" + Prop(bi.GetPropertyList(), "Ref").GetPropertyID() + " FROM BATCHTABLE_" + ids[1] + " WHERE BatchID = {0}", ids[0])[0][0]);
 
                 Prop(DocProps(bi, 1), "Amount").GetPropertyControl().Text = "34";
                 Answer(DialogResult.Yes);
                 Click(form, "SaveComplete_Click");
                 Assert.Equal(98, db.GetBatchStep(ids[0]));
                 string sql = "SELECT COLUMN_" + Prop(DocProps(bi, 0), "Amount").GetPropertyID() + " || ' ' || COALESCE(COLUMN_" + Prop(DocProps(bi, 0), "Colour").GetPropertyID()
-                    + ", '') FROM DOCTABLE_" + ids[2] + " WHERE DocID IN (" + ids[3] + ", " + ids[4] + ") ORDER BY DocID";
-                Assert.Equal(new[] { "12 ", "34 Blue" }, db.FillList("d", sql).Cast<System.Data.DataRow>().Select(r => r[0].ToString()));
+                    + ", '') FROM DOCTABLE_" + ids[2] + " WHERE DocID IN ({0}, {1}) ORDER BY DocID";
+                Assert.Equal(new[] { "12 ", "34 Blue" }, Query(sql, ids[3], ids[4]).Cast<System.Data.DataRow>().Select(r => r[0].ToString()));
             }
 
             // opened again, the saved values are in the controls

@@ -10,7 +10,7 @@ namespace Tests
 
         static int PropertyID(DataAccess db, string strName)
         {
-            return (int)db.FillList("Property", "SELECT ID FROM Property WHERE PropertyName = '" + strName + "'")[0][0];
+            return TestDb.Id("SELECT ID FROM Property WHERE PropertyName = {0}", strName);
         }
 
         [Fact]
@@ -56,8 +56,8 @@ namespace Tests
 
             icLookupList lookups = new icLookupList();
             lookups.Load();
-            int nList = (int)db.FillList("Lookup", "SELECT ID FROM Lookup WHERE LookupStr = 'Red,Green," + u + "'")[0][0];
-            int nDbList = (int)db.FillList("Lookup", "SELECT ID FROM Lookup WHERE LookupType = 'DBLIST' AND LookupStr LIKE '%" + u + "%'")[0][0];
+            int nList = TestDb.Id("SELECT ID FROM Lookup WHERE LookupStr = {0}", "Red,Green," + u);
+            int nDbList = TestDb.Id("SELECT ID FROM Lookup WHERE LookupType = 'DBLIST' AND LookupStr LIKE {0}", "%" + u + "%");
 
             Assert.Equal(new ArrayList { "Red", "Green", u }, lookups.GetLookup(nList).GetItemList());
             Assert.Equal(new ArrayList { "LA" + u, "LB" + u }, lookups.GetLookup(nDbList).GetItemList());

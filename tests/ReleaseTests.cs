@@ -56,10 +56,10 @@ namespace Tests
             ArrayList mapped = new ArrayList();
             int type = new DocTypeImport().ImportDocumentType(TestDb.Unique("Letter"), new ArrayList { Prop(TestDb.Unique("s"), "STRING", null) }, ref mapped);
             object prop = db.SelectDocProperties(type).Rows[0]["PropertyId"];
-            db.FillList("m", "INSERT INTO DMSClassMapping (DocTypeID, ConnectorID, ClassName, DMSFormat, FolderExpression, DocNameExpression) "
-                + "VALUES (" + type + ", 1, 'Letters', 'TIF', 'in', '|docname|') RETURNING ID");
-            db.FillList("m", "INSERT INTO DocumentDMSPropertyMapping (DocTypeID, ConnectorID, DocClassDetailID, DMSPropertyName, PropertyType, PropertyID) "
-                + "VALUES (" + type + ", 1, " + ((ImportedProperty)mapped[0]).GetDetailID() + ", 'Sender', 'STRING', " + prop + ") RETURNING ID");
+            TestDb.Query("INSERT INTO DMSClassMapping (DocTypeID, ConnectorID, ClassName, DMSFormat, FolderExpression, DocNameExpression) "
+                + "VALUES ({0}, 1, 'Letters', 'TIF', 'in', '|docname|') RETURNING ID", type);
+            TestDb.Query("INSERT INTO DocumentDMSPropertyMapping (DocTypeID, ConnectorID, DocClassDetailID, DMSPropertyName, PropertyType, PropertyID) "
+                + "VALUES ({0}, 1, {1}, 'Sender', 'STRING', {2}) RETURNING ID", type, ((ImportedProperty)mapped[0]).GetDetailID(), prop);
 
             string name = TestDb.Unique("Rel");
             db.AddBatch(name, 0);
@@ -70,7 +70,7 @@ namespace Tests
             foreach (string sender in senders)
             {
                 int doc = db.CreateNewDocument(batch, type, sender);
-                db.FillList("i", "INSERT INTO DOCTABLE_" + type + " (DocID, COLUMN_" + prop + ") VALUES (" + doc + ", '" + sender + "') RETURNING DocID");
+                TestDb.Query("INSERT INTO DOCTABLE_" + type + " (DocID, COLUMN_" + prop + ") VALUES ({0}, {1}) RETURNING DocID", doc, sender);
                 if (!pageFiles)
                 {
                     db.UpdateDocumentFile(doc, "missing.tif", "TIF");
@@ -104,7 +104,7 @@ namespace Tests
             Assert.Contains("\"mvalues\":[\"Alice\"],", File.ReadAllText(Path.Combine(_uploads, "1.json")));
             Assert.Contains("\"symName\":\"Sender\"", File.ReadAllText(Path.Combine(_uploads, "2.json")));
             Assert.Contains("\"mvalues\":[\"Bob\"],", File.ReadAllText(Path.Combine(_uploads, "2.json")));
-            DataRowCollection log = TestDb.Db.FillList("ReleaseLog", "SELECT Status, NewName FROM ReleaseLog WHERE BatchID = " + batch + " ORDER BY ID");
+            DataRowCollection log = TestDb.Query("SELECT Status, NewName FROM ReleaseLog WHERE BatchID = {0} ORDER BY ID", batch);
             Assert.Equal(new[] { "Success Alice.tif", "Success Bob.tif" }, new[] { log[0][0] + " " + log[0][1], log[1][0] + " " + log[1][1] });
             Assert.Equal(_step + 1, TestDb.Db.GetBatchStep(batch));
         }
@@ -120,7 +120,7 @@ namespace Tests
 
             Assert.Empty(Directory.GetFiles(_uploads));
             Assert.Equal(99, TestDb.Db.GetBatchStep(batch));
-            Assert.Equal("A", TestDb.Db.FillList("Document", "SELECT Status FROM Document WHERE BatchID = " + batch)[0][0]);
+            Assert.Equal("A", TestDb.Query("SELECT Status FROM Document WHERE BatchID = {0}", batch)[0][0]);
         }
 
         [Fact]
@@ -136,7 +136,7 @@ namespace Tests
 
             DataTable props = TestDb.Db.SelectDocProperties(type);
             Assert.Equal(new[] { (name + "a").ToLower(), (name + "b").ToLower() }, new[] { props.Rows[0]["PropertyName"], props.Rows[1]["PropertyName"] });
-            Assert.Equal("x,y", TestDb.Db.FillList("Lookup", "SELECT LookupStr FROM Lookup WHERE ID = " + props.Rows[1]["LookupId"])[0][0]);
+            Assert.Equal("x,y", TestDb.Query("SELECT LookupStr FROM Lookup WHERE ID = {0}", props.Rows[1]["LookupId"])[0][0]);
             Assert.Contains("COLUMN_" + props.Rows[1]["PropertyId"], TestDb.Db.GetColumnList("DOCTABLE_" + type).ToArray());
             Assert.Equal(2, mapped.Count);
             Assert.True(import.DoesDocumentTypeExist(name));

@@ -91,8 +91,8 @@ namespace Tests
                 SelectOnly(form, n + "A", n + "B");
                 Answer(DialogResult.Yes);
                 Call(form, "CompleteTB_Click", null, EventArgs.Empty);
-                Assert.Equal(new[] { a + " 2 COMPLETED", b + " 2 COMPLETED" }, Rows("SELECT ID, StepId, Status FROM Batch WHERE ID IN (" + a + "," + b + ") ORDER BY ID"));
-                Assert.Equal(new[] { n + "A 0 2 1", n + "B 0 1 1" }, Rows("SELECT BatchName, DocumentCount, PageCount, StepId FROM BatchLog WHERE BatchID IN (" + a + "," + b + ") ORDER BY BatchID"));
+                Assert.Equal(new[] { a + " 2 COMPLETED", b + " 2 COMPLETED" }, Rows("SELECT ID, StepId, Status FROM Batch WHERE ID IN ({0}, {1}) ORDER BY ID", a, b));
+                Assert.Equal(new[] { n + "A 0 2 1", n + "B 0 1 1" }, Rows("SELECT BatchName, DocumentCount, PageCount, StepId FROM BatchLog WHERE BatchID IN ({0}, {1}) ORDER BY BatchID", a, b));
                 Assert.Equal(0, db.GetExceptionStepForBatch(a));
                 Assert.False(Listed(form, n + "A"));
             }
@@ -110,7 +110,7 @@ namespace Tests
                 Call(form, "SendBatchToNextStep");
                 Assert.Contains("There are no pages added to batch " + n + " !", said);
                 Assert.Equal(1, db.GetBatchStep(id));
-                Assert.Empty(Rows("SELECT ID FROM BatchLog WHERE BatchID = " + id));
+                Assert.Empty(Rows("SELECT ID FROM BatchLog WHERE BatchID = {0}", id));
             }
         }
 
@@ -124,7 +124,7 @@ namespace Tests
             db.AddObjectType(n + "D", bt, false);
             int id = NewBatch(n, 2, 3, bt);
             int doc = db.CreateNewDocument(id, db.GetObjectTypeIDFromName(n + "D"), "Inv");
-            foreach (DataRow p in db.FillList("p", "SELECT ID FROM BatchDetail WHERE BatchID = " + id))
+            foreach (DataRow p in Query("SELECT ID FROM BatchDetail WHERE BatchID = {0}", id))
                 db.UpdateDocumentDetail(Convert.ToInt32(p[0]), doc, 1);
             using (ScanMainForm form = Open("Separate"))
             {
@@ -132,7 +132,7 @@ namespace Tests
                 Answer(DialogResult.Yes);
                 Call(form, "SendBatchToNextStep");
                 Assert.Equal(5, db.GetBatchStep(id));
-                Assert.Equal(new[] { "1 3 2" }, Rows("SELECT DocumentCount, PageCount, StepId FROM BatchLog WHERE BatchID = " + id));
+                Assert.Equal(new[] { "1 3 2" }, Rows("SELECT DocumentCount, PageCount, StepId FROM BatchLog WHERE BatchID = {0}", id));
             }
         }
 
@@ -183,7 +183,7 @@ namespace Tests
                 Call(form, "SaveNewProfile_Click", null, EventArgs.Empty);
                 brightness.Text = "130";
                 Call(form, "SaveProfile_Click", null, EventArgs.Empty);
-                Assert.Equal(new[] { "130" }, Rows("SELECT Brightness FROM ScanProfiles WHERE Name = '" + n + "'"));
+                Assert.Equal(new[] { "130" }, Rows("SELECT Brightness FROM ScanProfiles WHERE Name = {0}", n));
 
                 name.Text = "";
                 brightness.Text = "1";
@@ -239,7 +239,7 @@ namespace Tests
             string n = TestDb.Unique("Stat");
             int a = NewBatch(n + "A", 1, 0), b = NewBatch(n + "B", 5, 0), c = NewBatch(n + "C", 5, 0);
             DateTime day = new DateTime(1900, 1, 1).AddDays(new Random().Next(30000));
-            db.FillList("u", "UPDATE Batch SET CreatedOn = '" + day.ToString("yyyy-MM-dd") + " 12:00' WHERE ID IN (" + a + "," + b + "," + c + ") RETURNING ID");
+            Query("UPDATE Batch SET CreatedOn = {0} WHERE ID IN ({1}, {2}, {3}) RETURNING ID", day.AddHours(12), a, b, c);
             using (StatisticsParameters report = new StatisticsParameters())
             {
                 Field<DateTimePicker>(report, "FromDate").Value = day;
