@@ -82,7 +82,7 @@ namespace Tests
                 installer.Install(new Hashtable());
 
                 Assert.Equal(File.ReadAllText(Path.Combine(bin, "Tests.dll.config")), File.ReadAllText(lite));
-                AppDomain program = AppDomain.CreateDomain("Productiviti.Config", null,
+                AppDomain program = AppDomain.CreateDomain("IConfig", null,
                     new AppDomainSetup { ApplicationBase = bin, ConfigurationFile = config });
                 program.DoCallBack(LoadWrittenConfiguration);
                 Assert.Null(program.GetData("Error"));

@@ -5,7 +5,7 @@ namespace Tests
 {
     public class UtilTests
     {
-        const string Plain = "Host=127.0.0.1;Database=icapture;Username=ic;Password=secret";
+        const string Plain = "Host=127.0.0.1;Database=capture;Username=capture;Password=secret";
 
         [Fact]
         public void EncryptedStringIsRecognisedAndDecryptsBack()

@@ -266,7 +266,7 @@ namespace Tests
                 Call(form, "Configuration_Click", null, EventArgs.Empty);
                 Answer(DialogResult.OK, close);
                 Call(form, "aboutInstaCaptureToolStripMenuItem_Click", null, EventArgs.Empty);
-                Assert.Equal(new[] { "frmConfiguration: Configuration", "About: About Productiviti.Lite" }, opened);
+                Assert.Equal(new[] { "frmConfiguration: Configuration", "About: About " + typeof(ScanMainForm).Assembly.GetName().Name }, opened);
 
                 Answer(DialogResult.OK);
                 Call(form, "licenseInformationToolStripMenuItem_Click", null, EventArgs.Empty);

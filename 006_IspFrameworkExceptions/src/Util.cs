@@ -18,7 +18,7 @@ namespace IspFramework.Misc
 		private const string EncryptedPrefix = "ISPENC:";
 
 		private static readonly byte[] m_Key =
-			SHA256.Create().ComputeHash(Encoding.UTF8.GetBytes("IspFramework.Misc.Util/iCapture"));
+			SHA256.Create().ComputeHash(Encoding.UTF8.GetBytes("IspFramework.Misc.Util"));
 
 		/// <summary>
 		/// Returns the prefix followed by Base64 of a random AES IV and the AES-CBC cipher text of

@@ -202,12 +202,12 @@ namespace DocScan
                 ShowTextForMissingImages(this);
 
                 // One window per machine. A second start finds the mutex held and closes.
-                _singleInstanceMutex = new Mutex(false, "Productiviti.Lite");
+                _singleInstanceMutex = new Mutex(false, "DocScan");
                 if (!_singleInstanceMutex.WaitOne(0, false))
                 {
                     _singleInstanceMutex.Close();
                     _singleInstanceMutex = null;
-                    ICUtil.WarningMessageBox("Evrinia.Lite is already running.");
+                    ICUtil.WarningMessageBox("The program is already running.");
                     this.Close();
                     return;
                 }

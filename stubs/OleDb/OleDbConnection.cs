@@ -7,10 +7,10 @@
 //   "\instance" part is dropped), User ID -> Username, Password -> Password, Integrated Security
 //   is dropped (Npgsql then logs in as the OS user), Initial Catalog -> Database in lower case.
 // - Initial Catalog=master (the catalog the installer runs its script on) stands for SQL Server's
-//   master + "CREATE DATABASE iCapture; USE iCapture": Open connects to PostgreSQL's maintenance
-//   database "postgres", creates database "icapture" if it does not exist, then opens "icapture",
-//   so the script's statements create their tables there. "icapture" is the database that the
-//   installer's runtime string (Initial Catalog=iCapture) names for the programs.
+//   master followed by the script's CREATE DATABASE and USE: Open connects to PostgreSQL's
+//   maintenance database "postgres", creates TargetDatabase if it does not exist, then opens it,
+//   so the script's statements create their tables there. TargetDatabase is the database (in lower
+//   case) that the installer's runtime string names in its Initial Catalog for the programs.
 // - Any other provider (Microsoft.ACE.OLEDB, Microsoft.Jet.OLEDB: no Access engine here) makes
 //   Open throw OleDbException, as a missing provider does on Windows.
 // - Every failure reaches the caller as OleDbException.
