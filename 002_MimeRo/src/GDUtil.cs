@@ -43,8 +43,8 @@ namespace MimeRo
         }
 
         /// <summary>
-        /// The tessdata folder that holds the dictionary: a "tessdata" folder beside the program,
-        /// TESSDATA_PREFIX, or the one the tesseract package installed; "" when none is found.
+        /// The tessdata folder that holds the dictionary: a "tessdata" folder beside the program or
+        /// TESSDATA_PREFIX; "" when neither holds it, and the OCR then uses its own folder.
         /// </summary>
         public static string GetDictionaryPath()
         {
@@ -56,19 +56,6 @@ namespace MimeRo
                 folders.Add(strPrefix);
                 folders.Add(Path.Combine(strPrefix, "tessdata"));
             }
-            try
-            {
-                if (Directory.Exists("/usr/share/tesseract-ocr"))
-                {
-                    foreach (string strVersion in Directory.GetDirectories("/usr/share/tesseract-ocr"))
-                        folders.Add(Path.Combine(strVersion, "tessdata"));
-                }
-            }
-            catch (Exception ex)
-            {
-                logManager.Error("Exception in GDUtil.GetDictionaryPath(). Message: " + ex.Message);
-            }
-            folders.Add("/usr/share/tessdata");
 
             foreach (string strFolder in folders)
             {

@@ -452,7 +452,8 @@ namespace GdPicture
         /// Reads the text of the selected page (or of the region set by SetROI) with Debian's
         /// `tesseract` command and returns it trimmed, "" on any failure. dictionary names the
         /// tesseract language ("eng"); dictionaryPath is used as tessdata folder when it holds
-        /// that language's .traineddata. charWhitelist is not used (the callers pass "").
+        /// that language's .traineddata, else (as when it is "") tesseract uses its own folder.
+        /// charWhitelist is not used (the callers pass "").
         /// </summary>
         public string OCRTesseractDoOCR(int imageId, string dictionary, string dictionaryPath, string charWhitelist)
         {
