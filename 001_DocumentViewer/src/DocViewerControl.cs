@@ -215,21 +215,21 @@ namespace DocumentViewer
       // once. With zero pages no file is written.
       foreach (string strPageFile in m_FileArray)
       {
-      LoadFile(strPageFile);
-      for (int nCurPage = 1; nCurPage <= PictureViewer.PageCount; nCurPage++)
-      {
-        int imgNewPage = PictureViewer.PdfRenderPageToGdPictureImage(200, nCurPage);
-        if (pimgTemp == 0)
+        LoadFile(strPageFile);
+        for (int nCurPage = 1; nCurPage <= PictureViewer.PageCount; nCurPage++)
         {
-          m_Gdp.TiffSaveAsMultiPageFile(imgNewPage, strFile, TiffCompression.CompressionLZW);
-          pimgTemp = imgNewPage;
+          int imgNewPage = PictureViewer.PdfRenderPageToGdPictureImage(200, nCurPage);
+          if (pimgTemp == 0)
+          {
+            m_Gdp.TiffSaveAsMultiPageFile(imgNewPage, strFile, TiffCompression.CompressionLZW);
+            pimgTemp = imgNewPage;
+          }
+          else
+          {
+            m_Gdp.TiffAddToMultiPageFile(pimgTemp, imgNewPage);
+            PictureViewer.ReleaseGdPictureImage(imgNewPage);
+          }
         }
-        else
-        {
-          m_Gdp.TiffAddToMultiPageFile(pimgTemp, imgNewPage);
-          PictureViewer.ReleaseGdPictureImage(imgNewPage);
-        }
-      }
       }
 
       // The first image must stay alive until the file is closed, so it is released last.

@@ -15,7 +15,11 @@ namespace iMask
             // Run.
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            iMaskMainForm mainForm = new iMaskMainForm(); if (!mainForm.IsDisposed) Application.Run(mainForm); // closed in its ctor when the configuration fails
+            // The main window closes itself in its constructor when the configuration cannot be
+            // loaded, and then there is nothing to run.
+            iMaskMainForm mainForm = new iMaskMainForm();
+            if (!mainForm.IsDisposed)
+                Application.Run(mainForm);
         }
     }
 }
