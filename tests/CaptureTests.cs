@@ -261,5 +261,25 @@ namespace Tests
                 Assert.Equal(new Size(300, 900), SizeOf(batchFolder + id + "/" + Rows("SELECT FileName FROM BatchDetail WHERE BatchID = " + id)[0]));
             }
         }
+
+        [Fact]
+        public void ARotatedPageStaysTurnedAfterAFitAndIsSavedTurned()
+        {
+            string n = TestDb.Unique("Fit");
+            int id = NewBatch(n, 0);
+            Feed("FIT");
+            using (ScanMainForm form = Open())
+            {
+                Select(form, n);
+                Call(form, "ScanTB_Click", null, EventArgs.Empty);
+                ShowPage(form, Select(form, n).Nodes[0]);
+                Call(form, "RotateRight_Click", null, EventArgs.Empty);
+                Call(form, "FitWidth_Click", null, EventArgs.Empty);
+                using (Bitmap shown = new GdPicture.GdPictureImaging().GetBitmapFromGdPictureImage(Field<icImageViewer>(form, "_currentViewer").GetLoadedImageID()))
+                    Assert.Equal(new Size(300, 900), shown.Size);
+                Call(form, "SaveImage_Click", null, EventArgs.Empty);
+                Assert.Equal(new Size(300, 900), SizeOf(batchFolder + id + "/" + Rows("SELECT FileName FROM BatchDetail WHERE BatchID = {0}", id)[0]));
+            }
+        }
     }
 }

@@ -85,9 +85,11 @@ namespace Tests
             return batch;
         }
 
-        private void Release(string password)
+        private void Release(string password, bool stopAfterLogIn = false)
         {
             HashUtil.LogInUser(_url, "clerk", password);
+            if (stopAfterLogIn)
+                _dms.Stop();
             new BatchRelease(_step, _step + 1, null, null, TestDb.Unique("S"), false, true, 1, new NotifyIcon())
                 .ReleaseAvailableBatches(1, false);
         }
@@ -121,6 +123,17 @@ namespace Tests
             Assert.Empty(Directory.GetFiles(_uploads));
             Assert.Equal(99, TestDb.Db.GetBatchStep(batch));
             Assert.Equal("A", TestDb.Db.FillList("Document", "SELECT Status FROM Document WHERE BatchID = " + batch)[0][0]);
+        }
+
+        [Fact]
+        public void AnUploadTheStoppedServerDoesNotAnswerIsLoggedAsAnError()
+        {
+            int batch = NewBatch(true, "Dave");
+
+            Release("secret", true);
+
+            Assert.Equal(new[] { "Error" }, TestDb.Rows("SELECT Status FROM ReleaseLog WHERE BatchID = {0}", batch));
+            Assert.Equal(99, TestDb.Db.GetBatchStep(batch));
         }
 
         [Fact]

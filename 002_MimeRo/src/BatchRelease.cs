@@ -520,10 +520,13 @@ namespace MimeRo
                     docs.props = GetPropertyDataFromMDL(mdl);
                     string xmlResponse = HashREST.AddDocument(docs, strConvertedFile);
 
-                    // The log row says "Success" before the response is checked, so a blank
-                    // response gives a log entry of Success while the method returns false.
-                    dbManager.InsertReleaseLog(nDocID, nBatchID, strBatchName, strDocName, nDocType,
-                        DateTime.Now, "Success", "", strNewDocName, strTempDMSFormat);
+                    if (xmlResponse != null && xmlResponse.Trim().Length > 0) bUploadSuccess = true;
+                    if (bUploadSuccess)
+                        dbManager.InsertReleaseLog(nDocID, nBatchID, strBatchName, strDocName, nDocType,
+                            DateTime.Now, "Success", "", strNewDocName, strTempDMSFormat);
+                    else
+                        dbManager.InsertReleaseLog(nDocID, nBatchID, strBatchName, strDocName, nDocType,
+                            DateTime.Now, "Error", "Empty response from the DMS server", null, null);
                     Application.DoEvents();
 
                     // The converter may hand back the source path itself; only a copy that differs
@@ -534,7 +537,6 @@ namespace MimeRo
                         ICUtil.SafeDeleteFile(strConvertedFile);
                     }
 
-                    if (xmlResponse != null && xmlResponse.Trim().Length > 0) bUploadSuccess = true;
                     return bUploadSuccess;
                 } // end if
                 else

@@ -302,10 +302,8 @@ namespace MimeRo
                     // single-page.
                     if (gdImage.GetImageFormat(_iCurrentImageID) == DocumentFormat.DocumentFormatTIFF) gdImage.TiffSelectPage(_iCurrentImageID, iPageNo);
                     _gdViewer.DisplayFromGdPictureImage(_iCurrentImageID);
-                    // The image has just been reloaded unrotated, but _curRotation still holds the
-                    // old angle. The checks below compare against it, so asking for the same angle
-                    // again does not rotate the fresh image.
                     if (rotation == -1) rotation = _curRotation;
+                    _curRotation = 0; // the image has just been reloaded unrotated
                     rotation = rotation % 360;
                     if (rotation == 0)
                     {
