@@ -163,6 +163,26 @@ namespace Tests
         }
 
         [Fact]
+        public void AfterAnotherBatchIsChosenNoDocumentOfTheFirstIsCurrent()
+        {
+            string n = TestDb.Unique("Switch");
+            int[] type = NewType(n);
+            int a = NewBatch(n + "A", type[0]);
+            NewBatch(n + "B", type[0]);
+            using (ScanMainForm form = Open())
+            {
+                int page = AddPage(a, "p1.png");
+                db.UpdateDocumentDetail(page, db.CreateNewDocument(a, type[1], "Inv"), 1);
+                TreeView tree = Field<TreeView>(form, "DocTreeView");
+                tree.SelectedNode = Select(form, n + "A").Nodes[0].Nodes[0];
+                Assert.NotEqual(0, Call(form, "GetCurrentDocumentId"));
+                Select(form, n + "B");
+                // the id that a scan or an import into the batch now chosen gives its pages
+                Assert.Equal(0, Call(form, "GetCurrentDocumentId"));
+            }
+        }
+
+        [Fact]
         public void ANewBatchNamedInTheNewBatchWindowIsAddedToTheList()
         {
             string n = TestDb.Unique("New");

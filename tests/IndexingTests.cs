@@ -178,6 +178,30 @@ namespace Tests
         }
 
         [Fact]
+        public void ARectangleDrawnAfterTheExtractTextButtonFillsTheFieldLastEntered()
+        {
+            string n = TestDb.Unique("Xfer");
+            NewBatch(n);
+            using (ScanMainForm form = Open(n))
+            {
+                // the edition whose Index tab has the Extract Text button, the tab opened again
+                Field<MimeRo.Configuration.IConfigurationHandler>(form, "baseObjConfiguration").Edition = ScanMainForm.Edition_Advantage;
+                (Field<TabControl>(form, "iCaptureTabs")).SelectedIndex = 0;
+                (Field<TabControl>(form, "iCaptureTabs")).SelectedIndex = 1;
+                Control number = Prop(DocProps((Field<icBatch>(form, "_currentBatch")).GetBatchIndexer(), 1), "Number").GetPropertyControl();
+                number.Focus();
+                // the button takes the focus as it is clicked
+                Assert.True(Field<Button>(form, "CutImage").Focus());
+                Click(form, "CutImage_Click");
+                GdPicture.GdViewer viewer = Field<GdPicture.GdViewer>(form, "GDPictureViewer");
+                SetField(viewer, "_rect", new RectangleF(80, 60, 700, 150));
+                SetField(viewer, "_hasRect", true);
+                Call(form, "GDPictureViewer_MouseUp", viewer, null);
+                Assert.Equal("INV 24711", number.Text);
+            }
+        }
+
+        [Fact]
         public void AValueOfTheWrongTypeIsRefused()
         {
             int[] ids = NewBatch(TestDb.Unique("Type"));

@@ -19,7 +19,7 @@ namespace MimeRo
     /// <summary>
     /// Helpers shared by the programs. The conversions and file helpers are HashUtil's; this class
     /// adds the message boxes, the application paths, the licence display, help and the transfer of
-    /// OCR text into the focused field.
+    /// OCR text into the index field last entered.
     /// </summary>
     public static class ICUtil
     {
@@ -176,27 +176,18 @@ namespace MimeRo
         }
 
         /// <summary>
-        /// Puts text (the OCR of a region drawn on the image) into the control that has the focus,
-        /// when it is a text field or a list that takes typed text.
+        /// Puts text (the OCR of a region drawn on the image) into the index field the user was
+        /// last in, when it is a text field or a list that takes typed text.
         /// </summary>
         public static void AssignXferText(string strText)
         {
             try
             {
-                Form form = Form.ActiveForm;
-                if (form == null && Application.OpenForms.Count > 0)
-                    form = Application.OpenForms[Application.OpenForms.Count - 1];
-                if (form == null)
-                    return;
-
-                Control ctrl = form.ActiveControl;
-                while (ctrl is ContainerControl && ((ContainerControl)ctrl).ActiveControl != null)
-                    ctrl = ((ContainerControl)ctrl).ActiveControl;
-
-                if (ctrl is TextBoxBase || ctrl is ComboBox)
+                Control ctrl = icIndexer._lastField;
+                if ((ctrl is TextBoxBase || ctrl is ComboBox) && !ctrl.IsDisposed)
                     ctrl.Text = (strText ?? "").Trim();
                 else
-                    logManager.Debug("AssignXferText: the focused control takes no text");
+                    logManager.Debug("AssignXferText: no index field that takes text was entered");
             }
             catch (Exception ex)
             {

@@ -46,6 +46,12 @@ namespace MimeRo
         /// </summary>
         protected bool _ocrSelection = false;
         /// <summary>
+        /// The index field, of any indexer's form, that the user was last in: ICUtil.AssignXferText
+        /// puts the OCR text of a region drawn on the viewer there, as the button that starts the
+        /// drawing takes the focus.
+        /// </summary>
+        internal static Control _lastField = null;
+        /// <summary>
         /// Bottom of the last form built by CreateControls, in panel coordinates.
         /// </summary>
         protected int _yEndPos = 0;
@@ -521,6 +527,7 @@ namespace MimeRo
         {
             try
             {
+                _lastField = (Control)sender;
                 if (_ocrSelection)
                 {
                     _ocrSelection = false;

@@ -891,6 +891,8 @@ namespace DocScan
 
                 ShowStatusText("");
                 DocTreeView.Nodes.Clear();
+                // Under Mono, Clear keeps SelectedNode, whose document scans and imports would use.
+                DocTreeView.SelectedNode = null;
                 _currentViewer.Reset();
                 EnableImageButtons(false);
                                 
