@@ -246,23 +246,6 @@ namespace Tests
         }
 
         [Fact]
-        public void ARotatedPageIsSavedTurned()
-        {
-            string n = TestDb.Unique("Rotate");
-            int id = NewBatch(n, 0);
-            Feed("TURN");
-            using (ScanMainForm form = Open())
-            {
-                Select(form, n);
-                Call(form, "ScanTB_Click", null, EventArgs.Empty);
-                ShowPage(form, Select(form, n).Nodes[0]);
-                Call(form, "RotateRight_Click", null, EventArgs.Empty);
-                Call(form, "SaveImage_Click", null, EventArgs.Empty);
-                Assert.Equal(new Size(300, 900), SizeOf(batchFolder + id + "/" + Rows("SELECT FileName FROM BatchDetail WHERE BatchID = {0}", id)[0]));
-            }
-        }
-
-        [Fact]
         public void ARotatedPageStaysTurnedAfterAFitAndIsSavedTurned()
         {
             string n = TestDb.Unique("Fit");
