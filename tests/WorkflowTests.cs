@@ -283,23 +283,24 @@ namespace Tests
             }
         }
 
-        // The start evaluates the configured key as Program.Main does; a key in the licence format
-        // that decodes to nothing is refused there and called invalid by the licence display.
+        // Program.Main's licence check refuses no key and a key in the licence format that decodes
+        // to nothing; the licence display calls the latter invalid.
         [Fact]
         public void TheStartRefusesNoKeyAndAMalformedOneWhichTheLicenceDisplayCallsInvalid()
         {
             const string malformed = "ABCDE-FGHIJ-KLMNO-PQRST-UVWXY-ZABCD-EFGHI";
-            foreach (string key in new[] { "", malformed })
-            {
-                string k = key, message = "";
-                Assert.True(icLicense.EvaluateLicense((int)ICConstants.PRODTYPE_ENUM.PRODUCTIVITILITE, ref k, ref message) <= 0);
-                Assert.Equal(key == "" ? "No license key found" : "Invalid license key", message);
-            }
-
+            MethodInfo isLicensed = typeof(ScanMainForm).Assembly.GetType("DocScan.Program").GetMethod("IsLicensed", BindingFlags.NonPublic | BindingFlags.Static);
             TestDb.Load();
-            ControlManager.Instance.GetBaseConfigurationObj.LicenseKey = malformed;
             try
             {
+                foreach (string key in new[] { "", malformed })
+                {
+                    ControlManager.Instance.GetBaseConfigurationObj.LicenseKey = key;
+                    object[] args = { "" };
+                    Assert.False((bool)isLicensed.Invoke(null, args));
+                    Assert.Equal(key == "" ? "No license key found" : "Invalid license key", args[0]);
+                }
+
                 Answer(DialogResult.OK);
                 ICUtil.ShowLicenseDialog((int)LicenseDialogMode.LIC_DISPLAY);
                 Assert.Equal(new[] { "License key: " + malformed + "\nStatus: Invalid license key" }, said);

@@ -21,16 +21,25 @@ namespace DocScan
             ScanMainForm mainForm = new ScanMainForm();
             if (mainForm.IsDisposed)
                 return;
-            // The configured licence key is evaluated for this program's product before the window
-            // runs; without a valid one the program says why and ends.
-            string strKey = (ControlManager.Instance.GetBaseConfigurationObj.LicenseKey ?? "").Trim(), strMessage = "";
-            if (icLicense.EvaluateLicense((int)ICConstants.PRODTYPE_ENUM.PRODUCTIVITILITE, ref strKey, ref strMessage) <= 0)
+            // Without a valid licence key the program says why and ends.
+            string strMessage = "";
+            if (!IsLicensed(ref strMessage))
             {
                 ICUtil.ErrorMessageBox(strMessage);
                 mainForm.Dispose();
                 return;
             }
             Application.Run(mainForm);
+        }
+
+        /// <summary>
+        /// Evaluates the configured licence key for this program's product; false, with the reason
+        /// in strMessage, when it is not valid.
+        /// </summary>
+        static bool IsLicensed(ref string strMessage)
+        {
+            string strKey = (ControlManager.Instance.GetBaseConfigurationObj.LicenseKey ?? "").Trim();
+            return icLicense.EvaluateLicense((int)ICConstants.PRODTYPE_ENUM.PRODUCTIVITILITE, ref strKey, ref strMessage) > 0;
         }
     }
 }
