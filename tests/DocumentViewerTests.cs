@@ -36,7 +36,8 @@ namespace Tests
             }
         }
 
-        // DocViewerControl.SaveFile writes every page of every file added, in order.
+        // DocViewerControl.SaveFile writes every page of every file added, in order, and after a
+        // page is deleted the pages that are left.
         [Fact]
         public void SavesTheLoadedFilesAsOneMultiPageTiff()
         {
@@ -50,6 +51,7 @@ namespace Tests
                 string twoPages = Path.Combine(dir, "two.tif");
                 MakeTwoPageTiff(twoPages);
                 string saved = Path.Combine(dir, "saved.tif");
+                string savedAfterDelete = Path.Combine(dir, "saved2.tif");
 
                 DocViewerControl viewer = new DocViewerControl();
                 viewer.Dock = DockStyle.Fill;
@@ -64,6 +66,10 @@ namespace Tests
                     Assert.Equal(3, viewer.GetFileCount());
 
                     viewer.SaveFile(saved);
+
+                    // Adding a file selects its first page: the TIFF's first page is deleted.
+                    viewer.DeleteSelectedFile();
+                    viewer.SaveFile(savedAfterDelete);
                 }
 
                 using (Tiff tiff = Tiff.Open(saved, "r"))
@@ -76,10 +82,50 @@ namespace Tests
                     Assert.True(tiff.ReadDirectory());
                     Assert.Equal(120, tiff.GetField(TiffTag.IMAGEWIDTH)[0].ToInt());
                 }
+                using (Tiff tiff = Tiff.Open(savedAfterDelete, "r"))
+                {
+                    Assert.NotNull(tiff);
+                    Assert.Equal(2, tiff.NumberOfDirectories());
+                    Assert.Equal(80, tiff.GetField(TiffTag.IMAGEWIDTH)[0].ToInt());
+                    Assert.True(tiff.ReadDirectory());
+                    Assert.Equal(120, tiff.GetField(TiffTag.IMAGEWIDTH)[0].ToInt());
+                }
             }
             finally
             {
                 Directory.Delete(dir, true);
+            }
+        }
+
+        // A file added again after every page was deleted shows its pages.
+        [Fact]
+        public void AddsAFileAgainAfterEveryPageIsDeleted()
+        {
+            string png = Path.Combine(Path.GetTempPath(), "DocumentViewerTests_" + Path.GetRandomFileName() + ".png");
+            try
+            {
+                using (Bitmap bmp = new Bitmap(80, 150))
+                    bmp.Save(png, ImageFormat.Png);
+
+                DocViewerControl viewer = new DocViewerControl();
+                viewer.Dock = DockStyle.Fill;
+                using (Form form = new Form())
+                {
+                    form.ShowInTaskbar = false;
+                    form.Controls.Add(viewer);
+                    form.Show();
+
+                    viewer.AddFile(png, true);
+                    viewer.DeleteSelectedFile();
+                    Assert.Equal(0, viewer.GetFileCount());
+
+                    viewer.AddFile(png, false);
+                    Assert.Equal(1, viewer.GetFileCount());
+                }
+            }
+            finally
+            {
+                File.Delete(png);
             }
         }
     }

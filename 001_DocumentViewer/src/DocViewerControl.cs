@@ -54,6 +54,7 @@ namespace DocumentViewer
 				{
 					components.Dispose();
 				}
+				ResetThumbnails();
 			}
 			base.Dispose( disposing );
 		}
@@ -197,6 +198,7 @@ namespace DocumentViewer
       if (strFile == m_LoadedFile) return;
 
       PictureViewer.Clear();
+      m_LoadedFile = "";
       PictureViewer.ZoomMode = GdPicture.ViewerZoomMode.ZoomModeFitToViewer;
       GdPicture.GdPictureStatus status = PictureViewer.DisplayFromFile(strFile);
       if (status != GdPicture.GdPictureStatus.OK)
@@ -210,25 +212,23 @@ namespace DocumentViewer
 
       int pimgTemp = 0;
 
-      // Each page of every loaded file is rendered at 200 into a new image. The first image
-      // creates the file and is kept as its handle, while later pages are appended and released at
-      // once. With zero pages no file is written.
-      foreach (string strPageFile in m_FileArray)
+      // The page of each thumbnail, in the thumbnails' order, is rendered at 200 into a new image.
+      // The first image creates the file and is kept as its handle, while later pages are appended
+      // and released at once. With zero pages no file is written.
+      for (int nCurPage = 1; nCurPage <= m_ThumbnailArray.Count; nCurPage++)
       {
-        LoadFile(strPageFile);
-        for (int nCurPage = 1; nCurPage <= PictureViewer.PageCount; nCurPage++)
+        icThumbnail thumb = (icThumbnail)m_ThumbnailArray[nCurPage - 1];
+        LoadFile(thumb.FileName);
+        int imgNewPage = PictureViewer.PdfRenderPageToGdPictureImage(200, thumb.FilePageNo);
+        if (pimgTemp == 0)
         {
-          int imgNewPage = PictureViewer.PdfRenderPageToGdPictureImage(200, nCurPage);
-          if (pimgTemp == 0)
-          {
-            m_Gdp.TiffSaveAsMultiPageFile(imgNewPage, strFile, TiffCompression.CompressionLZW);
-            pimgTemp = imgNewPage;
-          }
-          else
-          {
-            m_Gdp.TiffAddToMultiPageFile(pimgTemp, imgNewPage);
-            PictureViewer.ReleaseGdPictureImage(imgNewPage);
-          }
+          m_Gdp.TiffSaveAsMultiPageFile(imgNewPage, strFile, TiffCompression.CompressionLZW);
+          pimgTemp = imgNewPage;
+        }
+        else
+        {
+          m_Gdp.TiffAddToMultiPageFile(pimgTemp, imgNewPage);
+          PictureViewer.ReleaseGdPictureImage(imgNewPage);
         }
       }
 
@@ -239,6 +239,9 @@ namespace DocumentViewer
         m_Gdp.TiffCloseMultiPageFile(pimgTemp);
         m_Gdp.ReleaseGdPictureImage(pimgTemp);
       }
+
+      // The loop loaded each file into the viewer, so the selected page is shown again.
+      if (m_ThumbnailArray.Count > 0) SelectThumbnail(m_CurrentPage);
     }
     #endregion
 
@@ -528,7 +531,12 @@ namespace DocumentViewer
       }
 
       ShowAllThumbnails();
-      if (m_ThumbnailArray.Count == 0) PictureViewer.Clear();
+      selThumb.Dispose();
+      if (m_ThumbnailArray.Count == 0)
+      {
+        PictureViewer.Clear();
+        m_LoadedFile = "";
+      }
       else SelectThumbnail(m_CurrentPage);
     }
 

@@ -131,8 +131,10 @@ namespace DocumentViewer
 
         public void Dispose()
         {
-            // Frees the GdPicture image held by ID; the tile must not be shown again afterwards.
+            // Frees the GdPicture image held by ID and the tile's viewer; the tile must not be shown
+            // again afterwards.
             m_ThumbViewer.ReleaseGdPictureImage(m_ThumbnailImageID);
+            m_ThumbViewer.Dispose();
         }
 
         public void Show(Panel thumbPanel)
