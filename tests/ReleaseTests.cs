@@ -1,11 +1,14 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using DmsServer;
 using MimeRo;
@@ -134,6 +137,37 @@ namespace Tests
 
             Assert.Equal(new[] { "Error" }, TestDb.Rows("SELECT Status FROM ReleaseLog WHERE BatchID = {0}", batch));
             Assert.Equal(99, TestDb.Db.GetBatchStep(batch));
+        }
+
+        [Fact]
+        public async Task SavedParticipantsReachTheServerWithTheirAccentedNames()
+        {
+            _dms.Stop();
+            HttpListener server = new HttpListener();
+            server.Prefixes.Add(_url);
+            server.Start();
+            Task<string> received = Task.Run(() =>
+            {
+                HttpListenerContext ctx = server.GetContext();
+                string body = new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd();
+                ctx.Response.Close();
+                return body;
+            });
+            HashREST.URL = _url;
+
+            HashREST.UpdateSiteRoleEmails(new List<HParticipant> { new HParticipant { label = "Zoë Müller", email = "zoe@example.com" } });
+
+            server.Close();
+            Assert.Contains("\"label\":\"Zoë Müller\"", await received);
+        }
+
+        [Fact]
+        public void CreatingAFolderThatIsNotThereReportsSuccess()
+        {
+            string folder = Path.Combine(_uploads, "new");
+
+            Assert.True(HashUtil.CreateFolder(folder));
+            Assert.True(Directory.Exists(folder));
         }
 
         [Fact]

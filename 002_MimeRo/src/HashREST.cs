@@ -111,15 +111,16 @@ namespace MimeRo
 
         private static string CallPostWebAPI(string service, string strJSON)
         {
-            // Encodes the JSON as ASCII, so any non-ASCII character in the body is sent as '?'.
-            byte[] data = Encoding.ASCII.GetBytes(strJSON);
+            // Encodes the JSON as UTF-8, so non-ASCII characters such as accents reach the server as they are.
+            byte[] data = encoding.GetBytes(strJSON);
             string serviceUrl = HashUtil.AppendChar(URL, '/') + service;
 
-            HttpWebResponse response = CallPost(serviceUrl, "application/json", data);
-            StreamReader reader = new StreamReader(response.GetResponseStream());
-            string strResult = reader.ReadToEnd();
-            response.Close();
-            return strResult;
+            using (HttpWebResponse response = CallPost(serviceUrl, "application/json", data))
+            {
+                StreamReader reader = new StreamReader(response.GetResponseStream());
+                string strResult = reader.ReadToEnd();
+                return strResult;
+            }
         }
 
         /// <summary>
@@ -263,13 +264,13 @@ namespace MimeRo
             return null;
         }
         /// <summary>
-        /// The text is appended to the query as given, without URL encoding.
+        /// The text is URL encoded into the query.
         /// </summary>
         public static List<HParticipant> getParticipants(string text)
         {
             try
             {
-                string strResult = callGETWebAPI("IntegrationService/getSiteTypeAhead?text=" + text);
+                string strResult = callGETWebAPI("IntegrationService/getSiteTypeAhead?text=" + WebUtility.UrlEncode(text));
                 List<HParticipant> hhList = HashUtil.FromJson<List<HParticipant>>(strResult);
                 return hhList;
             }
@@ -282,7 +283,7 @@ namespace MimeRo
         {
             try
             {
-                string strResult = callGETWebAPI("IntegrationService/getRoleTypeAhead?text=" + text);
+                string strResult = callGETWebAPI("IntegrationService/getRoleTypeAhead?text=" + WebUtility.UrlEncode(text));
                 List<HParticipant> hhList = HashUtil.FromJson<List<HParticipant>>(strResult);
                 return hhList;
             }
@@ -313,7 +314,7 @@ namespace MimeRo
             try
             {
                 Authenticate(strUserId, strPassword);
-                string strResult = callGETWebAPI("UserService/getUserDetails?userid=" + strUserId);
+                string strResult = callGETWebAPI("UserService/getUserDetails?userid=" + WebUtility.UrlEncode(strUserId));
                 HUser hUser = HashUtil.FromJson<HUser>(strResult);
                 return hUser;
             }
@@ -337,11 +338,12 @@ namespace MimeRo
 
                 string postUrl = HashUtil.AppendChar(URL, '/') + "ContentService/addDocument";
 
-                HttpWebResponse response = CallMultipartPostWebAPI(postUrl, parameters);
-                StreamReader reader = new StreamReader(response.GetResponseStream());
-                string strResult = reader.ReadToEnd();
-                response.Close();
-                return strResult;
+                using (HttpWebResponse response = CallMultipartPostWebAPI(postUrl, parameters))
+                {
+                    StreamReader reader = new StreamReader(response.GetResponseStream());
+                    string strResult = reader.ReadToEnd();
+                    return strResult;
+                }
             }
             catch (Exception exc)
             { }

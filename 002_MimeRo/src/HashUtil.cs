@@ -27,8 +27,9 @@ namespace MimeRo
         /// <returns></returns>
         public static HConfig GetHMConfiguration()
         {
-            // The configuration is read from disk once and then cached. If loading returns null,
-            // nothing is cached and the file is read again on the next call.
+            // The configuration is read from disk once and then cached until SetConfiguration saves
+            // another. If loading returns null, nothing is cached and the file is read again on the
+            // next call.
             if (HMConfiguration == null)
                 HMConfiguration = GetConfiguration();
             return HMConfiguration;
@@ -42,8 +43,8 @@ namespace MimeRo
         {
             try
             {
-                // Login happens only once per process. A failed login leaves the field null, so
-                // the next call tries again.
+                // Login happens once per process, and again after SetConfiguration. A failed login
+                // leaves the field null, so the next call tries again.
                 if (LoggedInUser == null)
                 {
                     HConfig hConfig = GetHMConfiguration();
@@ -403,7 +404,8 @@ namespace MimeRo
                 {
                     di.Create();
                     // Checks the same DirectoryInfo again after Create to confirm the folder now
-                    // exists.
+                    // exists; Exists keeps the value read before Create until it is refreshed.
+                    di.Refresh();
                     if (di.Exists == false)
                         return false;
                 }
@@ -1225,6 +1227,9 @@ namespace MimeRo
                 hc.password = EncryptString(hc.password);
                 string strConfig = ToJson<HConfig>(hc);
                 SaveStringToFile(FileName, strConfig);
+                // The next GetHMConfiguration reads the saved file and GetLoggedInUser logs in again.
+                HMConfiguration = null;
+                LoggedInUser = null;
 				// Restores the plaintext so the caller can go on using this object, for example to
 				// log in.
 				hc.password = strPassword;
