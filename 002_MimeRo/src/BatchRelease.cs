@@ -325,19 +325,25 @@ namespace MimeRo
                     icBatch batch = new icBatch(nBatchID, strBatchName, 0, "", _strSession, _iCurrentStep);
                     if (batch.IsBatchLocked()) continue;
                     if (!batch.LockBatch()) continue;
-                    if (ReleaseAllDocumentsInBatch(iConnector, batch, bStream))
+                    try
                     {
-                        dbManager.MoveBatchToStep(nBatchID, _iNextStep, _iCurrentStep, "COMPLETED");
-                        // Batch content is removed only after the move to the next step, so a
-                        // failed batch keeps its files for a retry.
-                        if (_bDeleteOnRelease)
-                            BatchUtil.DeleteBatchContent(nBatchID, _strBatchFolder, _strDocumentFolder);
+                        if (ReleaseAllDocumentsInBatch(iConnector, batch, bStream))
+                        {
+                            dbManager.MoveBatchToStep(nBatchID, _iNextStep, _iCurrentStep, "COMPLETED");
+                            // Batch content is removed only after the move to the next step, so a
+                            // failed batch keeps its files for a retry.
+                            if (_bDeleteOnRelease)
+                                BatchUtil.DeleteBatchContent(nBatchID, _strBatchFolder, _strDocumentFolder);
+                        }
+                        else
+                        {
+                            dbManager.AddBatchToException(nBatchID, _iCurrentStep, _iMaxRetries);
+                        }
                     }
-                    else
+                    finally
                     {
-                        dbManager.AddBatchToException(nBatchID, _iCurrentStep, _iMaxRetries);
+                        batch.UnlockBatch();
                     }
-                    batch.UnlockBatch();
                 }
                 if (listBatches.Rows.Count > 0) LogMessage("End document release", false);
                 Application.DoEvents();
@@ -546,13 +552,13 @@ namespace MimeRo
             }
             catch (SoapException se)
             {
-                LogMessage("Error uploading document to DMS. Error: " + se.Message + ";" + se.Detail.InnerText, true);
-                logManager.Error("Exception in BatchRelease.UploadDocumentToDMS(). Message: " + se.Message + ";" + se.Detail.InnerText +
+                LogMessage("Error uploading document to DMS. Error: " + se.Message + ";" + se.Detail?.InnerText, true);
+                logManager.Error("Exception in BatchRelease.UploadDocumentToDMS(). Message: " + se.Message + ";" + se.Detail?.InnerText +
                     "\nStack Trace: " + se.StackTrace);
                 if (strFileName != strConvertedFile)
                     ICUtil.SafeDeleteFile(strConvertedFile); // temporary file, delete it
                 dbManager.InsertReleaseLog(nDocID, nBatchID, strBatchName, strDocName, nDocType,
-                        DateTime.Now, "Error", se.Message + ";" + se.Detail.InnerText, null, null);
+                        DateTime.Now, "Error", se.Message + ";" + se.Detail?.InnerText, null, null);
                 return false;
             }
             catch (Exception e)
@@ -590,7 +596,7 @@ namespace MimeRo
                         strValue = ICUtil.BooleanToString(prop.GetBooleanData());
                         break;
                     case "DATE":
-                        strValue = prop.GetDateTimeData().ToString("dd/MM/yyyy");
+                        strValue = prop.GetDateTimeData().ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
                         break;
                     default:
                         strValue = prop.GetStringData();
