@@ -18,7 +18,8 @@ namespace Tests
 {
     /// <summary>
     /// Release to the DMS stand-in (a new one per test, on a free port) of batches at a step of the
-    /// test's own, so that no other batch is taken; import of a document type.
+    /// test's own, so that no other batch is taken; import of a document type; the DMS client's
+    /// JSON posts and folders.
     /// </summary>
     public class ReleaseTests : IDisposable
     {
