@@ -154,5 +154,33 @@ namespace Tests
             Assert.Equal(2, mapped.Count);
             Assert.True(import.DoesDocumentTypeExist(name));
         }
+
+        [Fact]
+        public void AReImportedPropertyReusesItsStoredVersionUnderANumberedName()
+        {
+            DocTypeImport import = new DocTypeImport();
+            string name = TestDb.Unique("p");
+            ArrayList mapped = new ArrayList();
+            import.ImportDocumentType(TestDb.Unique("Type"), new ArrayList { Prop(name, "STRING", null) }, ref mapped);
+            import.ImportDocumentType(TestDb.Unique("Type"), new ArrayList { Prop(name, "DATE", null) }, ref mapped);
+
+            int type = import.ImportDocumentType(TestDb.Unique("Type"), new ArrayList { Prop(name, "DATE", null) }, ref mapped);
+
+            Assert.Equal(name.ToLower() + "1", TestDb.Db.SelectDocProperties(type).Rows[0]["PropertyName"]);
+            Assert.Equal(new[] { "2" }, TestDb.Rows("SELECT COUNT(*) FROM Property WHERE PropertyName LIKE {0}", name.ToLower() + "%"));
+        }
+
+        [Fact]
+        public void ADocumentTypeThatCannotBeAddedGetsNoProperties()
+        {
+            string name = TestDb.Unique("p");
+            ArrayList mapped = new ArrayList();
+
+            int type = new DocTypeImport().ImportDocumentType(TestDb.Unique("Type") + new string('x', 100), new ArrayList { Prop(name, "STRING", null) }, ref mapped);
+
+            Assert.Equal(0, type);
+            Assert.Empty(mapped);
+            Assert.Equal(new[] { "0" }, TestDb.Rows("SELECT COUNT(*) FROM Property WHERE PropertyName = {0}", name.ToLower()));
+        }
     }
 }

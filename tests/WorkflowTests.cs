@@ -202,6 +202,31 @@ namespace Tests
         }
 
         [Fact]
+        public void AProfileUnderATakenNameIsRefusedOnEverySave()
+        {
+            string n = TestDb.Unique("Prof");
+            using (ScanMainForm form = Open("Scan"))
+            {
+                Field<TextBox>(form, "ProfileNameBox").Text = n;
+                Field<TextBox>(form, "BrightnessBox").Text = "120";
+                Answer(DialogResult.OK);
+                Call(form, "SaveNewProfile_Click", null, EventArgs.Empty);
+            }
+            using (ScanMainForm form = Open("Scan"))
+            {
+                Field<TextBox>(form, "ProfileNameBox").Text = n;
+                Field<TextBox>(form, "BrightnessBox").Text = "50";
+                Answer(DialogResult.OK);
+                Call(form, "SaveProfile_Click", null, EventArgs.Empty);
+                Call(form, "SaveProfile_Click", null, EventArgs.Empty);
+                Call(form, "SaveNewProfile_Click", null, EventArgs.Empty);
+                Call(form, "SaveProfile_Click", null, EventArgs.Empty);
+                Assert.Equal(Enumerable.Repeat("Another profile with the same name exists.", 4), said);
+                Assert.Equal(new[] { "120" }, Rows("SELECT Brightness FROM ScanProfiles WHERE Name = {0}", n));
+            }
+        }
+
+        [Fact]
         public void AProfileWithAnEmptyNameIsRefused()
         {
             using (ScanMainForm form = Open("Scan"))

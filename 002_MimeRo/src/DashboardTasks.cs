@@ -348,9 +348,9 @@ namespace MimeRo
                     string type = row[1].ToString();
                     string name = row[2].ToString();
                     ObjectType bdef = new ObjectType(id, type, name);
-                    // Compares the raw column value, before ObjectType upper-cases it, so a
-                    // lower-case "b" is filed as a document type.
-                    if (type == "B")
+                    // Compares the type code as ObjectType upper-cases it, so a lower-case "b" is
+                    // filed as a batch type too.
+                    if (bdef.GetObjectType() == "B")
                     {
                         logManager.Debug("Batch Object Type - " + bdef.GetName());
                         _mBatchObjList.Add(bdef);

@@ -64,6 +64,8 @@ namespace MimeRo
 
 				// add the document type
 				int nDocType = AddDocumentObjectType( strDocType );
+				if ( nDocType <= 0 )
+					return 0;
 
 				// add to document type
 				AddDocumentObjects( propArray, nDocType, ref mappedArray );
@@ -186,7 +188,7 @@ namespace MimeRo
 				string strTemp = @" /\ &:|-~`!@#$%^*()+=[]{};,<.>?";
 				char[] cArr = strTemp.ToCharArray();
 				// The first character is a space in the source string and is replaced by a double
-				// quote. As a result, spaces are never replaced with underscores.
+				// quote; the space after the backslash still replaces spaces with underscores.
 				cArr[0] = '\"'; // need to assign to char
 				
 				// strip em odd chars
@@ -216,7 +218,7 @@ namespace MimeRo
 				while (bProperty != null)
 				{
 					// same name, data type and description means it can be reused
-					if (strPropName.ToLower().Trim() == bProperty.GetPropertyName().ToLower().Trim())
+					if (strName.ToLower().Trim() == bProperty.GetPropertyName().ToLower().Trim())
 					{ 
 						if ((strPropType.ToUpper().Trim() == bProperty.GetDataType().ToUpper().Trim()) &&
 							(strPropDesc.ToLower().Trim() == bProperty.GetPropertyDescription().ToLower().Trim()))
@@ -351,7 +353,7 @@ namespace MimeRo
 		{
 			try
 			{
-				if ( iLookup == null )
+				if ( iLookup == null || string.IsNullOrEmpty( iLookup.LookupString ) )
 					return 0;
 
 				string strLookup = iLookup.LookupString;
@@ -382,8 +384,7 @@ namespace MimeRo
 		{
 			try
 			{
-                // An empty lookup string always gives 0, so empty lookups are never matched and
-                // AddLookup inserts a new one each time.
+                // An empty lookup string always gives 0; AddLookup adds no lookup for it.
                 if ( strString.Length <= 0 )
                     // nothing for odd lookups
                     return 0;

@@ -140,7 +140,7 @@ namespace MimeRo
                         if (mdcp.Cardinality != mdp.Cardinality) mdp.Cardinality = mdcp.Cardinality;
 
                         // cut string data to the length allowed by the class definition
-                        if (mdcp.GetDataType() == "STRING")
+                        if (String.Equals(mdcp.GetDataType(), "STRING", StringComparison.OrdinalIgnoreCase))
                         {
                             String data = mdp.GetStringData();
                             if (data.Length > mdcp.GetLength())

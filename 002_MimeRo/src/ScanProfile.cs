@@ -345,9 +345,7 @@ namespace MimeRo
         }
 
         /// <summary>
-        /// Returns true if a row with this name exists and stores that row's ID in the ID field.
-        /// Because the catch falls through to the true return, any query error is also reported as
-        /// an existing record, and a new profile is then refused as a duplicate.
+        /// Returns true if a row with this name exists. A query error is logged and returns false.
         /// </summary>
         private bool CheckForExistingRecord(string strName)
         {
@@ -363,22 +361,19 @@ namespace MimeRo
                 DataRowCollection drCol = dbManager.FillList("ScanProfiles", sqlText);
                 if (drCol.Count <= 0)
                     return false;
-
-                string sValue = drCol[0]["ID"].ToString();
-
-                ID = ICUtil.StringToInteger(sValue);
             }
             catch (Exception ex)
             {
                 logManager.Error("Exception in ScanProfile.CheckForExistingRecord(). Message: " + ex.StackTrace);
+                return false;
             }
 
             return true;
         }
 
         /// <summary>
-        /// Returns true when a row with this ID exists. As with the name check, an exception also
-        /// ends in true, so the update still goes ahead.
+        /// Returns true when a row with this ID exists. As with the name check, an exception
+        /// returns false, so the update does not go ahead.
         /// </summary>
         private bool CheckForExistingRecord(int iID)
         {
@@ -396,6 +391,7 @@ namespace MimeRo
             catch (Exception ex)
             {
                 logManager.Error("Exception in ScanProfile.CheckForExistingRecord(). Message: " + ex.StackTrace);
+                return false;
             }
 
             return true;

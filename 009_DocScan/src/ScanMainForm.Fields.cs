@@ -501,10 +501,12 @@ namespace DocScan
         {
             ScanProfile sp = new ScanProfile();
             AssignProfile(ref sp);
+            bool bTaken = GetProfileID(sp.GetProfileName()) > 0;
             sp.SaveProfile();
             // SaveProfile leaves a new row's ID at 0: the row is read back so that Save updates it.
+            // A name taken before is refused, so that other profile is not read back.
             int iID = GetProfileID(sp.GetProfileName());
-            if (iID > 0 && sp.ReadProfile(iID))
+            if (!bTaken && iID > 0 && sp.ReadProfile(iID))
                 _curScanProfile = sp;
         }
 
