@@ -328,6 +328,9 @@ namespace Tests
                 tree.SelectedNode = uncat.Nodes[0];
                 Answer(Reply(DialogResult.Yes));
                 Call(form, "DeletePage");
+                // a click in the page viewer keeps the lock that the queued changes hold
+                Call(form, "GDPictureViewer_MouseUp", Field<GdPicture.GdViewer>(form, "GDPictureViewer"), null);
+                Assert.True(db.IsBatchLocked(id));
                 Call(form, "SaveTreeBatch");
 
                 int doc = Convert.ToInt32(db.GetDocumentsForBatch(id).Rows[0]["ID"]);
@@ -336,6 +339,65 @@ namespace Tests
                 Assert.Equal(new[] { q1 + " 1", p3 + " 2" }, Rows("SELECT ID, PageNo FROM BatchDetail WHERE BatchID = {0} ORDER BY PageNo", other));
                 Assert.True(File.Exists(batchFolder + other + "/p3.png"));
                 Assert.False(File.Exists(batchFolder + id + "/p4.png"));
+            }
+        }
+
+        [Fact]
+        public void TheTreeKeysDoNothingWhenNoNodeIsSelected()
+        {
+            using (ScanMainForm form = Open())
+            {
+                TreeView tree = Field<TreeView>(form, "DocTreeView");
+                Assert.Null(tree.SelectedNode);
+                foreach (Keys key in new[] { Keys.F3, Keys.F4, Keys.F5 })
+                    Call(form, "DocTreeView_KeyDown", tree, new KeyEventArgs(key));
+                Assert.Null(Field<TreeNode>(form, "_pinnedNode"));
+            }
+        }
+
+        [Fact]
+        public void TheNewDocumentWindowSuggestsANumberAboveTheDocumentsCreatedMeanwhile()
+        {
+            string n = TestDb.Unique("Num");
+            int[] type = NewType(n);
+            db.AddObjectType(n + "E", type[0], false);
+            int id = NewBatch(n, type[0]);
+            using (ScanMainForm form = Open())
+            {
+                Select(form, n);
+                List<string> names = new List<string>();
+                Action open = () =>
+                {
+                    Answer(Fill<NewDocument>("DocCancel", w => names.Add(w.Controls["DocName"].Text)));
+                    Assert.Null(Call(form, "CreateNewDocument", -1));
+                };
+                open();
+                open();
+                db.CreateNewDocument(id, type[1], "A");
+                db.CreateNewDocument(id, type[1], "B");
+                int max = db.GetMaxDocumentNumber();
+                open();
+                open();
+                Assert.Equal(new[] { "[Type Name]" + (max + 1), "[Type Name]" + (max + 2) }, names.Skip(2));
+            }
+        }
+
+        [Fact]
+        public void ANewDocumentIsNotAddedWhenTheBatchTypeHasNoDocumentTypes()
+        {
+            string n = TestDb.Unique("NoDoc");
+            db.AddObjectType(n, 0, true);
+            int bt = db.GetObjectTypeIDFromName(n);
+            db.CommitObjectType(bt, true);
+            NewBatch(n, bt);
+            using (ScanMainForm form = Open())
+            {
+                TreeNode batch = Select(form, n);
+                int count = batch.Nodes.Count;
+                // Create Document has no type to give, so the window does not return OK; one left open is cancelled
+                Answer(Fill<NewDocument>("DocCreate", w => { }), Fill<NewDocument>("DocCancel", w => { }));
+                Assert.Null(Call(form, "CreateNewDocument", -1));
+                Assert.Equal(count, batch.Nodes.Count);
             }
         }
     }

@@ -181,7 +181,7 @@ namespace Tests
         public void ARectangleDrawnAfterTheExtractTextButtonFillsTheFieldLastEntered()
         {
             string n = TestDb.Unique("Xfer");
-            NewBatch(n);
+            int batch = NewBatch(n)[0];
             using (ScanMainForm form = Open(n))
             {
                 // the edition whose Index tab has the Extract Text button, the tab opened again
@@ -198,6 +198,8 @@ namespace Tests
                 SetField(viewer, "_hasRect", true);
                 Call(form, "GDPictureViewer_MouseUp", viewer, null);
                 Assert.Equal("INV 24711", number.Text);
+                // the batch stays locked while it is being indexed
+                Assert.True(db.IsBatchLocked(batch));
             }
         }
 

@@ -132,7 +132,7 @@ namespace DocScan
             try
             {
                 // The button's DialogResult is OK, so the form closes after this handler and the
-                // caller reads the public fields.
+                // caller reads the public fields; after a failure below it does not close with OK.
                 strBatchName = BatchName.Text;
                 int nSelectedIndex = BatchType.SelectedIndex ;
                 ArrayList BatchTypeValues = (ArrayList ) BatchType.Tag;
@@ -143,6 +143,7 @@ namespace DocScan
             catch (Exception Ex)
             {
                 logManager.Error("Exception in NewBatchWindow.BatchCreate_Click(). Message: " + Ex.Message + Ex.StackTrace);
+                this.DialogResult = System.Windows.Forms.DialogResult.None;
             }
             
         }

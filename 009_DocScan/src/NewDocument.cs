@@ -87,10 +87,11 @@ namespace DocScan
                 nDocIndex++;
                 // Suppose the highest document number is 41. The first open suggests 42. Opening
                 // again with no new document gives 43, then 44, from _iDocSuffix. When the highest
-                // number changes, the fresh number is used.
+                // number changes, the fresh number is used and the suffix counts on from it.
                 if (_iMaxDocID != nDocIndex)  // the table has updated
                 {
                     _iMaxDocID = nDocIndex;
+                    _iDocSuffix = 0;
                 }
                 else
                 {
@@ -137,6 +138,8 @@ namespace DocScan
             catch(Exception Ex)
             {
                 logManager.Error("Exception in NewDocument.DocCreate_Click(). Message: "+ Ex.Message + Ex.StackTrace);
+                // With no document type to return, the window does not close with OK.
+                this.DialogResult = System.Windows.Forms.DialogResult.None;
             }
 		}
 

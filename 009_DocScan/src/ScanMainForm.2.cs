@@ -231,13 +231,14 @@ namespace DocScan
                     ManageIndexTabDisplay();
                 }
 				ShowStatusText("Document separation completed.");
-				// The lock is released only on the normal path. When an exception occurs, the
-				// catch block does not release it.
+				// The lock is released here, and by the catch block when an exception occurs.
 				_currentBatch.UnlockBatch();
 			}
 			catch(Exception exc)
 			{
 				CloseProgressBar();
+				if(_currentBatch != null)
+					_currentBatch.UnlockBatch();
 				ShowStatusText("Document separation failed.");
 				logManager.Error("Exception in ScanMainForm.DocSepTB_Click(). Message: "+exc.Message + exc.StackTrace);
 				ICUtil.ErrorMessageBox("Error separating documents.");
@@ -950,9 +951,10 @@ namespace DocScan
                         }
                     }
 				}
-                // The batch is unlocked after every mouse-up, including ones that made no
-                // selection.
-                _currentBatch.UnlockBatch();
+                // The batch is unlocked after a mouse-up, including one that made no selection,
+                // unless it is being indexed or holds unsaved changes.
+                if (!bIndexTab && !_currentBatch.IsDirty())
+                    _currentBatch.UnlockBatch();
             } catch(Exception exc)
             {
                 logManager.Error("Exception in ScanMainForm.GDPictureViewer_MouseUp(). Message: " + exc.Message + exc.StackTrace);

@@ -231,6 +231,8 @@ namespace DocScan
 		private void PinTreeDocument()
 		{
 			TreeNode selNode = DocTreeView.SelectedNode;
+			if (selNode == null)
+				return;
 			icObject selTag = (icObject)selNode.Tag;
 			if (selTag.GetObjType() != "D")
 				return;
@@ -285,6 +287,8 @@ namespace DocScan
 		private void MovePageToPinnedDocument()
 		{
 			TreeNode selNode = DocTreeView.SelectedNode;
+			if (selNode == null)
+				return;
 			icObject selTag = (icObject)selNode.Tag;
 			if (selTag.GetObjType() != "P")
 				return;
@@ -297,6 +301,8 @@ namespace DocScan
 		private void CreateDocumentWithPages()
 		{
 			TreeNode selNode = DocTreeView.SelectedNode;
+			if (selNode == null)
+				return;
 			icObject selTag = (icObject)selNode.Tag;
 			if (selTag.GetObjType() != "P")
 				return;

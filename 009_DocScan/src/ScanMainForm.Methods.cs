@@ -36,7 +36,7 @@ namespace DocScan
                 // The usable width leaves room for a vertical scrollbar plus a 2 pixel margin,
                 // then is split 40/30/30. For example, a 420 pixel list with a 17 pixel scrollbar
                 // gives 401, so columns of 160, 120 and 120.
-                int wd = (BatchListView.Width - SystemInformation.HorizontalScrollBarHeight - 2);
+                int wd = (BatchListView.Width - SystemInformation.VerticalScrollBarWidth - 2);
                 BatchListView.Columns[0].Width = (int)((double)wd * 0.4);
                 BatchListView.Columns[1].Width = (int)((double)wd * 0.3);
                 BatchListView.Columns[2].Width = (int)((double)wd * 0.3);
