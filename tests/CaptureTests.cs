@@ -264,5 +264,39 @@ namespace Tests
                 Assert.Equal(new Size(300, 900), SizeOf(batchFolder + id + "/" + Rows("SELECT FileName FROM BatchDetail WHERE BatchID = {0}", id)[0]));
             }
         }
+
+        [Fact]
+        public void APageViewedAtAPercentageZoomIsShownAtThatZoom()
+        {
+            string n = TestDb.Unique("Zoom");
+            NewBatch(n, 0);
+            Feed("ZOOM");
+            using (ScanMainForm form = Open())
+            {
+                Select(form, n);
+                Call(form, "ScanTB_Click", null, EventArgs.Empty);
+                ShowPage(form, Select(form, n).Nodes[0]);
+                Assert.True(Field<icImageViewer>(form, "_currentViewer").ViewPage(-1, 75, 0));
+                Assert.Equal(0.75, Field<GdPicture.GdViewer>(form, "GDPictureViewer").Zoom, 2);
+            }
+        }
+
+        [Fact]
+        public void SelectingANodeThatIsNoPageLeavesNoImageLoaded()
+        {
+            string n = TestDb.Unique("Clear");
+            NewBatch(n, 0);
+            Feed("CLEAR");
+            using (ScanMainForm form = Open())
+            {
+                Select(form, n);
+                Call(form, "ScanTB_Click", null, EventArgs.Empty);
+                TreeNode uncategorized = Select(form, n);
+                ShowPage(form, uncategorized.Nodes[0]);
+                Assert.NotEqual(0, Field<icImageViewer>(form, "_currentViewer").GetLoadedImageID());
+                ShowPage(form, uncategorized);
+                Assert.Equal(0, Field<icImageViewer>(form, "_currentViewer").GetLoadedImageID());
+            }
+        }
     }
 }

@@ -236,9 +236,9 @@ namespace MimeRo
         }
 
         /// <summary>
-        /// iPagePos below 0 means the current page. zoomPct uses the codes noted at _curZoomPct;
-        /// values outside -4 to 150 become 0 (full size). rotation -1 keeps the current rotation,
-        /// and any other value is taken modulo 360.
+        /// iPagePos below 0 means the current page. zoomPct uses the codes noted at _curZoomPct, or
+        /// 1 to 150 percent; values outside -4 to 150 become 0 (full size). rotation -1 keeps the
+        /// current rotation, and any other value is taken modulo 360.
         /// </summary>
         public bool ViewPage(int iPagePos, int zoomPct, int rotation)
         {
@@ -334,8 +334,7 @@ namespace MimeRo
                     _gdViewer.DisplayFromFile(strImageFile);
                     _gdViewer.DisplayPage(iPageNo);
                 }
-                // For example, 75 falls through the switch with no case, so the zoom is left as it
-                // is but the label shows "75%".
+                // For example, 75 sets the zoom to 0.75 and the label shows "75%".
                 if (zoomPct < -4 || zoomPct > 150) zoomPct = 0;
                 switch (zoomPct)
                 {
@@ -350,6 +349,9 @@ namespace MimeRo
                         break;
                     case -3:
                         _gdViewer.SetZoomFitViewer();
+                        break;
+                    default:
+                        if (zoomPct > 0) _gdViewer.Zoom = zoomPct / 100.0;
                         break;
                 }
                 _iCurPage = iPagePos;
@@ -429,13 +431,13 @@ namespace MimeRo
                 }
                 else
                 {
+                    // ViewPage reloads the file and frees the base handle (the clone was freed
+                    // above), so the rectangle is drawn on a clone of the newly loaded base.
+                    _iCurrentImageID = _iCurrentBaseImageID;
+                    ViewPage(imzone._PageNo, -4, 0);
                     _iCurrentImageID = gdImage.CreateClonedGdPictureImage(_iCurrentBaseImageID);
                     logManager.Debug("Is Mulitpage - " + gdImage.TiffIsMultiPage(_iCurrentImageID).ToString());
                     logManager.Debug("Zone Name-" + imzone._Name + ", Page-" + imzone._PageNo);
-                    // ViewPage reloads the file and frees both handles, including the clone just
-                    // made above, so the rectangle is drawn on the newly loaded handle that
-                    // _iCurrentImageID now holds.
-                    ViewPage(imzone._PageNo, -4, 0);
                     icZone zoneCl = AdjustZoneResolution(imzone, gdImage.GetHorizontalResolution(_iCurrentImageID), gdImage.GetVerticalResolution(_iCurrentImageID));
                     gdImage.DrawFilledRectangle(_iCurrentImageID, zoneCl._Left, zoneCl._Top, zoneCl.GetWidth(), zoneCl.GetHeight(), Color.FromArgb(128, Color.Aqua), true);
                 }
@@ -466,7 +468,8 @@ namespace MimeRo
                             _gdViewer.SetZoomFitViewer();
                             break;
                         default:
-                            _gdViewer.SetZoomWidthViewer();
+                            if (_curZoomPct > 0) _gdViewer.Zoom = _curZoomPct / 100.0;
+                            else _gdViewer.SetZoomWidthViewer();
                             break;
                     }
                 }
@@ -546,6 +549,7 @@ namespace MimeRo
                     }
                     gdImage.ReleaseGdPictureImage(_iCurrentBaseImageID);
                     _iCurrentBaseImageID = 0;
+                    _iCurrentImageID = 0;
                     _gdViewer.Clear();
                 }
                 _mImageList.Clear();
