@@ -202,6 +202,55 @@ namespace Tests
         }
 
         [Fact]
+        public void LeavingAZonedFieldTakesItsZoneOffThePage()
+        {
+            string n = TestDb.Unique("Zone");
+            NewBatch(n);
+            using (ScanMainForm form = Open(n))
+            {
+                (Field<TabControl>(form, "iCaptureTabs")).SelectedIndex = 1;
+                IList props = DocProps((Field<icBatch>(form, "_currentBatch")).GetBatchIndexer(), 1);
+                icImageViewer viewer = Field<icImageViewer>(form, "_currentViewer");
+                GdPicture.GdPictureImaging im = new GdPicture.GdPictureImaging();
+                Prop(props, "Number").GetPropertyControl().Focus();
+                using (Bitmap shown = im.GetBitmapFromGdPictureImage(viewer.GetLoadedImageID()))
+                    Assert.NotEqual(Color.White.ToArgb(), shown.GetPixel(85, 65).ToArgb());
+                Prop(props, "Amount").GetPropertyControl().Focus();
+                using (Bitmap shown = im.GetBitmapFromGdPictureImage(viewer.GetLoadedImageID()))
+                    Assert.Equal(Color.White.ToArgb(), shown.GetPixel(85, 65).ToArgb());
+            }
+        }
+
+        [Fact]
+        public void TheNextDocumentPageShowsThatDocumentsImage()
+        {
+            int[] ids = NewBatch(TestDb.Unique("Next"));
+            BatchIndexer bi = new BatchIndexer(ids[0], ids[1], "", folder, false, false);
+            icImageViewer viewer = new icImageViewer(new GdPicture.GdViewer(), new TrackBar(), new Label(), new Button(), new Button(), new Button(), new Button());
+            viewer.SetNavigationControls(new Button(), new Button(), new ComboBox());
+            bi.SetImageViewer(viewer);
+            Button next = new Button();
+            for (int i = 0; i < 2; i++) // from the batch page to the second document
+            {
+                bi.MoveToNextDocument();
+                bi.CreateFormControls(new Panel(), new Button(), new Button(), new Button(), next);
+            }
+            Assert.False(next.Enabled);
+            Assert.EndsWith("p2.tif", viewer.GetCurrentImage().GetImageFile());
+        }
+
+        [Fact]
+        public void AnIndexerOpenedAfterAPreIndexerOfTheBatchTypeHasAllTheBatchFields()
+        {
+            string n = TestDb.Unique("Pre");
+            int[] ids = NewBatch(n);
+            db.AddProperty(n + "Pre", "Pre", "STRING", 20, 0);
+            db.AddBatchClassDetail(ids[1], Id("SELECT ID FROM Property WHERE PropertyName = {0}", n + "Pre"), false, true, 20, 0, 0);
+            Assert.Single(new BatchIndexer(ids[0], ids[1], "", folder, true, false).GetPropertyList());
+            Assert.Equal(2, new BatchIndexer(ids[0], ids[1], "", folder, false, false).GetPropertyList().Count);
+        }
+
+        [Fact]
         public void AValueOfTheWrongTypeIsRefused()
         {
             int[] ids = NewBatch(TestDb.Unique("Type"));

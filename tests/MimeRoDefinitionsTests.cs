@@ -42,6 +42,14 @@ namespace Tests
             Assert.True(bv.Validate());
             Assert.Equal(new ArrayList { "DOCID", "COLUMN_" + p2, "COLUMN_" + p1 }, db.GetColumnList("DOCTABLE_" + dt));
             Assert.Equal(new ArrayList { "BATCHID", "COLUMN_" + p1 }, db.GetColumnList("BATCHTABLE_" + bt));
+
+            // A batch property added later lacks its column in the batch table only.
+            db.AddProperty("VR" + u, "Batch ref", "STRING", 20, 0);
+            db.AddBatchClassDetail(bt, PropertyID(db, "VR" + u), false, false, 20, 0, 0);
+            bv.Refresh();
+            Assert.False(bv.Validate());
+            Assert.True(bv.UpdateBatchTypeTable());
+            Assert.True(bv.Validate());
         }
 
         [Fact]

@@ -51,8 +51,7 @@ namespace MimeRo
         public void MoveToNextDocument()
         {
             m_CurrentDoc++;
-            // Zero document id and type make LoadDocument show the first document in the list, not
-            // the one at m_CurrentDoc.
+            // Zero document id and type make LoadDocument show the document at m_CurrentDoc.
             LoadDocument(0, 0);
         }
 
@@ -175,7 +174,7 @@ namespace MimeRo
         /// <summary>
         /// Loads the batch type's properties once per type; later readers copy from the cache. In
         /// pre-index mode only properties flagged as pre-index are kept, and that reduced list is
-        /// what gets cached for the type.
+        /// read from the database each time and never cached for the type.
         /// </summary>
         private void ReadBatchTypePropertyList()
         {
@@ -187,7 +186,7 @@ namespace MimeRo
                     return;
 
                 // check in cache first
-                ArrayList mBatchPropertyList = GetPropertyListFromCache(_BatchTypeID);
+                ArrayList mBatchPropertyList = _bPreIndex ? null : GetPropertyListFromCache(_BatchTypeID);
                 if (mBatchPropertyList != null)
                 {
                     CopyPropertyList(mBatchPropertyList, _mPropertyList);
@@ -253,7 +252,8 @@ namespace MimeRo
                     _mPropertyList.Add(ip);
                 }
 
-                AddPropertyListToCache(_BatchTypeID, _mPropertyList);
+                if (_bPreIndex == false)
+                    AddPropertyListToCache(_BatchTypeID, _mPropertyList);
             }
             catch (Exception exc)
             {
@@ -507,11 +507,10 @@ namespace MimeRo
                     {
                         count += count2;
                         // The message keeps the text of errors only while the running total is at
-                        // most 10, and adds "More..." once when the total is exactly 11. A
-                        // document that takes the total from 9 to 12 in one step adds neither.
+                        // most 10, and adds "More..." once when the total first goes past 10.
                         if (count <= 10)
                             sMessage += sDocMessage;
-                        if (count == 11)
+                        if (count > 10 && count - count2 <= 10)
                             sMessage += "\n More...";
 
                     }
@@ -655,9 +654,8 @@ namespace MimeRo
                     sTable,
                     "SELECT BatchID FROM " + sTable + " WHERE BatchID = " + _BatchID + " ORDER BY BatchID ASC");
                 bool bStatus = false;
-                // The batch row sets bStatus here, but the document loop below overwrites it; with
-                // documents present, a missing batch row does not by itself make this return
-                // false.
+                // The batch row sets bStatus here; a missing batch row makes this return false
+                // whatever the documents hold.
                 if (rows.Count > 0)
                     bStatus = true;
                 else
@@ -665,7 +663,7 @@ namespace MimeRo
 
                 // check whether all the Documents have been indexed
                 int numDocs = _mDocumentList.Count;
-                for (int doc = 0; doc < numDocs; doc++)
+                for (int doc = 0; bStatus && doc < numDocs; doc++)
                 {
                     DocIndexer di = (DocIndexer)_mDocumentList[doc];
                     bStatus = di.IsIndexed();
@@ -757,9 +755,10 @@ namespace MimeRo
                 }
                 else if (nDocID <= 0)
                 {
-                    DocIndexer di = (DocIndexer)_mDocumentList[0];
+                    // the document of the page shown, the first one on the batch page
+                    DocIndexer di = (DocIndexer)_mDocumentList[(m_CurrentDoc > 0 && m_CurrentDoc < nDocs) ? m_CurrentDoc : 0];
                     
-                    // if the first document is selected in the viewer then don't worry
+                    // if that document is selected in the viewer then don't worry
                     if (nDocID > 0 && nDocID == di.GetDocumentID())
                         return;
 
@@ -1048,8 +1047,7 @@ namespace MimeRo
                     }
                 }
 
-                // Passing zeros loads the first document into the viewer, whichever document page
-                // is being shown.
+                // Passing zeros loads the document of the page being shown into the viewer.
                 LoadDocument(0, 0);
 
                 if (indexPanel.Controls.Count > 0)

@@ -69,9 +69,7 @@ namespace MimeRo
 
         /// <summary>
         /// Creates or alters BATCHTABLE_&lt;batchTypeId&gt;, then each document type table in
-        /// order, and stops at the first one that returns non-zero. The batch table result is
-        /// overwritten by the loop whenever there are document types, so it counts only when there
-        /// are none.
+        /// order, and stops at the first one that returns non-zero.
         /// </summary>
         public bool UpdateBatchTypeTable()
         {
@@ -90,7 +88,7 @@ namespace MimeRo
             }
 
             int nDocTypeCount = _mDVList.Count;
-            for (int i = 0; i < nDocTypeCount; i++)
+            for (int i = 0; nResult == 0 && i < nDocTypeCount; i++)
             {
                 DocValidator dv = (DocValidator)_mDVList[i];
                 nResult = dv.UpdateDocTypeTable();
@@ -107,8 +105,8 @@ namespace MimeRo
         }
 
         /// <summary>
-        /// False when the batch table is missing or any document type fails. The batch table
-        /// property check is overwritten by the loop whenever there are document types.
+        /// False when the batch table is missing, lacks a batch property column, or any document
+        /// type fails.
         /// </summary>
         public bool Validate()
         {
@@ -124,7 +122,7 @@ namespace MimeRo
 
             int nDocTypeCount = _mDVList.Count;
             
-            for (int i = 0; i < nDocTypeCount; i++)
+            for (int i = 0; bRetVal && i < nDocTypeCount; i++)
             {
                 DocValidator dv = (DocValidator)_mDVList[i];
                 bRetVal = dv.Validate();
