@@ -37,7 +37,8 @@ namespace MimeRo
             catch (Exception ex)
             {
                 logManager.Error("Exception in BatchLock.LockTableExists(). Message: " + ex.StackTrace);
-                return false;
+                // Not known to be absent: the caller's own query then meets the error.
+                return true;
             }
         }
 
@@ -56,7 +57,7 @@ namespace MimeRo
             catch (Exception ex)
             {
                 logManager.Error("Exception in BatchLock.IsBatchLocked(). Message: " + ex.StackTrace);
-                return false;
+                return true;
             }
         }
 
@@ -76,7 +77,7 @@ namespace MimeRo
             catch (Exception ex)
             {
                 logManager.Error("Exception in BatchLock.IsBatchLocked(). Message: " + ex.StackTrace);
-                return false;
+                return true;
             }
         }
 
@@ -105,7 +106,8 @@ namespace MimeRo
 
                 string strSess = "";
                 // The check and the lock are two separate calls, so two sessions can both find the
-                // batch free before either lock is written.
+                // batch free before either lock is written; BatchID is the key of BATCHLOCK, so the
+                // second insert then fails and that session is told false below.
                 if (dbManager.IsBatchLocked(iBatchId, ref strSess))
                 {
                     if (strSess == strSession)
