@@ -39,6 +39,7 @@ namespace Tests
                 Assert.Equal("TRUE", rb.Text);
 
                 ((RadioButton)rb.Controls.Find("NoButton", true)[0]).Checked = true;
+                Assert.False(rb.Checked);
                 Assert.Equal("FALSE", rb.Text);
 
                 ((RadioButton)rb.Controls.Find("YesButton", true)[0]).Checked = true;
@@ -53,11 +54,12 @@ namespace Tests
             mcb.Items.Add("A");
             mcb.Items.Add("B");
             mcb.Items.Add("C");
+            // Text assigned before Load is kept until the boxes exist (under Mono, creating the
+            // window reads Text too).
+            mcb.Text = "c | a";
+            Assert.Equal("c | a", mcb.Text);
             using (Host(mcb))
             {
-                // Under Mono, creating the window reads Text, which clears a value assigned
-                // before Load; so the value is assigned once the boxes exist.
-                mcb.Text = "c | a";
                 Assert.Equal("A||C", mcb.Text);
 
                 foreach (Control ctrl in mcb.Controls)
@@ -66,6 +68,33 @@ namespace Tests
                         ((CheckBox)ctrl).Checked = true;
                 }
                 Assert.Equal("A|B|C", mcb.Text);
+
+                mcb.Text = "c";
+                Assert.Equal("C", mcb.Text);
+            }
+        }
+
+        [Fact]
+        public void MultiCheckBoxWithoutItemsShowsTheAssignedText()
+        {
+            icMultiCheckBox mcb = new icMultiCheckBox();
+            using (Host(mcb))
+            {
+                mcb.Text = "INV-7";
+                Assert.Equal("INV-7", mcb.Text);
+            }
+        }
+
+        [Fact]
+        public void CheckBoxTextFollowsTheInnerBox()
+        {
+            icCheckBox cb = new icCheckBox();
+            using (Host(cb))
+            {
+                cb.Checked = true;
+                ((CheckBox)cb.Controls[0]).Checked = false;
+                Assert.False(cb.Checked);
+                Assert.Equal("FALSE", cb.Text);
             }
         }
 

@@ -100,6 +100,7 @@ namespace ZalveTor
 		}
 		private void cb_CheckedChanged(object sender, System.EventArgs e)
 		{
+			m_bChecked = ((CheckBox)sender).Checked;
 			if(CheckedHandler != null)
 				CheckedHandler(sender, e);
 		}

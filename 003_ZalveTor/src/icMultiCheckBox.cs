@@ -113,10 +113,10 @@ namespace ZalveTor
 					cb.Tag = this.Tag;
 					this.Controls.Add(cb);
 				}
-				this.Height = y;
 				// Text assigned before Load is held in m_strText and applied here once the boxes
-				// exist.
+				// exist, before the new height can have Text read.
 				TickCheckBoxes();
+				this.Height = y;
 			}
 			catch (Exception)
 			{
@@ -134,6 +134,16 @@ namespace ZalveTor
 				//Get the selected items...
 				char[] splitter = {'|'};
 				string [] items = m_strText.Split(splitter);
+
+				// The text box takes the text whole; the boxes are cleared, so only the boxes
+				// named below end up checked.
+				foreach(Control ctrl in this.Controls)
+				{
+					if(ctrl.GetType() == typeof(TextBox))
+						ctrl.Text = m_strText;
+					else if(ctrl.GetType() == typeof(CheckBox))
+						((CheckBox)ctrl).Checked = false;
+				}
 
 				//Check the selcted boxes...
 				foreach(string strValue in items)
@@ -153,7 +163,6 @@ namespace ZalveTor
 
 						if(cb.Text.ToUpper() == strBox)
 						{
-							// This only ticks boxes; boxes not named keep their current state.
 							cb.Checked = true;
 							break;
 						}
@@ -170,6 +179,9 @@ namespace ZalveTor
 			{
 				string strValue = string.Empty;
 
+				// Before Load there are no boxes to read, so the assigned text stands.
+				if(this.Controls.Count <= 0)
+					return m_strText;
 				if(m_ItemsList.Count <= 0)
 				{
 					foreach(Control ctrl in this.Controls)

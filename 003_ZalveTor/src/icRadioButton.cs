@@ -54,7 +54,7 @@ namespace ZalveTor
 		{
 			get
 			{
-				return m_bChecked;
+				return GetRadioButtonChecked();
 			}
 			set
 			{
@@ -129,8 +129,8 @@ namespace ZalveTor
 		{
 			try
 			{
-				// Reads the live button so Text follows the user's clicks, not just the last
-				// assigned Checked.
+				// Reads the live button so Text and Checked follow the user's clicks, not just the
+				// last assigned Checked.
 				m_bChecked = this.YesButton.Checked;
 			}
 			catch (Exception)
