@@ -102,6 +102,22 @@ namespace Tests
         }
 
         [Fact]
+        public void ReimportingAClashingPropertyReusesItsSuffixedCopy()
+        {
+            string n = TestDb.Unique("Exim");
+            TestDb.Db.AddProperty(n + "P", "Due", "DATE", 0, 0);
+            string file = Path.Combine(Path.GetTempPath(), n + ".xml");
+            File.WriteAllText(file, "<BatchType Name=\"" + n + "\"><DocumentTypes><DocumentType Name=\"" + n + "D\"><Properties><Property Name=\"" + n
+                + "P\" Description=\"Ref\" Type=\"STRING\" Length=\"20\"/></Properties></DocumentType></DocumentTypes></BatchType>");
+
+            Import(file);
+            Import(file);
+            Assert.Equal(new[] { n + "P DATE", n + "P1 STRING" },
+                Rows("SELECT PropertyName, PropertyType FROM Property WHERE PropertyName LIKE {0} ORDER BY 1", n + "P%"));
+            File.Delete(file);
+        }
+
+        [Fact]
         public void AFileWithoutPropertiesStillImportsTheType()
         {
             DataAccess db = TestDb.Db;

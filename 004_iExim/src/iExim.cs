@@ -614,8 +614,9 @@ namespace iExim
 
         /// <summary>
         /// Returns the ID of a property that can hold the imported one, creating it when needed, or
-        /// 0 on failure. An existing property is reused only when its name, data type and
-        /// description match after trimming and ignoring case; the length is not compared.
+        /// 0 on failure. An existing property, or a copy of it made on an earlier clash, is reused
+        /// only when its data type and description match after trimming and ignoring case; the
+        /// length is not compared.
         /// </summary>
         private int AddProperty(IndexProperty bProp)
         {
@@ -631,7 +632,7 @@ namespace iExim
                 int iCount = 1;
                 while (nProp != null)
                 {
-                    if (strPropName.ToLower().Trim() == nProp.GetPropertyName().ToLower().Trim())
+                    if (realPropName.ToLower().Trim() == nProp.GetPropertyName().ToLower().Trim())
                     {
                         if (strPropType.ToUpper().Trim() == nProp.GetDataType().ToUpper().Trim() &&
                             strPropDesc.ToLower().Trim() == nProp.GetPropertyDescription().ToLower().Trim())
@@ -639,8 +640,8 @@ namespace iExim
                     }
                     // On a clash the name gets a numeric suffix, starting at 1, until a free name
                     // is found. For example, if "Amount" exists as a date and the file has
-                    // "Amount" as text, "Amount1" is probed, then "Amount2", and the first unused
-                    // one is created.
+                    // "Amount" as text, "Amount1" is probed, then "Amount2", and the first one
+                    // that matches is reused, else the first unused one is created.
                     realPropName = strPropName + iCount;
                     nProp = GetProperty(realPropName);
                     iCount++;
