@@ -41,6 +41,19 @@ namespace Tests
             }
         }
 
+        // The installer shows a failure in a message box before it stops: close it as a user would.
+        static void CloseMessageBox(object sender, EventArgs e)
+        {
+            foreach (Form form in Application.OpenForms)
+            {
+                if (form.GetType().Name != "MessageBoxForm" || !form.Visible)
+                    continue;
+                Application.Idle -= CloseMessageBox;
+                form.DialogResult = DialogResult.OK;
+                return;
+            }
+        }
+
         // Runs in a domain whose config file is the one the installer wrote, as the program does.
         static void LoadWrittenConfiguration()
         {
@@ -79,7 +92,9 @@ namespace Tests
             Application.Idle += FillCredentials;
             try
             {
-                installer.Install(new Hashtable());
+                IDictionary state = new Hashtable();
+                installer.Install(state);
+                Assert.False(state.Contains("Password"));
 
                 Assert.Equal(File.ReadAllText(Path.Combine(bin, "Tests.dll.config")), File.ReadAllText(lite));
                 AppDomain program = AppDomain.CreateDomain("IConfig", null,
@@ -89,10 +104,19 @@ namespace Tests
                 Assert.Equal("Index", program.GetData("UserType"));
                 Assert.Equal(5, program.GetData("Steps"));
                 AppDomain.Unload(program);
+
+                // Installing again over the installed database fails at the script's first batch:
+                // the install stops there and leaves the config file as it was.
+                string written = File.ReadAllText(config);
+                Application.Idle += FillCredentials;
+                Application.Idle += CloseMessageBox;
+                Assert.Throws<InstallException>(() => installer.Install(new Hashtable()));
+                Assert.Equal(written, File.ReadAllText(config));
             }
             finally
             {
                 Application.Idle -= FillCredentials;
+                Application.Idle -= CloseMessageBox;
                 DropInstalledDatabase();
                 Directory.Delete(dir, true);
             }

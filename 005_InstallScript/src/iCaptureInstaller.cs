@@ -114,7 +114,6 @@ namespace InstallScript
 
                 // These values are stored in the saved state before the script runs.
                 stateSaver.Add("Server", server);
-                stateSaver.Add("Password", password);
                 stateSaver.Add("User", user);
                 // The script runs on the master string built above. connString is replaced only
                 // afterwards, because the config files need the iCapture-catalog form.
@@ -374,14 +373,15 @@ namespace InstallScript
         //This method runs sql script to create database
         private void ExecuteSql(string connString, string sqlFile)
         {
-            // Any failure, including a failing batch, is shown in a message box and swallowed.
-            // Install then goes on to write the config files, and batches already run stay
-            // applied.
+            // Any failure, including a failing batch, is shown in a message box and thrown again as
+            // an InstallException, so Install stops before the config files are written. Batches
+            // already run stay applied.
+            OleDbConnection MyConnection = null;
             try
             {
                 string script = "";
 
-                OleDbConnection MyConnection = new OleDbConnection(connString);
+                MyConnection = new OleDbConnection(connString);
                 MyConnection.Open();
 
                 using (FileStream SourceStream = File.OpenRead(sqlFile))
@@ -430,6 +430,12 @@ namespace InstallScript
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message + ex.StackTrace);
+                throw new InstallException(ex.Message, ex);
+            }
+            finally
+            {
+                if (MyConnection != null)
+                    MyConnection.Close();
             }
         }
 
