@@ -60,6 +60,9 @@ namespace Tests
             using (BatchTypes picker = new BatchTypes())
             {
                 picker.Show();
+                // Select with no row chosen gives the dialog no result.
+                ((Button)picker.Controls.Find("Select", false)[0]).PerformClick();
+                Assert.Equal(DialogResult.None, picker.DialogResult);
                 Pick(picker, batchType, "Select");
                 Call(main, "ShowBatchType", picker._selectedBatchType, picker._selectedBatchTypeName);
 

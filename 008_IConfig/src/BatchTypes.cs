@@ -78,6 +78,12 @@ namespace IConfig
 
 		private void Select_Click(object sender, System.EventArgs e)
 		{
+			// With no row chosen the click gives the dialog no result, so no batch type is shown.
+			if (this.BatchTypeListView.SelectedItems.Count == 0)
+			{
+				this.DialogResult = DialogResult.None;
+				return;
+			}
 			ListViewItem localListItem = this.BatchTypeListView.SelectedItems[0];
 			string sValue = localListItem.Text;
 			_selectedBatchType = ICUtil.StringToInteger(sValue);
