@@ -265,8 +265,10 @@ namespace Tests
             }
         }
 
+        // The viewer of a shown page: a percentage zoom is applied, and a node that is no page
+        // leaves no image loaded.
         [Fact]
-        public void APageViewedAtAPercentageZoomIsShownAtThatZoom()
+        public void APageViewedAtAPercentageZoomIsShownAtThatZoomAndANodeThatIsNoPageLeavesNoImage()
         {
             string n = TestDb.Unique("Zoom");
             NewBatch(n, 0);
@@ -275,27 +277,14 @@ namespace Tests
             {
                 Select(form, n);
                 Call(form, "ScanTB_Click", null, EventArgs.Empty);
-                ShowPage(form, Select(form, n).Nodes[0]);
-                Assert.True(Field<icImageViewer>(form, "_currentViewer").ViewPage(-1, 75, 0));
-                Assert.Equal(0.75, Field<GdPicture.GdViewer>(form, "GDPictureViewer").Zoom, 2);
-            }
-        }
-
-        [Fact]
-        public void SelectingANodeThatIsNoPageLeavesNoImageLoaded()
-        {
-            string n = TestDb.Unique("Clear");
-            NewBatch(n, 0);
-            Feed("CLEAR");
-            using (ScanMainForm form = Open())
-            {
-                Select(form, n);
-                Call(form, "ScanTB_Click", null, EventArgs.Empty);
                 TreeNode uncategorized = Select(form, n);
                 ShowPage(form, uncategorized.Nodes[0]);
-                Assert.NotEqual(0, Field<icImageViewer>(form, "_currentViewer").GetLoadedImageID());
+                icImageViewer viewer = Field<icImageViewer>(form, "_currentViewer");
+                Assert.True(viewer.ViewPage(-1, 75, 0));
+                Assert.Equal(0.75, Field<GdPicture.GdViewer>(form, "GDPictureViewer").Zoom, 2);
+                Assert.NotEqual(0, viewer.GetLoadedImageID());
                 ShowPage(form, uncategorized);
-                Assert.Equal(0, Field<icImageViewer>(form, "_currentViewer").GetLoadedImageID());
+                Assert.Equal(0, viewer.GetLoadedImageID());
             }
         }
     }

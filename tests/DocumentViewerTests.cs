@@ -55,12 +55,8 @@ namespace Tests
 
                 DocViewerControl viewer = new DocViewerControl();
                 viewer.Dock = DockStyle.Fill;
-                using (Form form = new Form())
+                using (TestDb.Host(viewer))
                 {
-                    form.ShowInTaskbar = false;
-                    form.Controls.Add(viewer);
-                    form.Show();
-
                     viewer.AddFile(png, true);
                     viewer.AddFile(twoPages, false);
                     Assert.Equal(3, viewer.GetFileCount());
@@ -109,12 +105,8 @@ namespace Tests
 
                 DocViewerControl viewer = new DocViewerControl();
                 viewer.Dock = DockStyle.Fill;
-                using (Form form = new Form())
+                using (TestDb.Host(viewer))
                 {
-                    form.ShowInTaskbar = false;
-                    form.Controls.Add(viewer);
-                    form.Show();
-
                     viewer.AddFile(png, true);
                     viewer.DeleteSelectedFile();
                     Assert.Equal(0, viewer.GetFileCount());

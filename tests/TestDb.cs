@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 using MimeRo;
 
 namespace Tests
@@ -86,6 +87,16 @@ namespace Tests
         public static string[] Rows(string sql, params object[] args)
         {
             return Query(sql, args).Cast<DataRow>().Select(r => string.Join(" ", r.ItemArray)).ToArray();
+        }
+
+        /// <summary>A shown form holding the control; disposing it disposes the control.</summary>
+        public static Form Host(Control ctrl)
+        {
+            Form form = new Form();
+            form.ShowInTaskbar = false;
+            form.Controls.Add(ctrl);
+            form.Show();
+            return form;
         }
 
         /// <summary>A new batch of the type at the first step; returns its ID.</summary>

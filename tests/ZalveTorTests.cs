@@ -20,20 +20,11 @@ namespace Tests
             }
         }
 
-        static Form Host(Control ctrl)
-        {
-            Form form = new Form();
-            form.ShowInTaskbar = false;
-            form.Controls.Add(ctrl);
-            form.Show();
-            return form;
-        }
-
         [Fact]
         public void RadioButtonTextFollowsTheCheckedButton()
         {
             icRadioButton rb = new icRadioButton();
-            using (Host(rb))
+            using (TestDb.Host(rb))
             {
                 rb.Checked = true;
                 Assert.Equal("TRUE", rb.Text);
@@ -58,7 +49,7 @@ namespace Tests
             // window reads Text too).
             mcb.Text = "c | a";
             Assert.Equal("c | a", mcb.Text);
-            using (Host(mcb))
+            using (TestDb.Host(mcb))
             {
                 Assert.Equal("A||C", mcb.Text);
 
@@ -78,7 +69,7 @@ namespace Tests
         public void MultiCheckBoxWithoutItemsShowsTheAssignedText()
         {
             icMultiCheckBox mcb = new icMultiCheckBox();
-            using (Host(mcb))
+            using (TestDb.Host(mcb))
             {
                 mcb.Text = "INV-7";
                 Assert.Equal("INV-7", mcb.Text);
@@ -89,7 +80,7 @@ namespace Tests
         public void CheckBoxTextFollowsTheInnerBox()
         {
             icCheckBox cb = new icCheckBox();
-            using (Host(cb))
+            using (TestDb.Host(cb))
             {
                 cb.Checked = true;
                 ((CheckBox)cb.Controls[0]).Checked = false;
