@@ -1,6 +1,6 @@
 // STAND-IN: not Microsoft's OLE DB provider. Mono's System.Data.OleDb is not implemented (it throws
 // NotImplementedException and its finalizer throws again), so these few types are compiled into the
-// installer (005_InstallScript) in place of Mono's, with only the members the installer calls.
+// installer (InstallScript) in place of Mono's, with only the members the installer calls.
 //
 // Mechanics:
 // - Provider=SQLOLEDB strings go to the local PostgreSQL through Npgsql: Data Source -> Host (a

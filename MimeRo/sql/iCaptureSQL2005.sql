@@ -1,5 +1,5 @@
 -- Database script of the capture suite, written for PostgreSQL 15.
--- The installer (005_InstallScript) runs it when "Create Database" is ticked; the README and
+-- The installer (InstallScript) runs it when "Create Database" is ticked; the README and
 -- .ci/run load the same file with psql into an empty database.
 
 CREATE TABLE Configuration (
