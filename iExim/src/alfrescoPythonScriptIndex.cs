@@ -410,11 +410,11 @@ namespace iExim
         {
             try
             {
-                XmlElement zoneNode = _thisDoc.CreateElement("Lookup");
-                zoneNode.SetAttribute("Type", pLookup.LookupType);
-                zoneNode.SetAttribute("String", pLookup.LookupString);
-                zoneNode.SetAttribute("Connection", pLookup.ConnectionString);
-                propNode.AppendChild(zoneNode);
+                XmlElement lookupNode = _thisDoc.CreateElement("Lookup");
+                lookupNode.SetAttribute("Type", pLookup.LookupType);
+                lookupNode.SetAttribute("String", pLookup.LookupString);
+                lookupNode.SetAttribute("Connection", pLookup.ConnectionString);
+                propNode.AppendChild(lookupNode);
             }
             catch (Exception exp)
             {

@@ -217,7 +217,7 @@ namespace iExim
                 {
                     // Selected list positions are turned into database IDs through the parallel
                     // Tag list.
-                    int curIndex = (int)BatchListBox.SelectedIndices[l];
+                    int curIndex = BatchListBox.SelectedIndices[l];
                     int btID = (int)allBatchTypes[curIndex];
                     selBatchTypes.Add(btID);
                 }
@@ -555,16 +555,16 @@ namespace iExim
                     int iLkID = AddLookup(bProp.GetLookup());
                     // Only the IDs of these objects are read by AddPropertyToDocType; their other
                     // constructor values are not stored.
-                    icLookup luppy = new icLookup(iLkID, "", "", "");
+                    icLookup nLookup = new icLookup(iLkID, "", "", "");
                     int iZnID = AddZone(bProp.GetZone(), iDocType);
-                    icZone zoney = new icZone(0, 0, 1, 1);
-                    zoney._ZoneID = iZnID;
+                    icZone nZone = new icZone(0, 0, 1, 1);
+                    nZone._ZoneID = iZnID;
                     // The new property carries the document type and this database's property ID
                     // in place of the file's own IDs, so the class detail points at rows in this
                     // database.
                     IndexProperty nProp = new IndexProperty(iDocType, 0, PropertyID, bProp.GetPropertyOrder(), false,
-                        bProp.IsRequired(), zoney, bProp.GetPropertyDescription(), bProp.GetDataType(),
-                        bProp.GetPropertyLength(), luppy, bProp.IsBatchProperty(), bProp.GetPropertyName());
+                        bProp.IsRequired(), nZone, bProp.GetPropertyDescription(), bProp.GetDataType(),
+                        bProp.GetPropertyLength(), nLookup, bProp.IsBatchProperty(), bProp.GetPropertyName());
                     LogImportMessage("Adding property to document type : " + bProp.GetPropertyName());
                     AddPropertyToDocType(iDocType, nProp);
                     System.Windows.Forms.Application.DoEvents();
