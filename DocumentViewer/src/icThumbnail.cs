@@ -52,11 +52,11 @@ namespace DocumentViewer
         {
             m_MouseButtonDown = false;
         }
-        public static int GetPosition(int xCordinate)
+        public static int GetPosition(int xCoordinate)
         {
             // Maps an x coordinate in the strip to a slot; each slot is size plus gap wide, e.g.
             // with 80 and 10, x=95 gives 2.
-            return (int)Math.Ceiling(xCordinate / ((m_Size + m_xOffset) * 1.0));
+            return (int)Math.Ceiling(xCoordinate / ((m_Size + m_xOffset) * 1.0));
         }
 
         public int Position
