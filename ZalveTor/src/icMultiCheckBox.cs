@@ -88,7 +88,7 @@ namespace ZalveTor
 					tb.Location = new Point(0, y);
 					tb.Width = this.Width;
 					this.Height = tb.Height;
-					this.Controls.Add(tb); ;
+					this.Controls.Add(tb);
 					tb.Text = m_strText;
 					tb.TabStop = true;
 					tb.TabIndex = m_TabIndex;
