@@ -46,7 +46,7 @@ namespace IspFramework.Exceptions
 		/// </summary>
 		/// <param name="sMessage"></param>
 		/// <param name="oInnerException"></param>
-		public BaseException (string sMessage, Exception oInnerException) : this((object)null, 0,  sMessage, oInnerException)
+		public BaseException (string sMessage, Exception oInnerException) : this(null, 0,  sMessage, oInnerException)
 		{
 		}
       
