@@ -209,8 +209,7 @@ namespace MimeRo
         {
             try
             {
-                icImageInfo imageInfo = (icImageInfo)_mImageList[_iCurPage];
-                return imageInfo;
+                return (icImageInfo)_mImageList[_iCurPage];
             }
             catch (Exception)
             {
@@ -244,7 +243,7 @@ namespace MimeRo
         {
             try
             {
-                if (_bViewerInit == false) return false; 
+                if (!_bViewerInit) return false; 
                 int pageCount = _mImageList.Count;
                 if (pageCount <= 0) 
                 {
@@ -491,8 +490,7 @@ namespace MimeRo
                 float baseRes = 300;
                 float hadj = hRes / baseRes;
                 float vadj = vRes / baseRes;
-                icZone zoneOut = new icZone((int)(inZone._Left * hadj), (int)(inZone._Top * vadj), (int)(inZone._Right * hadj), (int)(inZone._Bottom * vadj));
-                return zoneOut;
+                return new icZone((int)(inZone._Left * hadj), (int)(inZone._Top * vadj), (int)(inZone._Right * hadj), (int)(inZone._Bottom * vadj));
             }
             catch (Exception ex)
             {

@@ -60,8 +60,7 @@ namespace MimeRo
         case "DBLIST":
           return GetDatabaseItems();
       }
-      ArrayList retList = new ArrayList();
-      return retList;
+      return new ArrayList();
     }
 
     private ArrayList GetListItems(char chDeLim)

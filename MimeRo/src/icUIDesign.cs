@@ -69,7 +69,7 @@ namespace MimeRo
                 try
                 {
                     char[] sep = new char[1] { '|' };
-                    string[] splits = (_strControlValues.Split(sep));
+                    string[] splits = _strControlValues.Split(sep);
                     int nItemCount = splits.Length;
                     for (int i = 0; i < nItemCount; ++i)
                     {
