@@ -19,7 +19,7 @@ namespace MimeRo
             return _strClassName;
         }
 
-        public Boolean Hasproxy
+        public Boolean HasProxy
         {
             get { return _bHasProxy; }
             set { _bHasProxy = value; }
