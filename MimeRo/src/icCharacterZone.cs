@@ -21,7 +21,7 @@ namespace MimeRo
 		public icCharacterZone(int zoneID, int charNo, int left, int top, int right, int bottom, string ocrType, string dataType)
 		{
 			_ZoneID		= zoneID;
-				_Left		= left;
+			_Left		= left;
 			_Top		= top;
 			_Right		= right;
 			_Bottom		= bottom;
