@@ -5,8 +5,6 @@ using System.Reflection;
 using System.Drawing;
 using System.Windows.Forms;
 
-using ICTrainingStudio.Indexing;
-using Quamevik_ImgNet_3.Indexing;
 using ZalveTor;
 using log4net;
 
