@@ -54,7 +54,7 @@ namespace MimeRo
             // Get DocumentTypes
             String strQuery = "SELECT ChildObjectId FROM ObjectRelation "
                               + "WHERE ParentObjectId = " + _BatchTypeID;
-            DataRowCollection drlTypes = dbManager.FillList("ObjectRelation", strQuery); ;
+            DataRowCollection drlTypes = dbManager.FillList("ObjectRelation", strQuery);
             // Get DocumentTypes
             foreach (DataRow drType in drlTypes)
             {
