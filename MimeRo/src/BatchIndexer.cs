@@ -91,20 +91,17 @@ namespace MimeRo
         //----------------
         private string GetBatchName()
         {
-            string strBatchName = dbManager.GetBatchNameFromID(_BatchID);
-            return strBatchName;
+            return dbManager.GetBatchNameFromID(_BatchID);
         }
 
         private string GetBatchDate()
         {
-            string strBatchDate = dbManager.GetBatchDateFromID(_BatchID);
-            return strBatchDate;
+            return dbManager.GetBatchDateFromID(_BatchID);
         }
 
         private string GetFormattedBatchDate()
         {
-            string strBatchDate = dbManager.GetFormattedBatchDateFromID(_BatchID);
-            return strBatchDate;
+            return dbManager.GetFormattedBatchDateFromID(_BatchID);
         }
 
         // constructor to call in case user wants to display the indexes from batch list page
@@ -358,13 +355,13 @@ namespace MimeRo
 
                         SaveIndex.Location = new System.Drawing.Point((indexPanel.Width - totWidth) / 2 - 1, yPos);
                         SaveIndex.TabIndex = iTabIndex++;
-                        indexPanel.Controls.Add((Control)SaveIndex);
+                        indexPanel.Controls.Add(SaveIndex);
 
                         if (SaveComplete != null)
                         {
                             SaveComplete.Location = new System.Drawing.Point(SaveIndex.Location.X + SaveIndex.Width + 5, SaveIndex.Location.Y);
                             SaveComplete.TabIndex = iTabIndex++;
-                            indexPanel.Controls.Add((Control)SaveComplete);
+                            indexPanel.Controls.Add(SaveComplete);
                         }
                     }
                 }
@@ -545,7 +542,7 @@ namespace MimeRo
                     id = r["DocTypeId"].ToString();
                     int docTypeID = ICUtil.StringToInteger(id);
 
-                    string docType = r["FileName"].ToString();
+                    string docFile = r["FileName"].ToString();
 
                     string docName = r["DocName"].ToString();
 
@@ -561,8 +558,8 @@ namespace MimeRo
                     }
                     else
                     {
-                        // MultiPage document - directory name (docType) is same as DocumentID
-                        d.AddMultiPageDocumentFile(docType, _strDocFolder);
+                        // MultiPage document - directory name (docFile) is same as DocumentID
+                        d.AddMultiPageDocumentFile(docFile, _strDocFolder);
                     }
 
                     _mDocumentList.Add(d);
@@ -591,12 +588,12 @@ namespace MimeRo
                 int docID = batchDoc.GetDocumentID();
 
                 // Only detail rows with status "A" become pages; column 0 is passed as the page
-                // path and column 1 is the file name under the batch's folder.
+                // format and column 1 is the file name under the batch's folder.
                 DataTable dt = dbManager.SelectBatchDetailsByDocumentBatchAndStatus(docID, _BatchID, "A");
 
                 foreach (DataRow r in dt.Rows)
                 {
-                    string path = r[0].ToString();
+                    string format = r[0].ToString();
                     string file = r[1].ToString();
 
                     string filename = "";
@@ -605,7 +602,7 @@ namespace MimeRo
                     filename = _strBatchFolder + this._BatchID + "\\" + file;
 
                     // Now add the Document to the Image Document
-                    batchDoc.AddSinglePageFile(filename, path);
+                    batchDoc.AddSinglePageFile(filename, format);
                 }
 
             }
@@ -1029,18 +1026,18 @@ namespace MimeRo
                         SaveIndex.Location = new System.Drawing.Point((indexPanel.Width - totWidth) / 2 - 1, yPos);
                         PrevButton.Location = new System.Drawing.Point(SaveIndex.Location.X - SaveIndex.Width - 15, SaveIndex.Location.Y);
                         PrevButton.TabIndex = indexTabOrder++;
-                        indexPanel.Controls.Add((Control)PrevButton);
+                        indexPanel.Controls.Add(PrevButton);
 
                         SaveIndex.TabIndex = indexTabOrder++;
-                        indexPanel.Controls.Add((Control)SaveIndex);
+                        indexPanel.Controls.Add(SaveIndex);
 
                         SaveComplete.Location = new System.Drawing.Point(SaveIndex.Location.X + SaveIndex.Width + 5, SaveIndex.Location.Y);
                         SaveComplete.TabIndex = indexTabOrder++;
-                        indexPanel.Controls.Add((Control)SaveComplete);
+                        indexPanel.Controls.Add(SaveComplete);
 
                         NextButton.Location = new System.Drawing.Point(SaveComplete.Location.X + SaveComplete.Width + 15, SaveIndex.Location.Y);
                         NextButton.TabIndex = indexTabOrder++;
-                        indexPanel.Controls.Add((Control)NextButton);
+                        indexPanel.Controls.Add(NextButton);
 
                     }
                 }
