@@ -103,9 +103,9 @@ namespace MimeRo
         /// </summary>
         public static HttpWebResponse CallMultipartPostWebAPI(string postUrl, Dictionary<string, object> postParameters)
         {
-            string userAgent = string.Format("----------{0:N}", Guid.NewGuid());
-            string contentType = "multipart/form-data; boundary=" + userAgent;
-            byte[] formData = GetMultipartFormData(postParameters, userAgent);
+            string boundary = string.Format("----------{0:N}", Guid.NewGuid());
+            string contentType = "multipart/form-data; boundary=" + boundary;
+            byte[] formData = GetMultipartFormData(postParameters, boundary);
             return CallPost(postUrl, contentType, formData);
         }
 
@@ -160,14 +160,14 @@ namespace MimeRo
         private static byte[] GetMultipartFormData(Dictionary<string, object> postParameters, string boundary)
         {
             Stream formDataStream = new System.IO.MemoryStream();
-            bool needsCLRF = false;
+            bool needsCRLF = false;
 
             foreach (var param in postParameters)
             {
-                if (needsCLRF)
+                if (needsCRLF)
                     formDataStream.Write(encoding.GetBytes("\r\n"), 0, encoding.GetByteCount("\r\n"));
 
-                needsCLRF = true;
+                needsCRLF = true;
 
                 if (param.Value is FileParameter)
                 {
