@@ -96,9 +96,9 @@ namespace MimeRo
             {
                 // DataContractJsonSerializer uses the public member names as JSON keys. Renaming a
                 // field in the model classes changes the JSON that is read or written.
-                DataContractJsonSerializer deseralizer = new DataContractJsonSerializer(typeof(T));
+                DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(T));
                 MemoryStream ms = new MemoryStream();
-                deseralizer.WriteObject(ms, t);
+                serializer.WriteObject(ms, t);
                 // The serializer writes UTF-8, so the bytes are decoded as UTF-8 to match.
                 string retVal = Encoding.UTF8.GetString(ms.ToArray());
                 ms.Close();
@@ -121,11 +121,11 @@ namespace MimeRo
         {
             try
             {
-                DataContractJsonSerializer deseralizer = new DataContractJsonSerializer(typeof(T));
+                DataContractJsonSerializer deserializer = new DataContractJsonSerializer(typeof(T));
                 // A null jsonString throws inside the try, so the method returns default(T), which
                 // is null for classes.
                 MemoryStream ms = new MemoryStream(Encoding.UTF8.GetBytes(jsonString));
-                T retVal = (T)deseralizer.ReadObject(ms);
+                T retVal = (T)deserializer.ReadObject(ms);
                 return retVal;
             }
             catch (Exception)
@@ -1086,7 +1086,7 @@ namespace MimeRo
         /// <returns></returns>
         public static List<string> GetDelimitedStrings(string strString, char cDelimiter)
         {
-            List<string> listBytes = new List<string>();
+            List<string> listStrings = new List<string>();
             char[] delimiter = new char[] { cDelimiter };
             // An empty input gives a list with one empty string. Neighbouring delimiters give
             // empty entries.
@@ -1094,9 +1094,9 @@ namespace MimeRo
             int nlen = nums.Length;
             for (int i = 0; i < nlen; i++)
             {
-                listBytes.Add(nums[i]);
+                listStrings.Add(nums[i]);
             }
-            return listBytes;
+            return listStrings;
         }
 
         /// <summary>
@@ -1192,12 +1192,12 @@ namespace MimeRo
                 // the same path, so reads and writes stay in step.
                 string FileName = HashUtil.InitializeLocalJSONDB();
                 string strJson = ReadFileToString(FileName);
-                HConfig HConfig = FromJson<HConfig>(strJson);
+                HConfig hConfig = FromJson<HConfig>(strJson);
                 // DecryptString returns its input unchanged when it cannot decrypt. A password
                 // stored in the file as plain text therefore passes through as is instead of
                 // failing.
-                HConfig.password = DecryptString( HConfig.password );
-                return HConfig;
+                hConfig.password = DecryptString( hConfig.password );
+                return hConfig;
             }
             catch (Exception)
             {
