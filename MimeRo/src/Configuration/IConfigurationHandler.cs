@@ -40,15 +40,15 @@ namespace MimeRo.Configuration
         /// Filled as a side effect each time DatabaseConnectionString is read, so it holds the last
         /// plain value returned.
         /// </summary>
-        private string _decrptedDBConnectionString;
+        private string _decryptedDBConnectionString;
         private string _encryptedDBConnectionString;
         private int _iBatchesDisplayed = 10;
 
         #endregion
         private string PlainTextDataBaseConnectionString
         {
-            get { return _decrptedDBConnectionString; }
-            set { _decrptedDBConnectionString = value; }
+            get { return _decryptedDBConnectionString; }
+            set { _decryptedDBConnectionString = value; }
         }
 
         /// <summary>
