@@ -274,17 +274,17 @@ namespace MimeRo
 
         private DataTable GetOCRResults(int nDocID)
         {
-            DataTable _myDT = null;
+            DataTable dtResults = null;
             try
             {
-                _myDT = dbManager.SelectOCRResultsForDoc(nDocID);
+                dtResults = dbManager.SelectOCRResultsForDoc(nDocID);
             }
             catch (Exception e)
             {
                 logManager.Error("Exception in DocIndexer.GetOCRResults(). Message: " + e.Message + e.StackTrace);
                 throw e;
             }
-            return _myDT;
+            return dtResults;
         }
 
         /// <summary>
@@ -457,7 +457,6 @@ namespace MimeRo
                     // SaveComplete does not check this.
                     if (indexPanel.Controls.Count > 0)
                     {
-                        int iWidth = SaveIndex.Width * 2 + 5;
                         SaveIndex.Location = new Point((indexPanel.Width - SaveIndex.Width)/2-1, buttonTop);
                         SaveIndex.TabIndex = tabIndex++;
                         indexPanel.Controls.Add(SaveIndex);
@@ -470,7 +469,6 @@ namespace MimeRo
                         SaveComplete.Location = new Point(SaveIndex.Location.X + SaveIndex.Width + 5, SaveIndex.Location.Y);
                     else
                     {
-                        int iWidth = SaveComplete.Width * 2 + 5;
                         SaveComplete.Location = new Point((indexPanel.Width - SaveComplete.Width)/2-1, buttonTop);
                     }
                     SaveComplete.TabIndex = tabIndex++;
