@@ -191,36 +191,36 @@ namespace MimeRo
                 DataTable dt = dbManager.SelectBatchProperties(_BatchTypeID);
                 foreach (DataRow r in dt.Rows)
                 {
-                    string id = r["Id"].ToString();
-                    int Id = ICUtil.StringToInteger(id);
+                    string strColValue = r["Id"].ToString();
+                    int Id = ICUtil.StringToInteger(strColValue);
 
-                    id = r["PropertyId"].ToString();
-                    int PropertyId = ICUtil.StringToInteger(id);
+                    strColValue = r["PropertyId"].ToString();
+                    int PropertyId = ICUtil.StringToInteger(strColValue);
 
-                    id = r["PropertyOrder"].ToString();
-                    int PropertyOrder = ICUtil.StringToInteger(id);
+                    strColValue = r["PropertyOrder"].ToString();
+                    int PropertyOrder = ICUtil.StringToInteger(strColValue);
 
                     bool IsPreIndex = false;
-                    id = r["IsPreIndex"].ToString().ToUpper();
-                    IsPreIndex = ICUtil.StringToBoolean(id);
+                    strColValue = r["IsPreIndex"].ToString().ToUpper();
+                    IsPreIndex = ICUtil.StringToBoolean(strColValue);
 
                     bool IsRequired = false;
-                    id = r["IsRequired"].ToString().ToUpper();
-                    IsRequired = ICUtil.StringToBoolean(id);
+                    strColValue = r["IsRequired"].ToString().ToUpper();
+                    IsRequired = ICUtil.StringToBoolean(strColValue);
 
-                    id = r["ZoneId"].ToString();
-                    int PropZoneId = ICUtil.StringToInteger(id);
+                    strColValue = r["ZoneId"].ToString();
+                    int PropZoneId = ICUtil.StringToInteger(strColValue);
 
                     icZone PropZone = _mZoneList.GetZone(PropZoneId);
 
                     string PropType = r["PropertyType"].ToString().ToUpper();
                     string PropName = r["PropertyDesc"].ToString();
 
-                    id = r["Length"].ToString();
-                    int length = ICUtil.StringToInteger(id);
+                    strColValue = r["Length"].ToString();
+                    int length = ICUtil.StringToInteger(strColValue);
 
-                    id = r["LookupId"].ToString();
-                    int LookupId = ICUtil.StringToInteger(id);
+                    strColValue = r["LookupId"].ToString();
+                    int LookupId = ICUtil.StringToInteger(strColValue);
 
                     icLookup PropLookup = null;
                     if(_mLookupList != null)
