@@ -186,9 +186,9 @@ namespace MimeRo
                 // The same rules as StringToInteger apply, within the long range.
                 if (strLong.Length <= 0)
                     return 0;
-                long nInt = 0;
-                nInt = long.Parse(strLong);
-                return nInt;
+                long nLong = 0;
+                nLong = long.Parse(strLong);
+                return nLong;
             }
             catch (Exception)
             {
@@ -199,19 +199,19 @@ namespace MimeRo
         /// <summary>
         /// Converts string representation of a number to a typed double variable.
         /// </summary>
-        /// <param name="strInt"></param>
+        /// <param name="strDouble"></param>
         /// <returns></returns>
-        public static double StringToDouble(string strInt)
+        public static double StringToDouble(string strDouble)
         {
             try
             {
                 // Parsing follows the current culture, so "1.5" and "1,5" can parse differently
                 // depending on the machine.
-                if (strInt.Length <= 0)
+                if (strDouble.Length <= 0)
                     return 0;
-                double nInt = 0;
-                nInt = double.Parse(strInt);
-                return nInt;
+                double dValue = 0;
+                dValue = double.Parse(strDouble);
+                return dValue;
             }
             catch (Exception)
             {
@@ -279,16 +279,16 @@ namespace MimeRo
         /// <summary>
         /// Converts string representation of date to a DateTime variable.
         /// </summary>
-        /// <param name="strInt"></param>
+        /// <param name="strDate"></param>
         /// <returns></returns>
-        public static DateTime StringToDate(string strInt)
+        public static DateTime StringToDate(string strDate)
         {
             // On a parse failure the result stays at DateTime.MinValue, so check for that value to
             // detect bad input.
             DateTime d = new DateTime();
             try
             {
-                d = DateTime.Parse(strInt);
+                d = DateTime.Parse(strDate);
             }
             catch (Exception)
             {
