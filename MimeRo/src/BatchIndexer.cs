@@ -238,7 +238,7 @@ namespace MimeRo
 					ip.UIDesign = PropUIDesign;
 
                     // if pre-indexing then only add static and in-image properties
-                    if (_bPreIndex == true && IsPreIndex == false)
+                    if (_bPreIndex && IsPreIndex == false)
                     {
                         continue;
                     }
@@ -476,7 +476,7 @@ namespace MimeRo
             {
                 // Search forms hold criteria, not index data, so required-field checks are
                 // skipped.
-                if (_bSearch == true)
+                if (_bSearch)
                     return true;
 
                 String sFields = "Batch";
@@ -670,7 +670,7 @@ namespace MimeRo
 
                 // The full validation can show a warning box to the user as a side effect of this
                 // query.
-                if (bStatus == true)
+                if (bStatus)
                     bStatus = ValidateBatchIndexData();
 
                 return bStatus;
