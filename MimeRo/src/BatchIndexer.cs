@@ -5,8 +5,6 @@ using System.Reflection;
 using System.Drawing;
 using System.Windows.Forms;
 
-using ICTrainingStudio.Indexing;
-using Quamevik_ImgNet_3.Indexing;
 using ZalveTor;
 using log4net;
 
@@ -93,20 +91,17 @@ namespace MimeRo
         //----------------
         private string GetBatchName()
         {
-            string strBatchName = dbManager.GetBatchNameFromID(_BatchID);
-            return strBatchName;
+            return dbManager.GetBatchNameFromID(_BatchID);
         }
 
         private string GetBatchDate()
         {
-            string strBatchDate = dbManager.GetBatchDateFromID(_BatchID);
-            return strBatchDate;
+            return dbManager.GetBatchDateFromID(_BatchID);
         }
 
         private string GetFormattedBatchDate()
         {
-            string strBatchDate = dbManager.GetFormattedBatchDateFromID(_BatchID);
-            return strBatchDate;
+            return dbManager.GetFormattedBatchDateFromID(_BatchID);
         }
 
         // constructor to call in case user wants to display the indexes from batch list page
@@ -196,36 +191,36 @@ namespace MimeRo
                 DataTable dt = dbManager.SelectBatchProperties(_BatchTypeID);
                 foreach (DataRow r in dt.Rows)
                 {
-                    string id = r["Id"].ToString();
-                    int Id = ICUtil.StringToInteger(id);
+                    string strColValue = r["Id"].ToString();
+                    int Id = ICUtil.StringToInteger(strColValue);
 
-                    id = r["PropertyId"].ToString();
-                    int PropertyId = ICUtil.StringToInteger(id);
+                    strColValue = r["PropertyId"].ToString();
+                    int PropertyId = ICUtil.StringToInteger(strColValue);
 
-                    id = r["PropertyOrder"].ToString();
-                    int PropertyOrder = ICUtil.StringToInteger(id);
+                    strColValue = r["PropertyOrder"].ToString();
+                    int PropertyOrder = ICUtil.StringToInteger(strColValue);
 
                     bool IsPreIndex = false;
-                    id = r["IsPreIndex"].ToString().ToUpper();
-                    IsPreIndex = ICUtil.StringToBoolean(id);
+                    strColValue = r["IsPreIndex"].ToString().ToUpper();
+                    IsPreIndex = ICUtil.StringToBoolean(strColValue);
 
                     bool IsRequired = false;
-                    id = r["IsRequired"].ToString().ToUpper();
-                    IsRequired = ICUtil.StringToBoolean(id);
+                    strColValue = r["IsRequired"].ToString().ToUpper();
+                    IsRequired = ICUtil.StringToBoolean(strColValue);
 
-                    id = r["ZoneId"].ToString();
-                    int PropZoneId = ICUtil.StringToInteger(id);
+                    strColValue = r["ZoneId"].ToString();
+                    int PropZoneId = ICUtil.StringToInteger(strColValue);
 
                     icZone PropZone = _mZoneList.GetZone(PropZoneId);
 
                     string PropType = r["PropertyType"].ToString().ToUpper();
                     string PropName = r["PropertyDesc"].ToString();
 
-                    id = r["Length"].ToString();
-                    int length = ICUtil.StringToInteger(id);
+                    strColValue = r["Length"].ToString();
+                    int length = ICUtil.StringToInteger(strColValue);
 
-                    id = r["LookupId"].ToString();
-                    int LookupId = ICUtil.StringToInteger(id);
+                    strColValue = r["LookupId"].ToString();
+                    int LookupId = ICUtil.StringToInteger(strColValue);
 
                     icLookup PropLookup = null;
                     if(_mLookupList != null)
@@ -243,7 +238,7 @@ namespace MimeRo
 					ip.UIDesign = PropUIDesign;
 
                     // if pre-indexing then only add static and in-image properties
-                    if (_bPreIndex == true && IsPreIndex == false)
+                    if (_bPreIndex && IsPreIndex == false)
                     {
                         continue;
                     }
@@ -360,13 +355,13 @@ namespace MimeRo
 
                         SaveIndex.Location = new System.Drawing.Point((indexPanel.Width - totWidth) / 2 - 1, yPos);
                         SaveIndex.TabIndex = iTabIndex++;
-                        indexPanel.Controls.Add((Control)SaveIndex);
+                        indexPanel.Controls.Add(SaveIndex);
 
                         if (SaveComplete != null)
                         {
                             SaveComplete.Location = new System.Drawing.Point(SaveIndex.Location.X + SaveIndex.Width + 5, SaveIndex.Location.Y);
                             SaveComplete.TabIndex = iTabIndex++;
-                            indexPanel.Controls.Add((Control)SaveComplete);
+                            indexPanel.Controls.Add(SaveComplete);
                         }
                     }
                 }
@@ -481,7 +476,7 @@ namespace MimeRo
             {
                 // Search forms hold criteria, not index data, so required-field checks are
                 // skipped.
-                if (_bSearch == true)
+                if (_bSearch)
                     return true;
 
                 String sFields = "Batch";
@@ -547,7 +542,7 @@ namespace MimeRo
                     id = r["DocTypeId"].ToString();
                     int docTypeID = ICUtil.StringToInteger(id);
 
-                    string docType = r["FileName"].ToString();
+                    string docFile = r["FileName"].ToString();
 
                     string docName = r["DocName"].ToString();
 
@@ -563,8 +558,8 @@ namespace MimeRo
                     }
                     else
                     {
-                        // MultiPage document - directory name (docType) is same as DocumentID
-                        d.AddMultiPageDocumentFile(docType, _strDocFolder);
+                        // MultiPage document - directory name (docFile) is same as DocumentID
+                        d.AddMultiPageDocumentFile(docFile, _strDocFolder);
                     }
 
                     _mDocumentList.Add(d);
@@ -593,12 +588,12 @@ namespace MimeRo
                 int docID = batchDoc.GetDocumentID();
 
                 // Only detail rows with status "A" become pages; column 0 is passed as the page
-                // path and column 1 is the file name under the batch's folder.
+                // format and column 1 is the file name under the batch's folder.
                 DataTable dt = dbManager.SelectBatchDetailsByDocumentBatchAndStatus(docID, _BatchID, "A");
 
                 foreach (DataRow r in dt.Rows)
                 {
-                    string path = r[0].ToString();
+                    string format = r[0].ToString();
                     string file = r[1].ToString();
 
                     string filename = "";
@@ -607,7 +602,7 @@ namespace MimeRo
                     filename = _strBatchFolder + this._BatchID + "\\" + file;
 
                     // Now add the Document to the Image Document
-                    batchDoc.AddSinglePageFile(filename, path);
+                    batchDoc.AddSinglePageFile(filename, format);
                 }
 
             }
@@ -675,7 +670,7 @@ namespace MimeRo
 
                 // The full validation can show a warning box to the user as a side effect of this
                 // query.
-                if (bStatus == true)
+                if (bStatus)
                     bStatus = ValidateBatchIndexData();
 
                 return bStatus;
@@ -1031,18 +1026,18 @@ namespace MimeRo
                         SaveIndex.Location = new System.Drawing.Point((indexPanel.Width - totWidth) / 2 - 1, yPos);
                         PrevButton.Location = new System.Drawing.Point(SaveIndex.Location.X - SaveIndex.Width - 15, SaveIndex.Location.Y);
                         PrevButton.TabIndex = indexTabOrder++;
-                        indexPanel.Controls.Add((Control)PrevButton);
+                        indexPanel.Controls.Add(PrevButton);
 
                         SaveIndex.TabIndex = indexTabOrder++;
-                        indexPanel.Controls.Add((Control)SaveIndex);
+                        indexPanel.Controls.Add(SaveIndex);
 
                         SaveComplete.Location = new System.Drawing.Point(SaveIndex.Location.X + SaveIndex.Width + 5, SaveIndex.Location.Y);
                         SaveComplete.TabIndex = indexTabOrder++;
-                        indexPanel.Controls.Add((Control)SaveComplete);
+                        indexPanel.Controls.Add(SaveComplete);
 
                         NextButton.Location = new System.Drawing.Point(SaveComplete.Location.X + SaveComplete.Width + 15, SaveIndex.Location.Y);
                         NextButton.TabIndex = indexTabOrder++;
-                        indexPanel.Controls.Add((Control)NextButton);
+                        indexPanel.Controls.Add(NextButton);
 
                     }
                 }
