@@ -256,11 +256,11 @@ namespace iMask
 					// Unsaved boxes have an id of zero or less and are inserted. Saved ones are
 					// updated. nChar numbers the boxes by list order, so three items become 1, 2
 					// and 3.
-					dbManager.InsertCharacterZone(cz._ZoneID, nChar, cz._Left, cz._Top, cz._Right, cz._Bottom, cz._DataType, (cz._OCRType == "O" ? true : false));
+					dbManager.InsertCharacterZone(cz._ZoneID, nChar, cz._Left, cz._Top, cz._Right, cz._Bottom, cz._DataType, cz._OCRType == "O");
 				} else {
 
 					dbManager.UpdateCharacterZone(cz._CharZoneID, cz._ZoneID, nChar, cz._Left, cz._Top, cz._Right,
-						cz._Bottom, cz._DataType, (cz._OCRType == "O" ? true : false));
+						cz._Bottom, cz._DataType, cz._OCRType == "O");
 				}
 				
 				nChar++;
