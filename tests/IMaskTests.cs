@@ -87,7 +87,7 @@ namespace Tests
                 Control viewer = Find<Control>(tuner, "GDPictureViewer");
                 Drag(viewer, -40, -10, -30, 10);
                 Drag(viewer, 20, -10, 30, 10);
-                Find<Button>(tuner, "CloseButton").PerformClick();
+                Find<Button>(tuner, "SaveButton").PerformClick();
 
                 // The saved box keeps its row and is renumbered first; both new boxes are inserted.
                 DataRowCollection rows = Query(sql, zoneId);

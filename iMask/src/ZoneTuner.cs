@@ -49,7 +49,7 @@ namespace iMask
 		private System.Windows.Forms.Label label4;
 		private System.Windows.Forms.ComboBox DataType;
 		private System.Windows.Forms.Button DeleteZone;
-		private System.Windows.Forms.Button CloseButton;
+		private System.Windows.Forms.Button SaveButton;
 		private System.Windows.Forms.ColumnHeader CharacterZone;
 
 		icZone _currentZone				= null;
@@ -243,7 +243,7 @@ namespace iMask
 			dbManager.DeleteCharacterZone(cz._CharZoneID);
 		}	
 		
-		private void CloseButton_Click(object sender, System.EventArgs e)
+		private void SaveButton_Click(object sender, System.EventArgs e)
 		{
 			int nChar						= 1;
 
@@ -390,7 +390,7 @@ namespace iMask
 			this.label4 = new System.Windows.Forms.Label();
 			this.DataType = new System.Windows.Forms.ComboBox();
 			this.DeleteZone = new System.Windows.Forms.Button();
-			this.CloseButton = new System.Windows.Forms.Button();
+			this.SaveButton = new System.Windows.Forms.Button();
 			this.PicturePanel.SuspendLayout();
 			this.panel3.SuspendLayout();
 			this.panel4.SuspendLayout();
@@ -706,22 +706,22 @@ namespace iMask
 			this.DeleteZone.UseVisualStyleBackColor = true;
 			this.DeleteZone.Click += new System.EventHandler(this.DeleteZone_Click);
 			// 
-			// CloseButton
+			// SaveButton
 			// 
-			this.CloseButton.Location = new System.Drawing.Point(715, 448);
-			this.CloseButton.Name = "CloseButton";
-			this.CloseButton.Size = new System.Drawing.Size(103, 62);
-			this.CloseButton.TabIndex = 13;
-			this.CloseButton.Text = "Save";
-			this.CloseButton.UseVisualStyleBackColor = true;
-			this.CloseButton.Click += new System.EventHandler(this.CloseButton_Click);
+			this.SaveButton.Location = new System.Drawing.Point(715, 448);
+			this.SaveButton.Name = "SaveButton";
+			this.SaveButton.Size = new System.Drawing.Size(103, 62);
+			this.SaveButton.TabIndex = 13;
+			this.SaveButton.Text = "Save";
+			this.SaveButton.UseVisualStyleBackColor = true;
+			this.SaveButton.Click += new System.EventHandler(this.SaveButton_Click);
 			// 
 			// ZoneTuner
 			// 
 			this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
 			this.ClientSize = new System.Drawing.Size(837, 539);
-			this.Controls.Add(this.CloseButton);
+			this.Controls.Add(this.SaveButton);
 			this.Controls.Add(this.DeleteZone);
 			this.Controls.Add(this.label4);
 			this.Controls.Add(this.DataType);
