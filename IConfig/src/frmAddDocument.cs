@@ -24,7 +24,7 @@ namespace IConfig
 		private DataAccess dbManager;
 		private System.Windows.Forms.ListView DocumentListView;
 		private System.Windows.Forms.ColumnHeader ID;
-		private System.Windows.Forms.ColumnHeader Name;
+		private System.Windows.Forms.ColumnHeader Name_Column;
 		private System.Windows.Forms.Button btnAddDoc;
 		private System.Windows.Forms.Button Close;
 		private System.Windows.Forms.Button btnDeleteDoc;
@@ -148,7 +148,7 @@ namespace IConfig
 		{
 			this.DocumentListView = new System.Windows.Forms.ListView();
 			this.ID = new System.Windows.Forms.ColumnHeader();
-			this.Name = new System.Windows.Forms.ColumnHeader();
+			this.Name_Column = new System.Windows.Forms.ColumnHeader();
 			this.btnAddDoc = new System.Windows.Forms.Button();
 			this.Close = new System.Windows.Forms.Button();
 			this.btnDeleteDoc = new System.Windows.Forms.Button();
@@ -158,7 +158,7 @@ namespace IConfig
 			// 
 			this.DocumentListView.Columns.AddRange(new System.Windows.Forms.ColumnHeader[] {
             this.ID,
-            this.Name});
+            this.Name_Column});
 			this.DocumentListView.Font = new System.Drawing.Font("Microsoft Sans Serif", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.DocumentListView.FullRowSelect = true;
 			this.DocumentListView.GridLines = true;
@@ -175,10 +175,10 @@ namespace IConfig
 			this.ID.Text = "        ID       ";
 			this.ID.Width = 76;
 			// 
-			// Name
+			// Name_Column
 			// 
-			this.Name.Text = "               Name              ";
-			this.Name.Width = 143;
+			this.Name_Column.Text = "               Name              ";
+			this.Name_Column.Width = 143;
 			// 
 			// btnAddDoc
 			// 
