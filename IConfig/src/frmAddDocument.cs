@@ -89,7 +89,6 @@ namespace IConfig
 		private void Add_Click(object sender, System.EventArgs e)
 		{
 			int iCount = DocumentListView.SelectedItems.Count;
-			int[] iDocID = new int[iCount];
 
 			for (int i = 0; i < iCount; i++)
 			{
@@ -117,7 +116,6 @@ namespace IConfig
 		private void btnDeleteDoc_Click(object sender, System.EventArgs e)
 		{
 			int iCount = DocumentListView.SelectedItems.Count;
-			int[] iDocID = new int[iCount];
 			for (int i = 0; i < iCount; i++)
 			{
 				dbManager.DeleteObjectType(Convert.ToInt32(DocumentListView.SelectedItems[i].Text),false,_sampleFolder,_templateFolder);
