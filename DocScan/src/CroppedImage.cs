@@ -5,7 +5,6 @@ using GdPicture;
 using System.Reflection;
 
 using MimeRo;
-using ICResources;
 using ZalveTor;
 using IspFramework;
 

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Collections;
 using MimeRo;
 using log4net;
-using icResources;
 using ZalveTor;
 
 namespace DocScan

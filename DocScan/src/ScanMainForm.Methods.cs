@@ -4,7 +4,6 @@ using System.Collections;
 using System.Windows.Forms;
 using System.Drawing.Imaging;
 using System.Data.SqlClient;
-using icResources;
 using MimeRo;
 using ZalveTor;
 using System.Data;
