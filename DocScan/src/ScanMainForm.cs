@@ -16,8 +16,8 @@ namespace DocScan
 		{
 			TreeNode docNode;
 			string strTemp;
-			int nDocTypeID;
 			int nDocID;
+			int nDocTypeID;
 			bool bFound;
 
 			try
@@ -25,17 +25,14 @@ namespace DocScan
 				DataTable tblDocuments = dbManager.GetDocumentsForBatch(_currentBatch.GetBatchID());
 				foreach(DataRow row in tblDocuments.Rows)
 				{
-					// The "ID" column is read into nDocTypeID and "DocTypeId" into nDocID; the
-					// checks and the InsertDocNode call below rely on this crossed use, so the two
-					// must be renamed together.
 					strTemp = row["ID"].ToString();
-					nDocTypeID = ICUtil.StringToInteger(strTemp);
-					if(nDocTypeID <= 0)
+					nDocID = ICUtil.StringToInteger(strTemp);
+					if(nDocID <= 0)
 						continue;
 
 					strTemp = row["DocTypeId"].ToString();
-					nDocID = ICUtil.StringToInteger(strTemp);
-					if(nDocID <= 0)
+					nDocTypeID = ICUtil.StringToInteger(strTemp);
+					if(nDocTypeID <= 0)
 						continue;
 
 					strTemp = row["DocName"].ToString();
@@ -49,11 +46,11 @@ namespace DocScan
 					{
 						docNode = batchNode.Nodes[i];
 						icDocument doc = (icDocument)docNode.Tag;
-						if(nDocID == doc.GetDocType())
+						if(nDocTypeID == doc.GetDocType())
 						{
 							if(doc.GetDocID() <= 0)
 								continue;
-							if(doc.GetDocID() == nDocTypeID)
+							if(doc.GetDocID() == nDocID)
 							{
 								bFound = true;
 								break;
@@ -62,10 +59,7 @@ namespace DocScan
 					}
 					if(!bFound)
 					{
-						 // Arguments follow InsertDocNode's (docID, batchID, docType) order in
-						 // this method's crossed naming: the row ID comes first and the type
-						 // second.
-						 docNode = InsertDocNode(batchNode, nDocTypeID, _currentBatch.GetBatchID(), nDocID);
+						 docNode = InsertDocNode(batchNode, nDocID, _currentBatch.GetBatchID(), nDocTypeID);
 						if(docNode != null)
 						{
 							// Image index 4 marks documents that come from the database, and the
@@ -73,7 +67,7 @@ namespace DocScan
 							docNode.ImageIndex = 4;
 							docNode.SelectedImageIndex = 4;
 							icDocument doc = (icDocument)docNode.Tag;
-							doc.SetDocID(nDocTypeID);
+							doc.SetDocID(nDocID);
 							docNode.Text = docNode.Text + " (" + strTemp + ")";
 						}
 					}
