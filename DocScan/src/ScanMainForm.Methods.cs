@@ -36,9 +36,9 @@ namespace DocScan
                 // then is split 40/30/30. For example, a 420 pixel list with a 17 pixel scrollbar
                 // gives 401, so columns of 160, 120 and 120.
                 int wd = (BatchListView.Width - SystemInformation.VerticalScrollBarWidth - 2);
-                BatchListView.Columns[0].Width = (int)((double)wd * 0.4);
-                BatchListView.Columns[1].Width = (int)((double)wd * 0.3);
-                BatchListView.Columns[2].Width = (int)((double)wd * 0.3);
+                BatchListView.Columns[0].Width = (int)(wd * 0.4);
+                BatchListView.Columns[1].Width = (int)(wd * 0.3);
+                BatchListView.Columns[2].Width = (int)(wd * 0.3);
 
                 int rNo = 1;
                 foreach (System.Data.DataRow r in ibList.Rows)
@@ -46,12 +46,12 @@ namespace DocScan
                     ListViewItem lv = new ListViewItem();
 
                     string s = r[0].ToString();
-                    int i = ICUtil.StringToInteger(s);
+                    int iBatchID = ICUtil.StringToInteger(s);
                     s = r[4].ToString();
-                    int j = ICUtil.StringToInteger(s);
+                    int iBatchType = ICUtil.StringToInteger(s);
                     // Column order in the query result is fixed: 0 is the id, 1 the name, 2 the
                     // type name, 3 the third display column, and 4 the batch type id.
-                    MimeRo.icBatch b = new MimeRo.icBatch(i, r[1].ToString(), j, r[2].ToString(), _strSessionID, _iCurrentStep);
+                    MimeRo.icBatch b = new MimeRo.icBatch(iBatchID, r[1].ToString(), iBatchType, r[2].ToString(), _strSessionID, _iCurrentStep);
 
                     lv.Text = b.GetBatchName();
                     lv.SubItems.Add(b.GetBatchTypeName());
@@ -993,7 +993,7 @@ namespace DocScan
                 foreach (DataRow ru in bs.Rows)
                 {
                     string s = ru["Id"].ToString();
-                    int iDocID = ICUtil.StringToInteger(s);
+                    int iDetailID = ICUtil.StringToInteger(s);
 
                     s = ru["PageNo"].ToString();
                     int iPageNo = ICUtil.StringToInteger(s);
@@ -1018,10 +1018,10 @@ namespace DocScan
                     string docName = ru["DocName"].ToString();
 
                     // Prepare the icPage object with the available information
-                    MimeRo.icPage p = new MimeRo.icPage(iDocID, iBatchID, iDocumentID, iPageNo, iDocPage, strFileName, strFormat);
+                    MimeRo.icPage p = new MimeRo.icPage(iDetailID, iBatchID, iDocumentID, iPageNo, iDocPage, strFileName, strFormat);
                     p.SetPageType(sts);
 
-                    int ul = 2;
+                    int iImageIndex = 2;
                     // A page with status "D" is shown as discarded: it is detached from its
                     // document, forced under Uncategorized by the -1 id, and drawn with icon 5
                     // instead of 2.
@@ -1031,7 +1031,7 @@ namespace DocScan
                         p.SetDocument(0);
                         iDocumentID = -1;
                         docName = "";
-                        ul = 5;
+                        iImageIndex = 5;
                     }
 
                     System.Windows.Forms.TreeNode docNode;
@@ -1066,7 +1066,7 @@ namespace DocScan
                     // Pages inside a document are numbered by their position in that document, and
                     // loose pages by their batch page number.
                     if (iDocumentID <= 0) pno = iPageNo;
-                    System.Windows.Forms.TreeNode pgNode = new System.Windows.Forms.TreeNode("ID " + iDocID + ", Page " + pno, ul, ul);
+                    System.Windows.Forms.TreeNode pgNode = new System.Windows.Forms.TreeNode("ID " + iDetailID + ", Page " + pno, iImageIndex, iImageIndex);
                     pgNode.Tag = p;
 
                     docNode.Nodes.Add(pgNode);
