@@ -42,7 +42,7 @@ namespace DocScan
 					return;
 
 				icDocument doc = (icDocument)obj;
-				TreeNode docNode = nodeSel.Parent;
+				TreeNode batchNode = nodeSel.Parent;
 				// The lock is taken only after the user confirms, so cancelling the question never
 				// leaves the batch locked.
 				if(!_currentBatch.LockBatch())
@@ -55,20 +55,20 @@ namespace DocScan
 				// marked dirty and SaveBatch is enabled.
 				_currentBatch.AddToDeleteDocList(doc.GetDocID());
 
-				// The next page node has to be found while the selected node is still in the tree;
-				// once it is removed, the neighbour can no longer be reached from it.
-				TreeNode firstPageNode = GetNextPageNode(nodeSel);
+				// The next document node has to be found while the selected node is still in the
+				// tree; once it is removed, the neighbour can no longer be reached from it.
+				TreeNode nextDocNode = GetNextPageNode(nodeSel);
 				nodeSel.Remove();
 				((icObject)_currentBatch).MarkDirty();
 				SaveBatch.Enabled = true;
-				// With no following page, selection falls back to the parent node, so the tree
+				// With no following document, selection falls back to the batch node, so the tree
 				// always keeps a selected node after the delete.
-				if(firstPageNode == null)
-					DocTreeView.SelectedNode = docNode;
+				if(nextDocNode == null)
+					DocTreeView.SelectedNode = batchNode;
 				else
 				{
-					ReloadDocument(firstPageNode);
-					DocTreeView.SelectedNode = firstPageNode;
+					ReloadDocument(nextDocNode);
+					DocTreeView.SelectedNode = nextDocNode;
 					
 					UpdateViewerPages();
 				}
