@@ -59,7 +59,7 @@ namespace DocScan
 				// tree; once it is removed, the neighbour can no longer be reached from it.
 				TreeNode nextDocNode = GetNextPageNode(nodeSel);
 				nodeSel.Remove();
-				((icObject)_currentBatch).MarkDirty();
+				_currentBatch.MarkDirty();
 				SaveBatch.Enabled = true;
 				// With no following document, selection falls back to the batch node, so the tree
 				// always keeps a selected node after the delete.
@@ -155,8 +155,8 @@ namespace DocScan
                 RecalculatePageNumbers(docNode);
 
                 DocTreeView.SelectedNode = docNode;
-                ((icObject)doc).MarkDirty();
-                ((icObject)_currentBatch).MarkDirty();
+                doc.MarkDirty();
+                _currentBatch.MarkDirty();
 
                 // The page count is read from the tree after the removal, so the document object
                 // matches what the operator sees.
@@ -334,7 +334,7 @@ namespace DocScan
 						}						
 						// Pending edits are saved before the batch is moved, so queued deletes and
 						// moves are not lost when the batch leaves this step.
-						if(((icObject)_currentBatch).IsDirty())
+						if(_currentBatch.IsDirty())
 						{
 							this.SaveBatchChanges(); // forcefully save batch changes
 						}
@@ -419,7 +419,7 @@ namespace DocScan
                 logManager.Info("Index Clicked");
                 if (this._currentBatch != null)
                 {
-                    if (((icObject)this._currentBatch).IsDirty())
+                    if (this._currentBatch.IsDirty())
                     {
                         // If the user declines to save, the tab switch is refused with false, so
                         // unsaved tree edits are not shown against a stale index.
@@ -783,7 +783,7 @@ namespace DocScan
 															 strTypeName,
 															 false);
 
-							((icObject)doc).MarkDirty();
+							doc.MarkDirty();
 
 							TreeNode docNode = new TreeNode(strTypeName+" ("+strName+")",1,1);
 							docNode.Tag = doc;
@@ -1097,14 +1097,14 @@ namespace DocScan
 			{
 				// If the user declines to save, the batch is marked clean, so its unsaved edits
 				// are dropped instead of being asked about again.
-				if(((icObject)_currentBatch).IsDirty())
+				if(_currentBatch.IsDirty())
 				{
 					if(ICUtil.QuestionMessageBox("The batch " + _currentBatch.GetBatchName()+ " has unsaved changes. Do you want to save the changes?"))
 					{
                         this.SaveBatchChanges();
 					} else
 					{
-						((icObject)_currentBatch).MarkClean();
+						_currentBatch.MarkClean();
                     }
                 }
             }
