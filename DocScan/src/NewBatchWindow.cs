@@ -95,7 +95,6 @@ namespace DocScan
                 // added in step, or every lookup shifts.
                 BatchType.Tag = BatchTypeValues;    // Map combo box item to BatchTypeValues Array item
 
-                BatchType.Tag = BatchTypeValues;
                 if (iBatchType <= 0)
                 {
                     // With exactly one committed type, index 1 picks it. With none or several, the

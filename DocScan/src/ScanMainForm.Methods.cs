@@ -600,10 +600,9 @@ namespace DocScan
 
                 foreach (string strFile in ofd.FileNames)
                 {
-                    string curFileName = (string)strFile.Clone();
                     // Each file gets its own 0 to 100 progress run that the import call drives.
                     InitializeProgressBar(100);
-                    MimeRo.GDUtil.ImportImage(curFileName, _strBatchRootFolder, iBatchID, iDocID, TBProgressBar.ProgressBar);
+                    MimeRo.GDUtil.ImportImage(strFile, _strBatchRootFolder, iBatchID, iDocID, TBProgressBar.ProgressBar);
                     CloseProgressBar();
                 }
 
@@ -645,8 +644,7 @@ namespace DocScan
 
             foreach (string strFile in ofd.FileNames)
             {
-                string curFileName = (string)strFile.Clone();
-                inList.AddRange(MimeRo.GDUtil.BatchImportImage(curFileName, batchFolder));
+                inList.AddRange(MimeRo.GDUtil.BatchImportImage(strFile, batchFolder));
 
                 nCount++;
                 IncrementProgressBar();

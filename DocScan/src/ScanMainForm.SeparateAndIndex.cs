@@ -791,7 +791,6 @@ namespace DocScan
 							int nTotalDocs = batchNode.Nodes.Count;
 							int nUnknownIndex = nTotalDocs - 1 ;
 
-                            nUnknownIndex = nTotalDocs - 1;
 							// The loop searches backwards for the "Uncategorized" node so new
 							// documents go in just before it. If none is found the position
 							// becomes 0, which puts the document at the top.
@@ -853,7 +852,7 @@ namespace DocScan
 				
 				if(fileDlg.ShowDialog() != DialogResult.OK) 
 					return;
-				string strPath = string.Copy(fileDlg.FileName);
+				string strPath = fileDlg.FileName;
 				
 				string extn = ICUtil.GetFileExtension(strPath);
 				// The page's own extension is appended when the user picked another one, so the

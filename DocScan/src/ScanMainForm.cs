@@ -150,12 +150,9 @@ namespace DocScan
 				icDocument doc = new icDocument(0, "", nBatchID, iDocType, strDesc, false);
 
 				TreeNode uncatNode;
-				int Node, icon;
 				int nCnt = batchTn.Nodes.Count;
-				Node = 1;
-				icon = 1;
 
-				TreeNode newNode = new TreeNode(strDesc, Node, icon);
+				TreeNode newNode = new TreeNode(strDesc, 1, 1);
 				newNode.Tag = doc;
 				// New documents go just before "Uncategorized", so that node stays last. Without
 				// it the new node goes first (index 0).
