@@ -315,10 +315,10 @@ namespace DocScan
 			PinDocument(newDocNode);
 		}
 
-		private void MovePageToDocument(TreeNode sourceNode, TreeNode targetNode, TreeNode selNode)
+		private void MovePageToDocument(TreeNode pageNode, TreeNode targetNode, TreeNode selNode)
 		{
-			TreeNode srcNode = sourceNode.Parent;
-			icDocument sourceDoc = (icDocument)srcNode.Tag;
+			TreeNode sourceDocNode = pageNode.Parent;
+			icDocument sourceDoc = (icDocument)sourceDocNode.Tag;
 			icDocument targetDoc = (icDocument)targetNode.Tag;
 			if (targetDoc == null)
 				return;
@@ -346,11 +346,11 @@ namespace DocScan
 			// move is a no-op and nothing is marked dirty.
 			if (isDiff)
 			{
-				sourceNode.Remove();
-				targetNode.Nodes.Add(sourceNode);
+				pageNode.Remove();
+				targetNode.Nodes.Add(pageNode);
 				// Both documents are renumbered, because removing the page leaves a gap in the
 				// source and adding it appends to the end of the target.
-				RecalculatePageNumbers(srcNode);
+				RecalculatePageNumbers(sourceDocNode);
 				RecalculatePageNumbers(targetNode);
 				sourceDoc.MarkDirty();
 				targetDoc.MarkDirty();
