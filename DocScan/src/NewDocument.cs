@@ -73,10 +73,10 @@ namespace DocScan
                 {
                     foreach (DataRow DocTypeRow in DocTypeRows)
                     {
-                        String nDocTypeName = DocTypeRow["Id"].ToString();
-                        int nDocTypeID = ICUtil.StringToInteger(nDocTypeName);
-                        nDocTypeName = DocTypeRow["Name"].ToString();
-                        DocType.Items.Add(nDocTypeName);
+                        String strDocTypeName = DocTypeRow["Id"].ToString();
+                        int nDocTypeID = ICUtil.StringToInteger(strDocTypeName);
+                        strDocTypeName = DocTypeRow["Name"].ToString();
+                        DocType.Items.Add(strDocTypeName);
                         _DocTypeValues.Add(nDocTypeID);
                     }
                 }
