@@ -650,7 +650,7 @@ namespace DocScan
 
         }
 
-		private bool ValidateBatch(icBatch _currentBatch, int iNextStep)
+		private bool ValidateBatch(icBatch curBatch, int iNextStep)
 		{
 			try{
                 logManager.Info("Validate Batch");
@@ -665,18 +665,18 @@ namespace DocScan
                         if(DocTreeView.Nodes.Count > 0)
 							batchNode = DocTreeView.Nodes[0];
 
-                        int nPageMax = this.dbManager.GetMaxPageNumberForBatch(_currentBatch.GetBatchID());
+                        int nPageMax = this.dbManager.GetMaxPageNumberForBatch(curBatch.GetBatchID());
                         // A maximum page number of 0 is taken as "no pages in the batch".
                         if (nPageMax == 0)
                         {
-                            ICUtil.WarningMessageBox("There are no pages added to batch " + _currentBatch.GetBatchName() + " !");
+                            ICUtil.WarningMessageBox("There are no pages added to batch " + curBatch.GetBatchName() + " !");
 							return false;
 						}
 
                         break;
                     case 4:
                     case 5:
-                        batchIndexer = _currentBatch.GetBatchIndexer();
+                        batchIndexer = curBatch.GetBatchIndexer();
                         if(batchIndexer == null)
                             batchIndexer = this.CreateBatchIndexer();
 						if(batchIndexer == null){
@@ -685,12 +685,12 @@ namespace DocScan
 						}
                         if (batchIndexer.GetDocumentCount() == 0)
                         {
-							ICUtil.WarningMessageBox("The batch "+_currentBatch.GetBatchName()+ " has no documents! Please separate the documents first");
+							ICUtil.WarningMessageBox("The batch "+curBatch.GetBatchName()+ " has no documents! Please separate the documents first");
 							return false;
                         }
 						break;
                     default:
-                        batchIndexer = _currentBatch.GetBatchIndexer();
+                        batchIndexer = curBatch.GetBatchIndexer();
                         if (batchIndexer == null)
                             batchIndexer = this.CreateBatchIndexer();
 
@@ -700,7 +700,7 @@ namespace DocScan
 						}
                         if (batchIndexer.GetDocumentCount() == 0)
                         {
-							ICUtil.WarningMessageBox("The batch "+_currentBatch.GetBatchName()+ " has no documents! Please separate the documents first");
+							ICUtil.WarningMessageBox("The batch "+curBatch.GetBatchName()+ " has no documents! Please separate the documents first");
 							return false;
                         }
 
@@ -709,7 +709,7 @@ namespace DocScan
                         if(dbManager.GetActiveStepByName(UserType_Index) > 0){
 							if(!batchIndexer.IsIndexed())
 							{
-								ICUtil.WarningMessageBox("The batch "+_currentBatch.GetBatchName()+ " is not indexed! Please index the batch first");
+								ICUtil.WarningMessageBox("The batch "+curBatch.GetBatchName()+ " is not indexed! Please index the batch first");
 								return false;
 							}
 						}
@@ -718,7 +718,7 @@ namespace DocScan
 				return true;
 			}catch(Exception exc){
 				logManager.Error("Exception in ScanMainForm.ValidateBatch(). Message: "+exc.Message + exc.StackTrace);
-				ICUtil.ErrorMessageBox("Error validating the batch " + _currentBatch.GetBatchName());
+				ICUtil.ErrorMessageBox("Error validating the batch " + curBatch.GetBatchName());
 				return false;
 			}
 		}
