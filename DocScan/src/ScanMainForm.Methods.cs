@@ -422,11 +422,9 @@ namespace DocScan
             int id = 0;
             if (cNode == null) return id;
             logManager.Debug("Selected Node - " + cNode.Text);
-            object o = cNode.Tag;
-
             // Every tree node's Tag is an icObject. The batch node matches neither "P" nor "D", so
             // selecting it yields 0.
-            MimeRo.icObject tlTag = (MimeRo.icObject)o;
+            MimeRo.icObject tlTag = (MimeRo.icObject)cNode.Tag;
             if (tlTag.GetObjType() == "P")    // its a page
             {
                 dNode = cNode.Parent;

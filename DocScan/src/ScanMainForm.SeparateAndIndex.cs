@@ -510,9 +510,9 @@ namespace DocScan
                 TreeNode batchNode = DocTreeView.Nodes[0];
 				if(batchNode != null)
 				{
-                    // nIndex keeps the child count taken before the loop, so the loop walks each
+                    // nCount keeps the child count taken before the loop, so the loop walks each
                     // document node once.
-                    for (int nIndex = batchNode.Nodes.Count, i = 0; i < nIndex; i++)
+                    for (int nCount = batchNode.Nodes.Count, i = 0; i < nCount; i++)
                     {
                         TreeNode docNode = batchNode.Nodes[i];
 						icDocument doc = (icDocument)docNode.Tag;
