@@ -42,7 +42,7 @@ namespace DocScan
 					return;
 
 				icDocument doc = (icDocument)obj;
-				TreeNode docNode = nodeSel.Parent;
+				TreeNode batchNode = nodeSel.Parent;
 				// The lock is taken only after the user confirms, so cancelling the question never
 				// leaves the batch locked.
 				if(!_currentBatch.LockBatch())
@@ -55,20 +55,20 @@ namespace DocScan
 				// marked dirty and SaveBatch is enabled.
 				_currentBatch.AddToDeleteDocList(doc.GetDocID());
 
-				// The next page node has to be found while the selected node is still in the tree;
-				// once it is removed, the neighbour can no longer be reached from it.
-				TreeNode firstPageNode = GetNextPageNode(nodeSel);
+				// The next document node has to be found while the selected node is still in the
+				// tree; once it is removed, the neighbour can no longer be reached from it.
+				TreeNode nextDocNode = GetNextPageNode(nodeSel);
 				nodeSel.Remove();
-				((icObject)_currentBatch).MarkDirty();
+				_currentBatch.MarkDirty();
 				SaveBatch.Enabled = true;
-				// With no following page, selection falls back to the parent node, so the tree
+				// With no following document, selection falls back to the batch node, so the tree
 				// always keeps a selected node after the delete.
-				if(firstPageNode == null)
-					DocTreeView.SelectedNode = docNode;
+				if(nextDocNode == null)
+					DocTreeView.SelectedNode = batchNode;
 				else
 				{
-					ReloadDocument(firstPageNode);
-					DocTreeView.SelectedNode = firstPageNode;
+					ReloadDocument(nextDocNode);
+					DocTreeView.SelectedNode = nextDocNode;
 					
 					UpdateViewerPages();
 				}
@@ -155,8 +155,8 @@ namespace DocScan
                 RecalculatePageNumbers(docNode);
 
                 DocTreeView.SelectedNode = docNode;
-                ((icObject)doc).MarkDirty();
-                ((icObject)_currentBatch).MarkDirty();
+                doc.MarkDirty();
+                _currentBatch.MarkDirty();
 
                 // The page count is read from the tree after the removal, so the document object
                 // matches what the operator sees.
@@ -334,7 +334,7 @@ namespace DocScan
 						}						
 						// Pending edits are saved before the batch is moved, so queued deletes and
 						// moves are not lost when the batch leaves this step.
-						if(((icObject)_currentBatch).IsDirty())
+						if(_currentBatch.IsDirty())
 						{
 							this.SaveBatchChanges(); // forcefully save batch changes
 						}
@@ -419,7 +419,7 @@ namespace DocScan
                 logManager.Info("Index Clicked");
                 if (this._currentBatch != null)
                 {
-                    if (((icObject)this._currentBatch).IsDirty())
+                    if (this._currentBatch.IsDirty())
                     {
                         // If the user declines to save, the tab switch is refused with false, so
                         // unsaved tree edits are not shown against a stale index.
@@ -510,9 +510,9 @@ namespace DocScan
                 TreeNode batchNode = DocTreeView.Nodes[0];
 				if(batchNode != null)
 				{
-                    // nIndex keeps the child count taken before the loop, so the loop walks each
+                    // nCount keeps the child count taken before the loop, so the loop walks each
                     // document node once.
-                    for (int nIndex = batchNode.Nodes.Count, i = 0; i < nIndex; i++)
+                    for (int nCount = batchNode.Nodes.Count, i = 0; i < nCount; i++)
                     {
                         TreeNode docNode = batchNode.Nodes[i];
 						icDocument doc = (icDocument)docNode.Tag;
@@ -650,7 +650,7 @@ namespace DocScan
 
         }
 
-		private bool ValidateBatch(icBatch _currentBatch, int iNextStep)
+		private bool ValidateBatch(icBatch curBatch, int iNextStep)
 		{
 			try{
                 logManager.Info("Validate Batch");
@@ -665,18 +665,18 @@ namespace DocScan
                         if(DocTreeView.Nodes.Count > 0)
 							batchNode = DocTreeView.Nodes[0];
 
-                        int nPageMax = this.dbManager.GetMaxPageNumberForBatch(_currentBatch.GetBatchID());
+                        int nPageMax = this.dbManager.GetMaxPageNumberForBatch(curBatch.GetBatchID());
                         // A maximum page number of 0 is taken as "no pages in the batch".
                         if (nPageMax == 0)
                         {
-                            ICUtil.WarningMessageBox("There are no pages added to batch " + _currentBatch.GetBatchName() + " !");
+                            ICUtil.WarningMessageBox("There are no pages added to batch " + curBatch.GetBatchName() + " !");
 							return false;
 						}
 
                         break;
                     case 4:
                     case 5:
-                        batchIndexer = _currentBatch.GetBatchIndexer();
+                        batchIndexer = curBatch.GetBatchIndexer();
                         if(batchIndexer == null)
                             batchIndexer = this.CreateBatchIndexer();
 						if(batchIndexer == null){
@@ -685,12 +685,12 @@ namespace DocScan
 						}
                         if (batchIndexer.GetDocumentCount() == 0)
                         {
-							ICUtil.WarningMessageBox("The batch "+_currentBatch.GetBatchName()+ " has no documents! Please separate the documents first");
+							ICUtil.WarningMessageBox("The batch "+curBatch.GetBatchName()+ " has no documents! Please separate the documents first");
 							return false;
                         }
 						break;
                     default:
-                        batchIndexer = _currentBatch.GetBatchIndexer();
+                        batchIndexer = curBatch.GetBatchIndexer();
                         if (batchIndexer == null)
                             batchIndexer = this.CreateBatchIndexer();
 
@@ -700,7 +700,7 @@ namespace DocScan
 						}
                         if (batchIndexer.GetDocumentCount() == 0)
                         {
-							ICUtil.WarningMessageBox("The batch "+_currentBatch.GetBatchName()+ " has no documents! Please separate the documents first");
+							ICUtil.WarningMessageBox("The batch "+curBatch.GetBatchName()+ " has no documents! Please separate the documents first");
 							return false;
                         }
 
@@ -709,7 +709,7 @@ namespace DocScan
                         if(dbManager.GetActiveStepByName(UserType_Index) > 0){
 							if(!batchIndexer.IsIndexed())
 							{
-								ICUtil.WarningMessageBox("The batch "+_currentBatch.GetBatchName()+ " is not indexed! Please index the batch first");
+								ICUtil.WarningMessageBox("The batch "+curBatch.GetBatchName()+ " is not indexed! Please index the batch first");
 								return false;
 							}
 						}
@@ -718,7 +718,7 @@ namespace DocScan
 				return true;
 			}catch(Exception exc){
 				logManager.Error("Exception in ScanMainForm.ValidateBatch(). Message: "+exc.Message + exc.StackTrace);
-				ICUtil.ErrorMessageBox("Error validating the batch " + _currentBatch.GetBatchName());
+				ICUtil.ErrorMessageBox("Error validating the batch " + curBatch.GetBatchName());
 				return false;
 			}
 		}
@@ -783,7 +783,7 @@ namespace DocScan
 															 strTypeName,
 															 false);
 
-							((icObject)doc).MarkDirty();
+							doc.MarkDirty();
 
 							TreeNode docNode = new TreeNode(strTypeName+" ("+strName+")",1,1);
 							docNode.Tag = doc;
@@ -791,7 +791,6 @@ namespace DocScan
 							int nTotalDocs = batchNode.Nodes.Count;
 							int nUnknownIndex = nTotalDocs - 1 ;
 
-                            nUnknownIndex = nTotalDocs - 1;
 							// The loop searches backwards for the "Uncategorized" node so new
 							// documents go in just before it. If none is found the position
 							// becomes 0, which puts the document at the top.
@@ -853,7 +852,7 @@ namespace DocScan
 				
 				if(fileDlg.ShowDialog() != DialogResult.OK) 
 					return;
-				string strPath = string.Copy(fileDlg.FileName);
+				string strPath = fileDlg.FileName;
 				
 				string extn = ICUtil.GetFileExtension(strPath);
 				// The page's own extension is appended when the user picked another one, so the
@@ -1097,14 +1096,14 @@ namespace DocScan
 			{
 				// If the user declines to save, the batch is marked clean, so its unsaved edits
 				// are dropped instead of being asked about again.
-				if(((icObject)_currentBatch).IsDirty())
+				if(_currentBatch.IsDirty())
 				{
 					if(ICUtil.QuestionMessageBox("The batch " + _currentBatch.GetBatchName()+ " has unsaved changes. Do you want to save the changes?"))
 					{
                         this.SaveBatchChanges();
 					} else
 					{
-						((icObject)_currentBatch).MarkClean();
+						_currentBatch.MarkClean();
                     }
                 }
             }
